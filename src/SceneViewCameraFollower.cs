@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Runs in the editor as well as in play mode.
+/// </summary>
+[ExecuteInEditMode]
+public class SceneViewCameraFollower : MonoBehaviour {
+}
