@@ -70,6 +70,7 @@ namespace Launcher
             if (cam != null) Input.SetMousePosition(cam.WorldToScreenPoint(target.transform.position));
             var uiButton = target.GetComponent<Button>();
             var handlers = target.GetComponents<IPointerClickHandler>();
+            if (EventSystem.current != null) EventSystem.current.pointerOverObject = target;
             if (uiButton != null && uiButton.isActiveAndEnabled)
             {
                 if (uiButton.interactable) uiButton.onClick.Invoke();
