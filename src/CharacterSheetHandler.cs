@@ -329,7 +329,7 @@ public class CharacterSheetHandler : MonoBehaviour
     void AssignTalentToMarine(int talentIndex)
     {
         // get marine class...
-        Unit.MarineClass marineClass = sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
+        Unit.MarineClass marineClass = (Unit.MarineClass)sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
 
         // get talent list and check to make sure not taken...
         TalentManager talentManager = sds.marineRoster[sds.marineRosterIndex].GetComponent<TalentManager>();
@@ -425,7 +425,7 @@ public class CharacterSheetHandler : MonoBehaviour
 
     public Unit.MarineClass GetCurrentMarineClass()
     {
-        return sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
+        return (Unit.MarineClass)sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
     }
 
     /// <summary>
@@ -658,7 +658,7 @@ public class CharacterSheetHandler : MonoBehaviour
     /// </summary>
     public void TalentButton11MouseOver()
     {
-        Unit.MarineClass marineClass = sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
+        Unit.MarineClass marineClass = (Unit.MarineClass)sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
 
         talentText.text = GetTier11TalentDescription(marineClass);
     }
@@ -675,7 +675,7 @@ public class CharacterSheetHandler : MonoBehaviour
 
     public void TalentButton12MouseOver()
     {
-        Unit.MarineClass marineClass = sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
+        Unit.MarineClass marineClass = (Unit.MarineClass)sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
 
         talentText.text = GetTier12TalentDescription(marineClass);
     }
@@ -692,7 +692,7 @@ public class CharacterSheetHandler : MonoBehaviour
 
     public void TalentButton21MouseOver()
     {
-        Unit.MarineClass marineClass = sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
+        Unit.MarineClass marineClass = (Unit.MarineClass)sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
 
         talentText.text = GetTier21TalentDescription(marineClass);
     }
@@ -709,7 +709,7 @@ public class CharacterSheetHandler : MonoBehaviour
 
     public void TalentButton22MouseOver()
     {
-        Unit.MarineClass marineClass = sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
+        Unit.MarineClass marineClass = (Unit.MarineClass)sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
 
         talentText.text = GetTier22TalentDescription(marineClass);
     }
@@ -726,7 +726,7 @@ public class CharacterSheetHandler : MonoBehaviour
 
     public void TalentButton31MouseOver()
     {
-        Unit.MarineClass marineClass = sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
+        Unit.MarineClass marineClass = (Unit.MarineClass)sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
 
         talentText.text = GetTier31TalentDescription(marineClass);
     }
@@ -743,7 +743,7 @@ public class CharacterSheetHandler : MonoBehaviour
 
     public void TalentButton32MouseOver()
     {
-        Unit.MarineClass marineClass = sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
+        Unit.MarineClass marineClass = (Unit.MarineClass)sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
 
         talentText.text = GetTier32TalentDescription(marineClass);
     }
@@ -760,7 +760,7 @@ public class CharacterSheetHandler : MonoBehaviour
 
     public void TalentButton41MouseOver()
     {
-        Unit.MarineClass marineClass = sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
+        Unit.MarineClass marineClass = (Unit.MarineClass)sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
 
         talentText.text = GetTier41TalentDescription(marineClass);
     }
@@ -777,7 +777,7 @@ public class CharacterSheetHandler : MonoBehaviour
 
     public void TalentButton42MouseOver()
     {
-        Unit.MarineClass marineClass = sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
+        Unit.MarineClass marineClass = (Unit.MarineClass)sds.marineRoster[sds.marineRosterIndex].GetComponent<Unit>().marineClass;
 
         talentText.text = GetTier42TalentDescription(marineClass);
     }

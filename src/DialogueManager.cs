@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
-using Unit;
+using static Unit;
 
 public class DialogueManager : MonoBehaviour {
     /// <summary>

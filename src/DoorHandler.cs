@@ -65,7 +65,7 @@ public class DoorHandler : MonoBehaviour {
 	//	OPEN FIRST PERSON DOOR
 	public void FPSOpenDoor ()
 	{
-		if (saveManager && saveManager.levelType == (int)SaveManager.LevelType.FirstPerson) {
+		if (saveManager && saveManager.levelType == (int)LevelGenerator.LevelType.firePlanet) {
 			// closedTolerance is subtracted because the animation stops within 0.1 of the target,
 			// so the door ends a full multiple of its height down. With height 2, first-person
 			// targets -3.5.
@@ -77,15 +77,15 @@ public class DoorHandler : MonoBehaviour {
 		gameObject.GetComponent<BoxCollider> ().enabled = false;
 
 		//	GET THE CORRECT SFX
-		if (saveManager && saveManager.levelType == (int)SaveManager.LevelType.DesertPlanet) {
+		if (saveManager && saveManager.levelType == (int)LevelGenerator.LevelType.alienTempleRuins) {
 			doorOpeningSFX	= Resources.Load ("Audio/SFX/STONE DOOR SLIDE") as AudioClip;
-		} else if (saveManager && saveManager.levelType == (int)SaveManager.LevelType.ForestPlanet) {
+		} else if (saveManager && saveManager.levelType == (int)LevelGenerator.LevelType.robotPlanet) {
 			doorOpeningSFX	= Resources.Load ("Audio/SFX/Cogs 2") as AudioClip;
-		} else if (saveManager && saveManager.levelType == (int)SaveManager.LevelType.IceMoon) {
+		} else if (saveManager && saveManager.levelType == (int)LevelGenerator.LevelType.icePlanet) {
 			doorOpeningSFX	= Resources.Load ("Audio/SFX/METAL DOOR SLIDE") as AudioClip;
-		} else if (saveManager && saveManager.levelType == (int)SaveManager.LevelType.StationPlanet) {
+		} else if (saveManager && saveManager.levelType == (int)LevelGenerator.LevelType.humanShipInterior) {
 			doorOpeningSFX	= Resources.Load ("Audio/SFX/METAL DOOR SLIDE") as AudioClip;
-		} else if (saveManager && saveManager.levelType == (int)SaveManager.LevelType.FirstPerson) {
+		} else if (saveManager && saveManager.levelType == (int)LevelGenerator.LevelType.firePlanet) {
 			doorOpeningSFX	= Resources.Load ("Audio/SFX/FLAMETHROWER4") as AudioClip;
 		} else {
 			doorOpeningSFX = Resources.Load ("Audio/SFX/METAL DOOR SLIDE") as AudioClip;
@@ -120,7 +120,7 @@ public class DoorHandler : MonoBehaviour {
 				// The talent lookup uses gc.selectedUnit, not targetUnit.
 				int[] mods					= TalentManager.GetTalentModifiers (gc.selectedUnit);	//	Check for extra attack from Talent
 
-				int extraAttacks			= mods[(int)TalentManager.TalentMods.TotalKillerInstinctModifiers];
+				int extraAttacks			= mods[(int)TalentManager.TalentModifierIndex.KillerInstinctAttackBonus];
 				if (extraAttacks != 0) {
 					triggerMessage			= supportDoorTrigger + System.Environment.NewLine +  "  Killer Instinct: Grants +" + extraAttacks  + " Attacks";
 				} else {
@@ -153,8 +153,8 @@ public class DoorHandler : MonoBehaviour {
 			switch ((int)gc.selectedUnit.marineClass) {
 			case (int)Unit.MarineClass.Leader:
 				triggerMessage				= "Leader: " + GetDoorTriggerMessage (gc.selectedUnit) + "!";
-				for (int i=0; i<gc.units[(int)Unit.UnitList.MarinesList].Count; i++) {
-					gc.units [(int)Unit.UnitList.MarinesList] [i].ModAction (1);
+				for (int i=0; i<gc.units[(int)gc.playerUnit.Player].Count; i++) {
+					gc.units [(int)gc.playerUnit.Player] [i].ModAction (1);
 				}
 				break;
 			case (int)Unit.MarineClass.Scout:
@@ -178,7 +178,7 @@ public class DoorHandler : MonoBehaviour {
 				// Instinct modifiers also gain attacks.
 				if (gc.selectedUnit != null) {								//	Check if selected unit is Null
 					int[] mods				= TalentManager.GetTalentModifiers (gc.selectedUnit);	//	Check for extra attack from Talent
-					int extraAttacks		= mods[(int)TalentManager.TalentMods.TotalKillerInstinctModifiers];
+					int extraAttacks		= mods[(int)TalentManager.TalentModifierIndex.KillerInstinctAttackBonus];
 					
 					if (extraAttacks != 0) {
 						gc.RefillAmmoCrate ();
@@ -193,8 +193,8 @@ public class DoorHandler : MonoBehaviour {
 				break;
 			case (int)Unit.MarineClass.Engineer:
 				triggerMessage				= "Engineer: " + GetDoorTriggerMessage (gc.selectedUnit) + "!";
-				for (int i=0; i<gc.units[(int)Unit.UnitList.MarinesList].Count; i++) {
-					gc.units [(int)Unit.UnitList.MarinesList] [i].gameObject.GetComponent<UnitClass> ().ModArmor (1);
+				for (int i=0; i<gc.units[(int)gc.playerUnit.Player].Count; i++) {
+					gc.units [(int)gc.playerUnit.Player] [i].gameObject.GetComponent<UnitClass> ().ModArmor (1);
 				}
 				break;
 			}
@@ -208,7 +208,7 @@ public class DoorHandler : MonoBehaviour {
 		//	SET CURR LEVEL NODE TO OPEN FOR PATHFINDING
 		LevelGenerator lg				= GameObject.Find ("MasterObject").GetComponent<LevelGenerator> ();
 		// The grid cell uses truncated x and z. It is rewritten on every retry below.
-		lg.mazeRoom[(int)gameObject.transform.position.x, (int)gameObject.transform.position.z]					= (int)LevelGenerator.MapTileTypes.Door;
+		lg.mazeRoom[(int)gameObject.transform.position.x, (int)gameObject.transform.position.z]					= (int)LevelGenerator.NodeType.openedDoor;
 
 		//	SET THIS NODE TO OPEN FOR ALGORITHMS
 		GameObject doorNodeObject					= GameObject.Find ("node_" + ((int)gameObject.transform.position.x).ToString () + "_" + ((int)gameObject.transform.position.z).ToString ());
@@ -226,7 +226,7 @@ public class DoorHandler : MonoBehaviour {
 				// doorClosed stays true.
 				Invoke ("OpenDoorWithoutSFX", 0.1f);
 			} else {
-				if (saveManager && saveManager.levelType == (int)SaveManager.LevelType.FirstPerson) {
+				if (saveManager && saveManager.levelType == (int)LevelGenerator.LevelType.firePlanet) {
 					// This permanently sets -1.7 for this door.
 					SetFirePlanetDoorCloseDistance ();
 				}
@@ -242,15 +242,15 @@ public class DoorHandler : MonoBehaviour {
 	public void PlayDoorSFX ()
 	{
 		//	GET THE CORRECT SFX
-		if (saveManager && saveManager.levelType == (int)SaveManager.LevelType.DesertPlanet) {
+		if (saveManager && saveManager.levelType == (int)LevelGenerator.LevelType.alienTempleRuins) {
 			doorOpeningSFX			= Resources.Load ("Audio/SFX/STONE DOOR SLIDE") as AudioClip;
-		} else if (saveManager && saveManager.levelType == (int)SaveManager.LevelType.ForestPlanet) {
+		} else if (saveManager && saveManager.levelType == (int)LevelGenerator.LevelType.robotPlanet) {
 			doorOpeningSFX			= Resources.Load ("Audio/SFX/Cogs 2") as AudioClip;
-		} else if (saveManager && saveManager.levelType == (int)SaveManager.LevelType.IceMoon) {
+		} else if (saveManager && saveManager.levelType == (int)LevelGenerator.LevelType.icePlanet) {
 			doorOpeningSFX			= Resources.Load ("Audio/SFX/METAL DOOR SLIDE") as AudioClip;
-		} else if (saveManager && saveManager.levelType == (int)SaveManager.LevelType.StationPlanet) {
+		} else if (saveManager && saveManager.levelType == (int)LevelGenerator.LevelType.humanShipInterior) {
 			doorOpeningSFX			= Resources.Load ("Audio/SFX/METAL DOOR SLIDE") as AudioClip;
-		} else if (saveManager && saveManager.levelType == (int)SaveManager.LevelType.FirstPerson) {
+		} else if (saveManager && saveManager.levelType == (int)LevelGenerator.LevelType.firePlanet) {
 			doorOpeningSFX			= Resources.Load ("Audio/SFX/FLAMETHROWER4") as AudioClip;
 		} else {
 			doorOpeningSFX = Resources.Load ("Audio/SFX/METAL DOOR SLIDE") as AudioClip;
@@ -274,7 +274,7 @@ public class DoorHandler : MonoBehaviour {
 		doorNodeObject.GetComponent<TileNode> ().tileTypeMask											= TileNode.TileType.Wall;
 
 		LevelGenerator lg				= GameObject.Find ("MasterObject").GetComponent<LevelGenerator> ();
-		lg.mazeRoom[(int)gameObject.transform.position.x, (int)gameObject.transform.position.z]					= (int)LevelGenerator.MapTileTypes.ClosedDoor;
+		lg.mazeRoom[(int)gameObject.transform.position.x, (int)gameObject.transform.position.z]					= (int)LevelGenerator.NodeType.closedDoor;
 		// Runs after the grid cell and node are set back to wall and closed door, so the rescan
 		// sees the closed state.
 		gc.RefreshNearbyTileNodes ();												//	scan thru nearby nodes to check them for new door flags

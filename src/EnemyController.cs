@@ -1,6 +1,5 @@
 using UnityEngine;
 using AnimationStateType = Unit.AnimationStateType;
-using EZCameraShake;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 

@@ -704,7 +704,7 @@ public class FXManager : MonoBehaviour
         return ps;
     }
 
-    public void CreateFlashParticles(Vector3 hitPosition, Vector3 hitDirection, float size, Color flashColor, float life, bool doLight)
+    public void CreateFlashParticles(Vector3 hitPosition, Vector3 hitDirection, float size, Color flashColor, float life, bool doLight = true)
     {
 
         if (allowParticles)

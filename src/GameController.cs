@@ -51,6 +51,17 @@ public class GameController : TMNController
         new List<Unit>(), // Team Player
         new List<Unit>()  // Team Enemy
     };
+    /// <summary>
+    /// Names the two indices into units: playerUnit.Player (0, the squad) and playerUnit.Enemy (1,
+    /// the enemies).
+    /// </summary>
+    public UnitListIndex playerUnit;
+
+    public struct UnitListIndex
+    {
+        public int Player { get { return 0; } }
+        public int Enemy { get { return 1; } }
+    }
     public Unit selectedUnit;
     public bool isPlayerTurn = true;
     /// <summary>
@@ -70,6 +81,12 @@ public class GameController : TMNController
     public float lastTimeCheck;
 
     public bool actionLocked;
+    /// <summary>
+    /// Set when a target is picked: the marine turns toward currentTarget until it faces it and
+    /// fires. ResetTargetingInfo clears both.
+    /// </summary>
+    public bool turningTowardTarget;
+    public bool inTargetingMode;
     public GameObject targetingIcon;
     public GameObject targetingIconPrefab;
     Vector3 verticalShift = new Vector3(0, linecastHeight, 0);
@@ -147,6 +164,11 @@ public class GameController : TMNController
     public PlayerTurnEffect pte;
 
     private CameraOrbit co;
+    /// <summary>
+    /// The "_DeveloperConsole" object's console: key presses are read through it, so none reach
+    /// the squad while the console is open or input is locked.
+    /// </summary>
+    public DeveloperConsole developerConsole;
 
     public MarineRelationshipEventHandler marineRelationshipEventHandler;
 
@@ -339,6 +361,8 @@ public class GameController : TMNController
         }
 
         sidePanelController = GameObject.Find("QuinaryCanvas").GetComponent<SidePanelController>();
+
+        developerConsole = GameObject.Find("_DeveloperConsole").GetComponent<DeveloperConsole>();
     }
 
     /// <summary>
@@ -1463,6 +1487,40 @@ public class GameController : TMNController
     public void SelectFirstUnit()
     {
         SelectUnitAtIndex(0);
+    }
+
+    /// <summary>
+    /// Selects the squad's marine at index as a click on it would: the old selection is cleared
+    /// first. An index outside the squad is ignored.
+    /// </summary>
+    public void SelectUnitAtIndex(int index)
+    {
+        if (index >= 0 && index < units[0].Count && units[0][index] != null)
+        {
+            OnClearNaviUnitSelection(units[0][index].gameObject);
+            OnNaviUnitClick(units[0][index].gameObject);
+        }
+    }
+
+    /// <summary>
+    /// Selects the next living marine after the selected one, wrapping round to the first; with
+    /// nothing selected it starts at the first.
+    /// </summary>
+    public void CycleNextMarineUnit()
+    {
+        int count = units[0].Count;
+        int start = selectedUnit != null ? units[0].IndexOf(selectedUnit) : -1;
+
+        for (int step = 1; step <= count; step++)
+        {
+            int index = (start + step) % count;
+
+            if (units[0][index] != null && !units[0][index].playerUnitIsDead)
+            {
+                SelectUnitAtIndex(index);
+                return;
+            }
+        }
     }
 
 
@@ -3234,6 +3292,20 @@ public class GameController : TMNController
         }
 
         // update bottom right text
+        if (gm == null)
+        {
+            gm = GameObject.Find("GAME_MAIN").GetComponent<GAME_MAIN>();
+        }
+
+        gm.RefreshActionBarTooltips();
+    }
+
+    /// <summary>
+    /// After a level-up renames a marine, rewrites the bottom-right action bar text, where the
+    /// selected marine's rank and name stand.
+    /// </summary>
+    public void SetSelectedUnitNamePlateText()
+    {
         if (gm == null)
         {
             gm = GameObject.Find("GAME_MAIN").GetComponent<GAME_MAIN>();

@@ -184,7 +184,7 @@ public class ShipDeckSelection : MonoBehaviour
 		if(saveManager.SaveFileExists())
 		{
 			currentMissionLocation = missionManager.GetMissionLocationInSaveFile();
-			if(currentMissionLocation == MissionManager.MissionLocation.Undefined)
+			if(currentMissionLocation == MissionManager.MissionLocation.Null)
 			{
 				allowLaunchMission = false;
 				launchMissionButtonComponent.interactable = false;

@@ -47,7 +47,7 @@ public class SystemListController : MonoBehaviour {
 			shipIsWarping = true;
 
 			// Begin Warp Animation
-			if(targetWarpSystem != GAME_MAIN.WarpSystem.None)
+			if(targetWarpSystem != GAME_MAIN.WarpSystem.Null)
 				gm.AssignNewWarpSystem (targetWarpSystem);
 			ExecuteSystemWarpAnimation ();
 		}

@@ -612,7 +612,7 @@ public class UnitAbilities : MonoBehaviour
 	void UAMedkit()
 	{
 		int[] talentMods = TalentManager.GetTalentModifiers(gc.selectedUnit);
-		int medicalKnowledgeMod = talentMods[(int)TalentManager.Talents.MedicalKnowledge];
+		int medicalKnowledgeMod = talentMods[(int)TalentManager.TalentModifierIndex.FieldMedicHealthRestoreBonus];
 
 		// The MedicalKnowledge talent adds to the base heal, but the message always shows +3.
 		int healAmount = 3 + medicalKnowledgeMod;
@@ -672,7 +672,7 @@ public class UnitAbilities : MonoBehaviour
 	void UAAmmoCrate()
 	{
 		int[] talentMods = TalentManager.GetTalentModifiers(gc.selectedUnit);
-		int passTheAmmoRefillMod = talentMods[(int)TalentManager.Talents.PassTheAmmunition];
+		int passTheAmmoRefillMod = talentMods[(int)TalentManager.TalentModifierIndex.PassTheAmmunitionBonus];
 
 		// With any PassTheAmmunition level above 0, the crate is refilled twice, so up to +40
 		// ammo.
@@ -691,7 +691,7 @@ public class UnitAbilities : MonoBehaviour
 	void UAFragBomb()
 	{
 		int[] talentMods = TalentManager.GetTalentModifiers(gc.selectedUnit);
-		int blastBonusMod = talentMods[(int)TalentManager.Talents.BlastBonus];
+		int blastBonusMod = talentMods[(int)TalentManager.TalentModifierIndex.FragItDamageBonus];
 
 		ExplosionTrigger et = GameObject.Find("_ExplosionHandler").GetComponent<ExplosionTrigger>();
 		et.ThrowFragBombAtTarget(gc.selectedUnit.gameObject);
@@ -850,7 +850,7 @@ public class UnitAbilities : MonoBehaviour
 	void UAHourglass()
 	{
 		int[] talentMods = TalentManager.GetTalentModifiers(gc.selectedUnit);
-		int shiftingSandMod = talentMods[(int)TalentManager.Talents.ShiftingSands];
+		int shiftingSandMod = talentMods[(int)TalentManager.TalentModifierIndex.HourGlassActionDeduction];
 
 		// units[0] is treated as the squad and units[1] as the enemies. The squad is refilled to
 		// max, and each enemy gets 2 plus the ShiftingSands modifier, with no upper cap.
@@ -924,7 +924,7 @@ public class UnitAbilities : MonoBehaviour
 	void UACursedDice()
 	{
 		int[] talentMods = TalentManager.GetTalentModifiers(gc.selectedUnit);
-		int assistMissModifier = talentMods[(int)TalentManager.Talents.Jinx];
+		int assistMissModifier = talentMods[(int)TalentManager.TalentModifierIndex.Jinx];
 
 		if(assistMissModifier != 0)
 		{

@@ -120,7 +120,7 @@ public class WeaponFxPreset : ScriptableObject {
 	/// <param name="max">Max.</param>
 	/// <param name="skew">Skew.</param>
 	/// <param name="bias">Bias.</param>
-	protected float NextSkewedBoundedFloat(float min,float max,float skew,float bias){
+	protected float NextSkewedBoundedFloat(float min,float max,float skew,float bias = 0.0f){
 
 		float range = max - min;
 		float mid = min + range / 2.0f;
