@@ -13,7 +13,11 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine(message); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogException(Exception exception) { Console.WriteLine(exception); }
+        public static void LogException(Exception exception)
+        {
+            var trace = (exception.StackTrace ?? "").Split('\n');
+            Console.WriteLine(exception.GetType().Name + ": " + exception.Message + (trace[0].Length > 0 ? "\n" + trace[0].TrimEnd() : ""));
+        }
         public static void LogException(Exception exception, Object context) { LogException(exception); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }

@@ -1,0 +1,12 @@
+// The firstPersonShooter scene.
+using UnityEngine;
+
+namespace Launcher
+{
+    public static partial class Scenes
+    {
+        static void FirstPersonShooter()
+        {
+        }
+    }
+}

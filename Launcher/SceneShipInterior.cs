@@ -1,0 +1,12 @@
+// The shipInteriorView scene.
+using UnityEngine;
+
+namespace Launcher
+{
+    public static partial class Scenes
+    {
+        static void ShipInterior()
+        {
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Linq;
+using Launcher;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Starts the game as a player does, in a fresh home folder: the Launcher's scene through
+    /// SceneManager.LoadScene, then the Launcher's own commands, with what it prints captured.
+    /// </summary>
+    public abstract class GameTest : IDisposable
+    {
+        protected readonly string Home = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        readonly StringWriter output = new StringWriter();
+        readonly TextWriter console = Console.Out;
+        int read;
+
+        protected GameTest()
+        {
+            Directory.CreateDirectory(Home);
+            Environment.SetEnvironmentVariable("HOME", Home);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Home, ".config"));
+            Console.SetOut(output);
+        }
+
+        /// <summary>Starts the scene, runs the commands and returns what was printed.</summary>
+        protected string Start(string scene, params string[] commands)
+        {
+            Driver.Start(scene);
+            return Play(commands);
+        }
+
+        /// <summary>Runs more commands and returns what they printed.</summary>
+        protected string Play(params string[] commands)
+        {
+            foreach (var c in commands) Driver.Execute(c);
+            var all = output.ToString();
+            var text = all.Substring(read);
+            read = all.Length;
+            return text;
+        }
+
+        /// <summary>The game's file of that name under the home folder, or null.</summary>
+        protected string GameFile(string name)
+        {
+            return Directory.GetFiles(Home, name, SearchOption.AllDirectories).FirstOrDefault();
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(console);
+            try { Directory.Delete(Home, true); } catch (IOException) { }
+        }
+    }
+}
