@@ -16,6 +16,8 @@ namespace Launcher
         /// <summary>Starts the engine on a scene and runs its first frames.</summary>
         public static void Start(string scene)
         {
+            // The engine's player keeps its own files in the user's config folder, so that folder exists.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify));
             EngineLoop.Reset();
             Scenes.RegisterAll();
             SceneManager.LoadScene(scene);

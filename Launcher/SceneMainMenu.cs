@@ -58,12 +58,51 @@ namespace Launcher
             menu.persistCommanderDataPrefab.AddComponent<PersistCommanderData>();
 
             menu.audioVideoPanel = Obj("SetupPanel", canvas, false);
+            Setup(canvas, menu.audioVideoPanel);
 
             var credits = Obj("Credits", canvas);
             Obj<Text>("CreditsText", credits).gameObject.AddComponent<CreditsHandler>();
             var extended = Obj<ExtendedCredits>("ExtendedCredits", credits);
             extended.creditsList = Label("CreditsList", credits, "").gameObject;
             Btn(credits, extended.ToggleCreditsList);
+        }
+
+        /// <summary>The settings screen: its three panels and the managers behind them, which load the
+        /// saved settings at the start.</summary>
+        static void Setup(GameObject canvas, GameObject setupPanel)
+        {
+            var setup = Obj<SetupManager>("SetupManager", setupPanel);
+            foreach (var handler in new UnityEngine.Events.UnityAction[] { setup.OpenAudioVideoPanel, setup.OpenKeybindingPanel, setup.OpenGameplayPanel, setup.CloseSetupPanels })
+                Btn(setupPanel, handler);
+
+            var avm = Obj<AudioVideoManager>("_AudioVideoManager", canvas);
+            setup.audioVideoManager = avm.gameObject;
+            setup.avm = avm;
+            setup.audioVideoPanel = avm.audioVideoPanel = Obj("AudioVideoPanel", setupPanel);
+            foreach (var handler in new UnityEngine.Events.UnityAction[] { avm.NextResolution, avm.PrevResolution, avm.ToggleFullScreen,
+                avm.CycleQualityPreset, avm.CycleTextures, avm.CycleAAFiltering, avm.CycleShadows, avm.ToggleVSync, avm.SaveAndCloseButton, avm.CancelButton })
+                Btn(avm.audioVideoPanel, handler);
+            avm.resolutionText = Label("ResolutionText", avm.audioVideoPanel);
+            avm.cycleQualityPresetTextObject = Label("QualityPresetText", avm.audioVideoPanel).gameObject;
+
+            var keys = Obj<KeybindingManager>("_KeybindingManager", canvas);
+            setup.keybindingPanel = keys.keybindingPanel = Obj("KeybindingPanel", setupPanel, false);
+            keys.assignPopUp = Label("AssignPopUp", keys.keybindingPanel, "Press a key or mouse button").gameObject;
+            keys.assignPopUp.SetActive(false);
+            foreach (var m in typeof(KeybindingManager).GetMethods())
+                if (m.Name.StartsWith("Keybind") || m.Name == "DefaultAllBindings")
+                    Btn(m.Name, keys.keybindingPanel, (UnityEngine.Events.UnityAction)System.Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), keys, m));
+            foreach (var f in typeof(KeybindingManager).GetFields())
+                if (f.FieldType == typeof(Text)) f.SetValue(keys, Label(f.Name, keys.keybindingPanel));
+
+            setup.gameplayPanel = Obj("GameplayPanel", setupPanel, false);
+            var gameplay = Obj<GameplayOptionsManager>("GameplayButtons", canvas);
+            setup.gameplayButtons = gameplay.gameObject;
+            gameplay.gameplayOptionsPanel = setup.gameplayPanel;
+            gameplay.actionCamToggle = Obj<Toggle>("ActionCamToggle", setup.gameplayPanel);
+            gameplay.canvasConstantPixelSizeToggle = Obj<Toggle>("ConstantPixelSizeToggle", setup.gameplayPanel);
+            gameplay.enemyCameraToggle = Obj<Toggle>("EnemyCameraToggle", setup.gameplayPanel);
+            gameplay.actionCamToggle.isOn = gameplay.enemyCameraToggle.isOn = true;
         }
 
         /// <summary>The objects that the scripts of every scene find by name.</summary>

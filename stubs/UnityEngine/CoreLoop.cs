@@ -351,6 +351,9 @@ namespace UnityEngine
             suspendDepth = 0; pendingWake.Clear();
             Time.Reset();
             Input.Reset();
+            Screen.Reset();
+            QualitySettings.Reset();
+            AudioListener.volume = 1f;
             SceneManager.Reset();
         }
     }

@@ -89,6 +89,7 @@ namespace UnityEngine
             new Resolution { width = 1920, height = 1080, refreshRate = 60 },
         };
         static Resolution current = list[list.Length - 1];
+        internal static void Reset() { current = list[list.Length - 1]; fullScreen = true; }
 
         public static int width { get { return current.width; } }
         public static int height { get { return current.height; } }
@@ -114,6 +115,7 @@ namespace UnityEngine
         public static int vSyncCount { get; set; } = 1;
         public static int masterTextureLimit { get; set; }
         public static int antiAliasing { get; set; }
+        internal static void Reset() { level = 5; vSyncCount = 1; masterTextureLimit = 0; antiAliasing = 0; }
     }
 
     // Inspector attributes: only markers here.
