@@ -1,0 +1,72 @@
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MenuTests : GameTest
+    {
+        [Fact]
+        public void NewCampaignWithoutSaveOpensCommanderCreation()
+        {
+            var screen = Start("mainMenu", "wait 1", "click NewCampaign", "show");
+            Assert.Contains("ExecuteNewCampaignGeneration", screen);
+            Assert.Contains("Personality Points", screen);
+            Assert.NotNull(GameFile("LevelScores.bum"));
+        }
+
+        [Fact]
+        public void NewCampaignOverASaveAsksFirstAndCancelHidesTheQuestion()
+        {
+            Start("mainMenu", "wait 1");
+            var saves = Path.GetDirectoryName(GameFile("LevelScores.bum") ?? Path.Combine(Path.GetDirectoryName(GameFile("ConfigVideo.bum")), "Saves", "x"));
+            Directory.CreateDirectory(saves);
+            File.WriteAllText(Path.Combine(saves, "Save.bum"), "");
+            var screen = Play("click NewCampaign", "show");
+            Assert.Contains("overwrites the saved game", screen);
+            Assert.DoesNotContain("ExecuteNewCampaignGeneration", screen);
+            screen = Play("click HideNewOverwritePrompt", "show");
+            Assert.DoesNotContain("overwrites the saved game", screen);
+            screen = Play("click NewCampaign", "click StartNewCampaign", "show");
+            Assert.Contains("ExecuteNewCampaignGeneration", screen);
+        }
+
+        [Fact]
+        public void HighScoresListsRunsHighestFirstAndRewritesTheFileSorted()
+        {
+            Start("mainMenu", "wait 1");
+            var saves = Path.Combine(Path.GetDirectoryName(GameFile("ConfigVideo.bum")), "Saves");
+            Directory.CreateDirectory(saves);
+            File.WriteAllText(Path.Combine(saves, "RunScores.bum"), "120 v1\n45 v1\n300 v2\n");
+            var screen = Play("click HighScores", "show");
+            Assert.Contains("text scoresText: Score\\n00300\\n00120\\n", screen);
+            Assert.Equal("00300 v2\n00120 v1\n00045 v1\n", File.ReadAllText(Path.Combine(saves, "RunScores.bum")).Replace("\r", ""));
+            Assert.DoesNotContain("scoresText", Play("click HighScoresOff", "show"));
+        }
+
+        [Fact]
+        public void CreditsShowTheVersionAndTheListToggles()
+        {
+            var screen = Start("mainMenu", "wait 1", "show");
+            Assert.Contains("(Code/Design)", screen);
+            Assert.Contains("\\nv0.7.9a", screen);
+            Assert.Contains("text CreditsList: Portrait Reference Credits", Play("click ToggleCreditsList", "show"));
+        }
+
+        [Fact]
+        public void QuitEndsTheProgram()
+        {
+            var start = new ProcessStartInfo("dotnet", "Launcher.dll") { RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = System.AppContext.BaseDirectory };
+            start.Environment["HOME"] = Home;
+            start.Environment["XDG_CONFIG_HOME"] = Path.Combine(Home, ".config");
+            using (var game = Process.Start(start))
+            {
+                game.StandardInput.WriteLine("click QuitGame");
+                game.StandardInput.WriteLine("show");
+                game.StandardInput.Flush();
+                Assert.True(game.WaitForExit(30000));
+                Assert.DoesNotContain("scene:", game.StandardOutput.ReadToEnd());
+            }
+        }
+    }
+}
