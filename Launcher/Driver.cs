@@ -109,8 +109,8 @@ namespace Launcher
             if (field == null) { Console.WriteLine("no input field to type into"); return; }
             foreach (char c in text)
             {
-                field.text = field.text + c;
-                field.text = field.text + c;
+                field.TypeCharacter(c);
+                field.TypeCharacter(c);
                 Frames(1);
             }
         }

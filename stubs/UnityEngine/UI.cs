@@ -339,6 +339,7 @@ namespace UnityEngine.UI
         Text m_TextComponent;
         Graphic m_Placeholder;
         bool m_IsFocused;
+        bool m_SelectAll;
         OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
         public OnChangeEvent onValueChanged
@@ -384,6 +385,15 @@ namespace UnityEngine.UI
         {
             if (!IsActive() || !IsInteractable()) return;
             m_IsFocused = true;
+            m_SelectAll = true;
+        }
+
+        /// <summary>A key typed into the field: it replaces the text that focusing the field
+        /// selected, else it is added at the end.</summary>
+        public void TypeCharacter(char c)
+        {
+            text = (m_SelectAll ? string.Empty : m_Text) + c;
+            m_SelectAll = false;
         }
 
         public void DeactivateInputField()

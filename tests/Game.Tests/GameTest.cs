@@ -41,6 +41,21 @@ namespace Game.Tests
             return text;
         }
 
+        /// <summary>Runs the start as its own process with these input lines; returns what it printed.</summary>
+        protected string RunProcess(params string[] lines)
+        {
+            var start = new System.Diagnostics.ProcessStartInfo("dotnet", "Launcher.dll") { RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = AppContext.BaseDirectory };
+            start.Environment["HOME"] = Home;
+            start.Environment["XDG_CONFIG_HOME"] = Path.Combine(Home, ".config");
+            using (var game = System.Diagnostics.Process.Start(start))
+            {
+                foreach (var line in lines) game.StandardInput.WriteLine(line);
+                game.StandardInput.Flush();
+                if (!game.WaitForExit(60000)) game.Kill();
+                return game.StandardOutput.ReadToEnd();
+            }
+        }
+
         /// <summary>The game's file of that name under the home folder, or null.</summary>
         protected string GameFile(string name)
         {

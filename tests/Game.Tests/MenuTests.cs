@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -56,17 +55,7 @@ namespace Game.Tests
         [Fact]
         public void QuitEndsTheProgram()
         {
-            var start = new ProcessStartInfo("dotnet", "Launcher.dll") { RedirectStandardInput = true, RedirectStandardOutput = true, WorkingDirectory = System.AppContext.BaseDirectory };
-            start.Environment["HOME"] = Home;
-            start.Environment["XDG_CONFIG_HOME"] = Path.Combine(Home, ".config");
-            using (var game = Process.Start(start))
-            {
-                game.StandardInput.WriteLine("click QuitGame");
-                game.StandardInput.WriteLine("show");
-                game.StandardInput.Flush();
-                Assert.True(game.WaitForExit(30000));
-                Assert.DoesNotContain("scene:", game.StandardOutput.ReadToEnd());
-            }
+            Assert.DoesNotContain("scene:", RunProcess("click QuitGame", "show"));
         }
     }
 }
