@@ -8,7 +8,7 @@ namespace Launcher
         {
             Register("mainMenu", MainMenu);
             Register("shipInteriorView", ShipInterior);
-            Register("universeView", Universe);
+            Register("universeView", () => { Universe(); PlanetView(); });
             Register("squareTileShipInterior", Tactical);
             Register("shipCombat", ShipCombat);
             Register("corridorShooter", CorridorShooter);

@@ -40,6 +40,8 @@ public class PlanetViewController : MonoBehaviour
 
     float cameraLerpSpeed = 4f;
 
+    void Update() { HandleInput(); }
+
     private void HandleInput()
     {
 
