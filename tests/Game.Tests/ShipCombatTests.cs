@@ -1,0 +1,86 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ShipCombatTests : GameTest
+    {
+        // The game keeps its saves under the settings folder only when that folder exists.
+        public ShipCombatTests() { Directory.CreateDirectory(Path.Combine(Home, ".config")); }
+
+        static string Pips(string ship) { return GameObject.Find(ship + "/ShieldPips").GetComponent<TextMesh>().text; }
+
+        /// <summary>Meets a patrol ship of that type in the galaxy map: the game's own trigger flags
+        /// the ship type and loads shipCombat.</summary>
+        string Encounter(GAME_MAIN.ShipType type)
+        {
+            Start("shipCombat");
+            var patrol = new GameObject("PatrolShip").AddComponent<UniverseShipAIPatrol>();
+            patrol.target = new GameObject("Delhi").transform;
+            patrol.shipType = type;
+            patrol.TriggerCombat();
+            return Play("wait 2", "show");
+        }
+
+        [Fact]
+        public void MeetingAShipBringsThatShipToCombat()
+        {
+            var screen = Encounter(GAME_MAIN.ShipType.RobotGrinder);
+            Assert.Contains("Robot Grinder ship type detected!", screen);
+            Assert.Contains("scene: shipCombat", screen);
+            Assert.NotNull(GameObject.Find("EnemyShip/RobotGrinder"));
+            Assert.Null(GameObject.Find("EnemyShip/AlienShrimp"));
+        }
+
+        [Fact]
+        public void AMissileTakesAShieldPipAfterTheCooldown()
+        {
+            Start("shipCombat", "click LaunchMissile", "wait 2");
+            Assert.Equal("///", Pips("EnemyShip"));
+            Play("click LaunchMissile", "click LaunchMissile", "wait 2");
+            Assert.Equal("//", Pips("EnemyShip"));
+            Assert.Equal("///", Pips("PlayerShip"));
+        }
+
+        [Fact]
+        public void ShieldsToggleOnAndOff()
+        {
+            Start("shipCombat", "click ShieldsUp");
+            var shield = GameObject.Find("PlayerShip/ShieldSphere");
+            Assert.True(shield.GetComponent<MeshRenderer>().enabled);
+            Play("click ShieldsUp");
+            Assert.False(shield.GetComponent<MeshRenderer>().enabled);
+        }
+
+        [Fact]
+        public void BoardingAShipWithoutShieldsStartsTheTacticalMission()
+        {
+            Start("shipCombat");
+            var save = Path.Combine(Directory.GetDirectories(Home, "Saves", SearchOption.AllDirectories).First(), "Save.bum");
+            File.WriteAllText(save, "SaveVersion v0.7.9a\nGameMode 1\nCurrentWarpSystem 0\nMissionIndex 1\nInTacticalField 0\nLevelNumber 1\n"
+                + "LevelDataSeed 5\nLevelDataType 3\nPlayerRunScore 0\nCredits 10\nShipAmmo 10\nPlayerShipXPosition 0\n"
+                + "PlayerShipYPosition 0\nPlayerShipZPosition 0\nMarineRelationships 0\nEND Save\n");
+            Encounter(GAME_MAIN.ShipType.AlienShrimp);
+            var screen = Play("wait 2", "click LaunchMissile", "wait 2", "click LaunchMissile", "wait 2", "click LaunchMissile", "wait 2", "show");
+            Assert.Equal("", Pips("EnemyShip"));
+            Assert.Contains("BoardShip", screen);
+            Assert.DoesNotContain("Exception", screen);
+            screen = Play("click BoardShip", "wait 4", "show");
+            Assert.Contains("scene: squareTileShipInterior", screen);
+            Assert.Contains("InTacticalField 1", File.ReadAllText(save));
+            Assert.Contains("LevelDataType 4", File.ReadAllText(save));
+            Assert.Equal(GAME_MAIN.ShipType.AlienShrimp, GameObject.Find("_ShipCombatType").GetComponent<ShipCombatTypeParam>().shipType);
+        }
+
+        [Fact]
+        public void AMissileAtAShipWithoutShieldsDestroysIt()
+        {
+            var screen = Start("shipCombat", "wait 2.1", "click LaunchMissile", "wait 2", "click LaunchMissile", "wait 2", "click LaunchMissile", "wait 2",
+                "click LaunchMissile", "wait 2", "show");
+            Assert.Null(GameObject.Find("EnemyShip"));
+            Assert.Contains("buttons: LaunchMissile, ShieldsUp, Withdraw\n", screen);
+        }
+    }
+}
