@@ -24,7 +24,7 @@ public class GalaxyShipControl : MonoBehaviour {
 	private bool isCombatTriggered;
 	public GameObject sceneTransitionOutObject;
 	private SceneTransitionOut sceneTransition;
-	private bool allowShipCombat;
+	private bool allowShipCombat = true;
 
 	public AudioClip warpDrivePowerUpSFX;
 	public AudioClip warpDrivePowerDownSFX;

@@ -7,8 +7,6 @@ namespace Game.Tests
 {
     public class ShipCombatTests : GameTest
     {
-        // The game keeps its saves under the settings folder only when that folder exists.
-        public ShipCombatTests() { Directory.CreateDirectory(Path.Combine(Home, ".config")); }
 
         static string Pips(string ship) { return GameObject.Find(ship + "/ShieldPips").GetComponent<TextMesh>().text; }
 

@@ -8,9 +8,6 @@ namespace Game.Tests
     /// <summary>The side modes: corridor shooter, first-person demo, FX bench, planet view, screenshots.</summary>
     public class SideTests : GameTest
     {
-        // .NET gives no ApplicationData folder for a home without .config, and the game then writes at "/".
-        public SideTests() { Directory.CreateDirectory(Path.Combine(Home, ".config")); }
-
         static string Repeat(string command, int times) { return string.Join("\n", Enumerable.Repeat(command, times)); }
 
         void Run(string lines) { foreach (var c in lines.Split('\n')) Play(c); }
