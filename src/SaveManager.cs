@@ -2058,7 +2058,7 @@ public class SaveManager : FileManager
             unitAbility3 = GetIntValueFromString(splitFileLines[keyIndex]);
 
             //skip the marine actions and the armor name line to reach each armor index line
-            keyIndex += 41;
+            keyIndex += 42;
             headArmorIndex = GetIntValueFromString(splitFileLines[keyIndex]);
 
             // Each armour part takes six lines in GetArmorStringToFile: name, callsign/index, R,
@@ -2201,7 +2201,6 @@ public class SaveManager : FileManager
             }
 
             InitializeGameMain();
-            game_main.SetDefaultValues();
             game_main.InitializeMarineRelationships(newMarineRoster);
 
             GameObject menuButtons = GameObject.Find("_Ship_Menu_Buttons");
