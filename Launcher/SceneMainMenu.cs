@@ -45,6 +45,12 @@ namespace Launcher
             cc.givenNameInputField = Field("GivenNameInputField", cc.gameObject);
             cc.callsignInputField = Field("CallsignInputField", cc.gameObject);
             cc.surNameInputField = Field("SurNameInputField", cc.gameObject);
+            foreach (var field in new[] { cc.givenNameInputField, cc.callsignInputField, cc.surNameInputField })
+            {
+                var keepUp = field.gameObject.AddComponent<InputFieldController>();
+                keepUp.inputField = field;
+                keepUp.inputText = field.textComponent;
+            }
             cc.givenNameText = cc.givenNameInputField.textComponent;
             cc.callsignText = cc.callsignInputField.textComponent;
             cc.surnameText = cc.surNameInputField.textComponent;

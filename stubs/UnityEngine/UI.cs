@@ -330,8 +330,15 @@ namespace UnityEngine.UI
     /// (and the placeholder only while it is empty) and raises onValueChanged with the new text.
     /// The start types into the selected field by setting text a character at a time.
     /// </summary>
-    public class InputField : Selectable
+    public class InputField : Selectable, IPointerClickHandler
     {
+        /// <summary>A click selects the field and focuses it for typing.</summary>
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            Select();
+            ActivateInputField();
+        }
+
         [Serializable]
         public class OnChangeEvent : UnityEvent<string> { }
 

@@ -30,6 +30,35 @@ namespace Game.Tests
             Assert.Contains("ExecuteNewCampaignGeneration", screen);
         }
 
+        string Save() { return File.ReadAllText(GameFile("Save.bum")); }
+
+        [Fact]
+        public void CommanderCreatedIsTheFirstMarineOfTheNewCampaign()
+        {
+            Start("mainMenu", "wait 1", "click NewCampaign", "click CycleClass", "click CycleGameMode", "click CycleGameMode",
+                "click IncreaseWill", "click GivenNameInputField", "type Ada", "click SurNameInputField", "type Quill",
+                "click ExecuteNewCampaignGeneration", "wait 3");
+            Assert.Contains("scene: shipInteriorView", Play("show"));
+            var save = Save();
+            Assert.Contains("GameMode 3\n", save);
+            Assert.Contains("MarineData 4\nmarine 0\nclass 1\n", save);
+            Assert.Contains("givenName Ada\nsurName Quill\n", save);
+            Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(save, "^givenName ", System.Text.RegularExpressions.RegexOptions.Multiline).Count);
+            Assert.NotNull(GameFile("Save.bumbackup"));
+        }
+
+        [Fact]
+        public void ContinueLoadsTheSavedShipAndRefusesAnOlderSave()
+        {
+            Start("mainMenu", "wait 1", "click NewCampaign", "click ExecuteNewCampaignGeneration", "wait 3", "click QuitToMainMenu", "wait 1");
+            var credits = System.Text.RegularExpressions.Regex.Match(Save(), "^Credits .*$", System.Text.RegularExpressions.RegexOptions.Multiline).Value;
+            Assert.Contains("scene: shipInteriorView", Play("click LoadGame", "wait 3", "show"));
+            Assert.Contains(credits, Save());
+            Play("click QuitToMainMenu", "wait 1");
+            File.WriteAllText(GameFile("Save.bum"), Save().Replace("SaveVersion v", "SaveVersion old"));
+            Assert.Contains("scene: mainMenu", Play("click LoadGame", "wait 3", "show"));
+        }
+
         [Fact]
         public void HighScoresListsRunsHighestFirstAndRewritesTheFileSorted()
         {

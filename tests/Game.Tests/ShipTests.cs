@@ -7,7 +7,6 @@ namespace Game.Tests
 {
     public class ShipTests : GameTest
     {
-        public ShipTests() { Directory.CreateDirectory(Path.Combine(Home, ".config")); }
 
         string NewCampaign(params string[] commands)
         {
