@@ -125,12 +125,15 @@ namespace Launcher
             return fields.FirstOrDefault(f => f.isFocused) ?? fields.FirstOrDefault();
         }
 
-        /// <summary>The screen: the scene's name, each active Text and the active buttons.</summary>
+        /// <summary>The screen: the scene's name, each active Text and TextMesh and the active buttons.</summary>
         public static void Show()
         {
             Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
             foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>())
                 if (t.isActiveAndEnabled && !string.IsNullOrEmpty(t.text))
+                    Console.WriteLine("text " + t.gameObject.name + ": " + t.text.Replace("\n", "\\n"));
+            foreach (var t in UnityEngine.Object.FindObjectsOfType<TextMesh>())
+                if (t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text))
                     Console.WriteLine("text " + t.gameObject.name + ": " + t.text.Replace("\n", "\\n"));
             var buttons = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.isActiveAndEnabled).Select(b => b.gameObject.name);
             Console.WriteLine("buttons: " + string.Join(", ", buttons));
