@@ -595,10 +595,13 @@ public class GAME_MAIN : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The galaxy map has no marine objects, so the roster size comes from the save.
+    /// </summary>
     public void RecruitMarineFromUniverseScene()
     {
         Text recruitErrorText = recruitMarineErrorText.GetComponent<Text>();
-        int rosterCount = GameObject.Find("_PlayerUnits").transform.childCount;
+        int rosterCount = sm.GetIntegerValueByName("MarineData");
 
         if (credits >= recruitMarineCost)
         {

@@ -197,7 +197,7 @@ public class SaveManager : FileManager
     /// <summary>
     /// Returns 0 when the save is missing or its version does not match.
     /// </summary>
-    private int GetIntegerValueByName(string name)
+    public int GetIntegerValueByName(string name)
     {
         if(CheckSaveFile() == true)
         {

@@ -473,7 +473,7 @@ public class UniverseController : MonoBehaviour
 	// Recruit a marine
 	public void RecruitMarineButton()
 	{
-		gameMain.RecruitMarine();
+		gameMain.RecruitMarineFromUniverseScene();
 	}
 
 	// Based on current mission location from save file, move player spaceship

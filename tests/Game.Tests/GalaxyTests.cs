@@ -90,6 +90,16 @@ namespace Game.Tests
             Assert.Equal(new[] { "shipInteriorView" }, loaded);
         }
 
+        [Fact]
+        public void RecruitingFromTheMapSaysWhatStopsIt()
+        {
+            Open(credits: 4999);
+            Assert.Contains("text RecruitMarineErrorText: Need 5000 credits to recruit!", Play("click RecruitMarineButton", "show"));
+            Assert.DoesNotContain("RecruitMarineErrorText", Play("wait 3", "show"));
+            Open(credits: 9000, marines: 6);
+            Assert.Contains("text RecruitMarineErrorText: Max of 6 marines reached!", Play("click RecruitMarineButton", "show"));
+        }
+
         /// <summary>A planet the player holds shows so, offers no orbit, and the briefing counts its beam.</summary>
         [Fact]
         public void AFreedPlanetIsPlayerControlled()
