@@ -65,15 +65,12 @@ namespace Launcher
             uc.memikVoxLabel = label; uc.MemikVoxOrbitInfoPanel = panel;
             uc.kadoHel = Target("KadoHel", 40f, -20f, canvas, out label, out panel);
             uc.kadoHelLabel = label; uc.kadoHelOrbitInfoPanel = panel;
-            uc.spaceStation = Target("SpaceStation", 0f, 40f, canvas, out label, out panel);
+            uc.spaceStation = Target("SpaceStation", 0f, 40f, canvas, out label, out panel, "Space Station");
             uc.spaceStationLabel = label; uc.SpaceStationOrbitInfoPanel = panel;
-            label.GetComponent<TextMesh>().text = "Space Station";
-            uc.derelictAlienShip = Target("DerelictAlienShip", -70f, 0f, canvas, out label, out panel);
+            uc.derelictAlienShip = Target("DerelictAlienShip", -70f, 0f, canvas, out label, out panel, "Derelict Alien Ship");
             uc.derelictAlienShipLabel = label; uc.DerelictAlienShipOrbitInfoPanel = panel;
-            label.GetComponent<TextMesh>().text = "Derelict Alien Ship";
-            uc.derelictRobotShip = Target("DerelictRobotShip", 70f, 0f, canvas, out label, out panel);
+            uc.derelictRobotShip = Target("DerelictRobotShip", 70f, 0f, canvas, out label, out panel, "Derelict Robot Ship");
             uc.derelictRobotShipLabel = label; uc.DerelictRobotShipOrbitInfoPanel = panel;
-            label.GetComponent<TextMesh>().text = "Derelict Robot Ship";
             foreach (var derelict in new[] { uc.derelictAlienShip, uc.derelictRobotShip })
             {
                 derelict.AddComponent<Rigidbody>();
@@ -108,19 +105,19 @@ namespace Launcher
             Btn(hud, systems.WarpToGarkoddSystem);
             Btn(hud, systems.WarpToTiorenSystem);
 
-            foreach (var point in new[] { "North", "South", "East", "West" })
-            {
-                var v = point == "North" ? Vector3.up : point == "South" ? Vector3.down : point == "East" ? Vector3.right : Vector3.left;
+            foreach (var (point, v) in new[] { ("North", Vector3.up), ("South", Vector3.down), ("East", Vector3.right), ("West", Vector3.left) })
                 Obj("Space_" + point).transform.position = v * 30f + new Vector3(0f, 0f, 25f);
-            }
         }
 
-        /// <summary>An orbit target at (x, y) on the map's plane, its label and its info panel.</summary>
-        static GameObject Target(string name, float x, float y, GameObject canvas, out GameObject label, out GameObject panel)
+        /// <summary>An orbit target at (x, y) on the map's plane, its label (the planets' are written by the
+        /// controller) and its info panel.</summary>
+        static GameObject Target(string name, float x, float y, GameObject canvas, out GameObject label, out GameObject panel, string text = "")
         {
             var target = Obj(name);
             target.transform.position = new Vector3(x, y, 25f);
-            label = Obj<TextMesh>(name + "Label").gameObject;
+            var mesh = Obj<TextMesh>(name + "Label");
+            mesh.text = text;
+            label = mesh.gameObject;
             label.transform.position = new Vector3(x, y - 6f, 25f);
             panel = Obj<Button>(name + "OrbitInfoPanel", canvas, false).gameObject;
             return target;
