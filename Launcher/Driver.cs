@@ -45,6 +45,18 @@ namespace Launcher
             int space = line.IndexOf(' ');
             string verb = space < 0 ? line : line.Substring(0, space);
             string rest = space < 0 ? "" : line.Substring(space + 1);
+            try { Run(verb, rest); }
+            catch (Exception e)
+            {
+                // The engine logs what a handler throws and goes on with the next frame.
+                EngineLoop.Exceptions.Add(e);
+                Debug.LogException(e);
+            }
+            return verb != "quit" && !EngineLoop.QuitRequested;
+        }
+
+        static void Run(string verb, string rest)
+        {
             switch (verb)
             {
                 case "click": Click(rest); break;
@@ -52,10 +64,9 @@ namespace Launcher
                 case "type": Type(rest); break;
                 case "wait": Frames((int)Math.Ceiling(float.Parse(rest, CultureInfo.InvariantCulture) / EngineLoop.FrameStep)); break;
                 case "show": Show(); break;
-                case "quit": return false;
+                case "quit": break;
                 default: Console.WriteLine("unknown command: " + verb); break;
             }
-            return !EngineLoop.QuitRequested;
         }
 
         static void Click(string args)

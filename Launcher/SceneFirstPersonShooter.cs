@@ -67,10 +67,14 @@ namespace Launcher
 
         static GameObject Planet(string name, float x, GameObject canvas, out GameObject label, out GameObject small)
         {
-            var planet = Obj(name.Replace(" ", ""));
-            planet.transform.position = new Vector3(x, 0f, 0f);
-            label = Label(planet.name + "Label", canvas, name).gameObject;
-            small = Label(planet.name + "LabelSmall", canvas, name + " (orbit)").gameObject;
+            var planet = GameObject.Find(name.Replace(" ", ""));
+            if (planet == null)
+            {
+                planet = Obj(name.Replace(" ", ""));
+                planet.transform.position = new Vector3(x, 0f, 0f);
+            }
+            label = Label(planet.name + "ViewLabel", canvas, name).gameObject;
+            small = Label(planet.name + "ViewLabelSmall", canvas, name + " (orbit)").gameObject;
             small.SetActive(false);
             return planet;
         }

@@ -11,7 +11,6 @@ namespace Game.Tests
     {
         readonly List<string> loaded = new List<string>();
 
-        public GalaxyTests() { Directory.CreateDirectory(Path.Combine(Home, ".config")); }
 
         class SavePath : FileManager { public string Get() { return GetSaveFileCompletePath(); } }
 

@@ -18,7 +18,7 @@ namespace Game.Tests
 
         protected GameTest()
         {
-            Directory.CreateDirectory(Home);
+            Directory.CreateDirectory(Path.Combine(Home, ".config"));
             Environment.SetEnvironmentVariable("HOME", Home);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Home, ".config"));
             Console.SetOut(output);

@@ -72,12 +72,12 @@ namespace Game.Tests
         public void PlanetViewFliesToPlanetsAndLaunchesCapsules()
         {
             var screen = Start("universeView", "key Alpha1", "wait 2", "show");
-            Assert.Contains("text MandrakeMoonLabelSmall:", screen);
-            Assert.DoesNotContain("text ScredMinorLabel:", screen);
+            Assert.Contains("text MandrakeMoonViewLabelSmall:", screen);
+            Assert.DoesNotContain("text ScredMinorViewLabel:", screen);
             var cam = GameObject.Find("PlanetCamera").transform;
-            Assert.True(Vector3.Distance(cam.position, new Vector3(-30f, 0f, -15f)) < 0.1f);
+            Assert.True(Vector3.Distance(cam.position - GameObject.Find("MandrakeMoon").transform.position, new Vector3(0f, 0f, -15f)) < 0.1f);
             Play("key Alpha2", "wait 2");
-            Assert.True(Vector3.Distance(cam.position, new Vector3(-10f, 0f, -25f)) < 0.1f);
+            Assert.True(Vector3.Distance(cam.position - GameObject.Find("ScredMinor").transform.position, new Vector3(0f, 0f, -25f)) < 0.1f);
             Play("key Space");
             Assert.Equal(4, Object.FindObjectsOfType<CapsuleLaunch>().Length);
             Assert.NotNull(GameObject.Find("currentDetonator(Clone)"));
