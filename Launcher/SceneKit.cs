@@ -144,15 +144,16 @@ namespace Launcher
             if (type == typeof(GameObject))
             {
                 var go = Obj(name, owner);
+                if (inPrefab) EngineLoop.MakePrefab(go);
                 if (name.ToLowerInvariant().Contains("text")) go.AddComponent<Text>();
                 return go;
             }
-            if (type == typeof(Transform)) return Obj(name, owner).transform;
+            if (type == typeof(Transform)) return (inPrefab ? EngineLoop.MakePrefab(Obj(name, owner)) : Obj(name, owner)).transform;
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.Assembly == engine && !type.IsAbstract)
                 {
-                    var c = Obj(name, owner).AddComponent(type);
+                    var c = (inPrefab ? EngineLoop.MakePrefab(Obj(name, owner)) : Obj(name, owner)).AddComponent(type);
                     var field = c as InputField;
                     if (field != null) field.textComponent = Label("Text", field.gameObject);
                     return c;

@@ -1,5 +1,10 @@
-// The squareTileShipInterior scene.
+// The squareTileShipInterior scene: the level generator with its node, wall, door, floor and
+// clutter prefabs, the fog of war, GAME_MAIN with the grid controller, spawner and enemy turn, the
+// managers the tactical scripts find by name, the canvases, the camera rig, and the unit and
+// pickup prefabs.
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Launcher
 {
@@ -7,6 +12,217 @@ namespace Launcher
     {
         static void Tactical()
         {
+            var cam = Camera();
+            cam.AddComponent<CameraOrbit>();
+            cam.transform.position = new Vector3(32f, 12f, 22f);
+            cam.transform.LookAt(new Vector3(32f, 0f, 32f));
+            EventSystemObject();
+            Common();
+            var canvas = Obj<Canvas>("Canvas").gameObject;
+            Obj<Canvas>("TertiaryCanvas");
+            var quinary = Obj<Canvas>("QuinaryCanvas").gameObject;
+            var side = quinary.AddComponent<SidePanelController>();
+            side.sidePanels = new GameObject[4];
+            side.sideUnitInfoPanelUI = new UnitInfoPanelUI[4];
+            side.sidePanelsUnitInfoPanelUITargetFollow = new UnitInfoPanelUITargetFollow[4];
+            for (int i = 0; i < 4; i++)
+            {
+                var panel = Obj<Image>("SidePanel" + i, quinary).gameObject;
+                side.sidePanels[i] = panel;
+                side.sideUnitInfoPanelUI[i] = panel.AddComponent<UnitInfoPanelUI>();
+                side.sideUnitInfoPanelUI[i].canvas = quinary.GetComponent<Canvas>();
+                var follow = side.sidePanelsUnitInfoPanelUITargetFollow[i] = panel.AddComponent<UnitInfoPanelUITargetFollow>();
+                follow.healthPips = Pips("HealthPip", panel);
+                follow.armorPips = Pips("ArmorPip", panel);
+                follow.attackPips = Pips("AttackPip", panel);
+                follow.actionCounter = Label("ActionCounter", panel).gameObject;
+            }
+            var pivot = Obj<CameraMove>("CamPivot");
+
+            var mapNav = Obj<MapNav>("MapNav");
+            var masterGo = Obj("MasterObject");
+            var game = Obj("GAME_MAIN");
+            game.AddComponent<GAME_MAIN>();
+            var gc = game.AddComponent<GameController>();
+            var fow = Obj<FOWSystem>("FoW").gameObject;
+
+            var spawner = game.AddComponent<UnitSpawner>();
+            game.AddComponent<EnemyController>();
+            game.AddComponent<DialogueManager>();
+            game.AddComponent<MarineRelationshipEventHandler>();
+            var tips = game.AddComponent<TooltipManager>();
+            tips.tooltipPanel = Obj("TooltipPanel", canvas);
+            tips.tooltipText = Label("TooltipText", tips.tooltipPanel);
+            tips.selectedUnitNameText = Label("SelectedUnitNameText", canvas);
+            gc.masterObject = masterGo;
+            gc.useTurns = gc.combatOn = true;
+            var tec = Obj<TacticalElementControl>("TacticalElementControl", canvas);
+            gc.tacticalElementControl = tec.gameObject;
+            tec.attackButton = Btn(tec.gameObject, tec.AttackButton).gameObject;
+            tec.attackDefaultButton = Btn(tec.gameObject, tec.AttackDefaultButton).gameObject;
+            tec.itemsButton = Btn(tec.gameObject, tec.ItemsButton).gameObject;
+            tec.defendButton = Btn(tec.gameObject, tec.DefendButton).gameObject;
+            tec.skillsButton = Btn(tec.gameObject, tec.SkillsButton).gameObject;
+            foreach (Transform b in tec.transform) b.gameObject.AddComponent<TacticalTargetTracker>();
+            gc.selectionMarker = Obj<SelectionIndicator>("SelectionIndicator");
+            gc.attackRangeMarker = Obj<RadiusMarker>("RadiusMarker");
+            gc.camPivot = pivot.gameObject;
+            gc.fow = fow;
+            gc.activeTalentsPanel = Obj<ActiveTalentTooltips>("ActiveTalentsPanel", canvas).gameObject;
+            gc.enemyTurnEffectObject = Label("EnemyTurnEffect", canvas).gameObject;
+            gc.enemyTurnEffectObject.AddComponent<EnemyTurnEffect>();
+            gc.playerTurnEffectObject = Label("PlayerTurnEffect", canvas).gameObject;
+            gc.playerTurnEffectObject.AddComponent<PlayerTurnEffect>();
+            var armour = game.AddComponent<ArmourManager>();
+            armour.bones = new ArmourManager.Bones();
+            armour.characterName = "";
+            armour.armorPrefabList = new GameObject[50];
+            var classes = new[] { "Leader", "Scout", "Grenadier", "Support", "Engineer" };
+            var pieces = new[] { "Helmet", "Chestplate", "Vambraces", "Leggings", "Pack" };
+            var kinds = new[] { ModularArmourSet.ArmourTypes.head, ModularArmourSet.ArmourTypes.torso, ModularArmourSet.ArmourTypes.arms, ModularArmourSet.ArmourTypes.legs, ModularArmourSet.ArmourTypes.pack };
+            for (int i = 0; i < 50; i++)
+            {
+                var callsign = classes[i % 25 / 5] + "_" + pieces[i % 5] + (i < 25 ? "" : "_T2");
+                var piece = Prefab(callsign);
+                var set = piece.AddComponent<ModularArmourSet>();
+                set.armourType = kinds[i % 5];
+                set.armourPieces = new ArmourPiece[0];
+                piece.AddComponent<ArmorLoadout>().callsign = callsign;
+                armour.armorPrefabList[i] = piece;
+            }
+            var ammo = Obj<AmmoBarTween>("AmmoFill", canvas).gameObject;
+            gc.ammoFill = ammo;
+            Find<SaveManager>().ammoFillObject = ammo;
+            Find<SaveManager>().enemyUnitsTransform = (spawner._EnemyUnits = Obj("_EnemyUnits")).transform;
+
+            Obj<MissionManager>("_MissionManager").saveManagerObject = GameObject.Find("_SaveManager");
+            var pickups = Obj<PickupSpawner>("_PickupSpawner");
+            pickups.masterObject = masterGo;
+            foreach (var name in new[] { "alienTabletPickup", "alienToolPickup", "alienTubePickup", "woodenChestPickup", "alienMerchantPickup" })
+            {
+                var p = Prefab(name);
+                p.AddComponent<PickupBehavior>();
+                p.AddComponent<BoxCollider>();
+                typeof(PickupSpawner).GetField(name).SetValue(pickups, p);
+            }
+            Obj("_DoorHandler");
+            Obj<ExplosionTrigger>("_ExplosionHandler");
+            Obj("_PlayerUnits");
+            Obj<TacticalButtoncControls>("_ASID_Button_Control");
+            Obj<ResourceLoader>("_ResourceLoader");
+            Obj<InventoryManager>("_InventoryManager").configManagerObject = GameObject.Find("_ConfigManager");
+            var bar = Obj<ActionBarAdjuster>("ActionBarPanel", canvas);
+            for (int i = 0; i < bar.abilityIcons.Length; i++) bar.abilityIcons[i] = Obj<Image>("AbilityIcon" + i, bar.gameObject).gameObject;
+            var dialogue = game.GetComponent<DialogueManager>();
+            dialogue.canvas = canvas;
+            dialogue.dialoguePrefab = Prefab("SpeechBalloon");
+            var balloon = dialogue.dialoguePrefab.AddComponent<DialogueBoxFollow>();
+            balloon.dialoguePanel = Part("DialoguePanel", dialogue.dialoguePrefab);
+            balloon.dialoguePanel.AddComponent<Image>();
+            balloon.dialogueText = Part("DialogueText", balloon.dialoguePanel);
+            balloon.dialogue = balloon.dialogueText.AddComponent<Text>();
+            var log = Obj<TacticalEventLog>("TacticalEventLog", canvas);
+            log.logBackpanel = Obj("TacticalEventLogBackpanel", canvas);
+            log.logText = Label("TacticalEventLogText", log.logBackpanel);
+
+            weapons = new GameObject[20];
+            for (int i = 0; i < weapons.Length; i++)
+            {
+                weapons[i] = Prefab("Weapon" + i);
+                weapons[i].AddComponent<MeshRenderer>();
+                weapons[i].AddComponent<WeaponLoadout>().callsign = InventoryManager.GetWeaponCallsignByIndex(i);
+            }
+            overlay = Prefab("UnitInfoOverlay");
+            overlay.AddComponent<TextMesh>();
+            overlay.AddComponent<CameraBillboardBehavior>();
+            Part("ResourcePanel", overlay).AddComponent<ResourcePanel>();
+            var units = new GameObject[15];
+            for (int i = 0; i < units.Length; i++) units[i] = UnitPrefab(i);
+            spawner.marinePrefabs = units;
+            gc.unitFabs = units;
+            // Last, so that the scripts it loads the save into have started.
+            var master = masterGo.AddComponent<LevelGenerator>();
+            master.map = mapNav;
+            master.saveManagerObject = GameObject.Find("_SaveManager");
+            masterGo.AddComponent<TacticalFieldInit>();
+            var node = Prefab("node");
+            node.AddComponent<TileNode>();
+            node.AddComponent<BoxCollider>();
+            node.AddComponent<AudioSource>();
+            master.nodePrefab = node;
+            var wall = Prefab("WallTile");
+            wall.AddComponent<BoxCollider>();
+            var door = Prefab("DoorTile");
+            door.tag = "Door";
+            door.AddComponent<BoxCollider>();
+            door.AddComponent<AudioSource>();
+            door.AddComponent<DoorHandler>();
+            var floor = Prefab("FloorTile");
+            var clutter = Prefab("Clutter");
+            clutter.AddComponent<BoxCollider>();
+            foreach (var f in typeof(LevelGenerator).GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (f.FieldType == typeof(GameObject[])) f.SetValue(master, new[] { clutter });
+                else if (f.FieldType != typeof(GameObject) || f.Name == "nodePrefab" || f.Name.EndsWith("Object")) continue;
+                else if (f.Name.EndsWith("DoorTile")) f.SetValue(master, door);
+                else if (f.Name.Contains("Wall") || f.Name.EndsWith("PillarTile") || f.Name == "blackCube") f.SetValue(master, wall);
+                else f.SetValue(master, floor);
+            }
+            Obj("_DungeonGeneratorObject");
+            Obj<CombineChildren>("_FloorObjects");
+            Obj<CombineChildren>("_EnvironmentObjects");
+            Obj("_DoorObjects");
+            Obj("_ClutterObjects");
+            master.myFOWSystem = fow;
+        }
+
+        static GameObject[] weapons;
+        static GameObject overlay;
+
+        static GameObject[] Pips(string name, GameObject parent)
+        {
+            var pips = new GameObject[11];
+            for (int i = 0; i < pips.Length; i++) pips[i] = Obj<Image>(name + i, parent).gameObject;
+            return pips;
+        }
+
+        /// <summary>A child of a prefab, itself part of the asset.</summary>
+        static GameObject Part(string name, GameObject prefab)
+        {
+            return EngineLoop.MakePrefab(Obj(name, prefab));
+        }
+
+        /// <summary>A marine (classes 0-4) or an enemy (5 and up) as UnitSpawner instantiates it.</summary>
+        static GameObject UnitPrefab(int index)
+        {
+            bool marine = index < 5;
+            var go = Prefab(marine ? "Marine" + index : "Enemy" + index);
+            go.tag = marine ? "Player" : "Enemy";
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<AudioSource>();
+            go.AddComponent<Animation>();
+            var unit = go.AddComponent<Unit>();
+            unit.unitObject = go;
+            unit.playerSide = marine ? 1 : 2;
+            unit.marineClass = index;
+            go.AddComponent<UnitClass>();
+            go.AddComponent<UnitAbilities>();
+            go.AddComponent<TalentManager>();
+            go.AddComponent<WeaponLoadout>();
+            if (marine)
+            {
+                var wm = go.AddComponent<WeaponManager>();
+                wm.prefabWeapons = weapons;
+                var am = go.AddComponent<ArmourManager>();
+                am.bones = new ArmourManager.Bones();
+                am.characterName = "";
+                Part("SM2_Marine_Skeleton", go).AddComponent<Animation>();
+            }
+            else go.AddComponent<EnemyController>().enemyType = (EnemyController.EnemyType)index;
+            unit.fowRevealer = Part("FOWRevealer", go);
+            unit.fowRevealer.AddComponent<FOWRevealer>();
+            unit.unitInfoOverlayObject = overlay;
+            return go;
         }
     }
 }

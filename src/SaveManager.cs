@@ -2058,7 +2058,7 @@ public class SaveManager : FileManager
             unitAbility3 = GetIntValueFromString(splitFileLines[keyIndex]);
 
             //skip the marine actions and the armor name line to reach each armor index line
-            keyIndex += 41;
+            keyIndex += 42;
             headArmorIndex = GetIntValueFromString(splitFileLines[keyIndex]);
 
             // Each armour part takes six lines in GetArmorStringToFile: name, callsign/index, R,
