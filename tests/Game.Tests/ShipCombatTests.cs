@@ -68,8 +68,9 @@ namespace Game.Tests
             screen = Play("click BoardShip", "wait 4", "show");
             Assert.Contains("scene: squareTileShipInterior", screen);
             Assert.Contains("InTacticalField 1", File.ReadAllText(save));
-            Assert.Contains("LevelDataType 4", File.ReadAllText(save));
-            Assert.Equal(GAME_MAIN.ShipType.AlienShrimp, GameObject.Find("_ShipCombatType").GetComponent<ShipCombatTypeParam>().shipType);
+            Play("wait 1");
+            Assert.Contains("LevelDataType " + (int)LevelGenerator.LevelType.alienShipInterior + "\n", File.ReadAllText(save).Replace("\r", ""));
+            Assert.Null(GameObject.Find("_ShipCombatType"));
         }
 
         [Fact]
