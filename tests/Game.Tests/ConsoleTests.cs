@@ -68,6 +68,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TacticalCheatsWorkOnTheGridOnly()
+        {
+            Assert.EndsWith("\\nplayerwin", Typed("playerwin").Split("OutputText: ")[1].Split('\n')[0]);
+            ToTheGrid();
+            Assert.Contains("Turn Event:", Play("key BackQuote", "type turnevent", "key Return", "wait 3", "show"));
+            Play("type alphasquad", "key Return");
+            Assert.All(Object.FindObjectOfType<GameController>().units[0], u => Assert.True(u.health > 999));
+            Assert.Contains("Level 1 of 3 cleared!", Play("type playerwin", "key Return", "wait 3", "show"));
+        }
+
+        [Fact]
+        public void SaveLoadTestCyclesBetweenTheMenuAndTheGridUntilStopped()
+        {
+            ToTheGrid();
+            var cycles = Start("mainMenu", "wait 1", "key BackQuote", "type sslt", "key Return", "wait 12");
+            Assert.Contains("saveLoadCyclesTested = 1", cycles);
+            cycles = Play("type stopsaveloadtest", "key Return", "wait 25", "show");
+            Assert.DoesNotContain("saveLoadCyclesTested = 3", cycles);
+            Assert.Contains("scene: mainMenu", cycles);
+        }
+
+        [Fact]
         public void QEndsTheProgram()
         {
             Assert.DoesNotContain("scene:", RunProcess("wait 1", "key BackQuote", "type q", "key Return", "show"));

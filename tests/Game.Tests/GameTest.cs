@@ -41,6 +41,13 @@ namespace Game.Tests
             return text;
         }
 
+        /// <summary>A new campaign from the main menu, a mission chosen in orbit and launched: the grid.</summary>
+        protected string ToTheGrid()
+        {
+            return Start("mainMenu", "wait 1", "click NewCampaign", "click ExecuteNewCampaignGeneration", "wait 3", "click GalaxyMap", "wait 3",
+                "click ScredMinor", "wait 4", "click EnterOrbit", "wait 4", "click LaunchMission", "wait 8");
+        }
+
         /// <summary>Runs the start as its own process with these input lines; returns what it printed.</summary>
         protected string RunProcess(params string[] lines)
         {

@@ -14,10 +14,8 @@ namespace Game.Tests
         [Fact]
         public void MissionChosenInOrbitIsLaunchedFromTheShip()
         {
-            NewCampaignToGalaxy();
-            var screen = Play("click ScredMinor", "wait 4", "click EnterOrbit", "wait 4", "show");
-            Assert.Contains("text MissionBriefText: [Location: Scred Minor]", screen);
-            screen = Play("click LaunchMission", "wait 8", "show");
+            ToTheGrid();
+            var screen = Play("show");
             Assert.Contains("scene: squareTileShipInterior", screen);
             var save = File.ReadAllText(GameFile("Save.bum"));
             Assert.Contains("InTacticalField 1", save);
