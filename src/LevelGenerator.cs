@@ -1183,13 +1183,13 @@ public class LevelGenerator : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Rejection-samples until a cell passes every test, and never returns (0, 0). Random.Range
-	/// with ints excludes the upper bound, so with 64 the candidates are 1 to 61 and all eight
-	/// neighbours stay in bounds. If no cell qualifies, this loop does not end.
+	/// Rejection-samples until a cell passes every test. Random.Range with ints excludes the
+	/// upper bound, so with 64 the candidates are 1 to 61 and all eight neighbours stay in bounds.
+	/// If no cell qualifies within the bounded tries, (0, 0) comes back: the "not found" sentinel.
 	/// </summary>
 	private void GetValidClutterPosition(ref int x, ref int y)
 	{
-		while(x == 0 && y == 0)
+		for(int tries = 0; x == 0 && y == 0 && tries < 1024; tries++)
 		{
 			x = UnityEngine.Random.Range(1, mazeDimension - 2);
 			y = UnityEngine.Random.Range(1, mazeDimension - 2);
