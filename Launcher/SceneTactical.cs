@@ -2,6 +2,7 @@
 // clutter prefabs, the fog of war, GAME_MAIN with the grid controller, spawner and enemy turn, the
 // managers the tactical scripts find by name, the canvases, the camera rig, and the unit and
 // pickup prefabs.
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -121,16 +122,43 @@ namespace Launcher
             balloon.dialoguePanel.AddComponent<Image>();
             balloon.dialogueText = Part("DialogueText", balloon.dialoguePanel);
             balloon.dialogue = balloon.dialogueText.AddComponent<Text>();
+            // The target panel: the crosshair with the two sub-targets, the target's name and pips.
+            gc.unitTargetPanel = Obj("UnitTargetPanel", canvas);
+            gc.crosshairHolder = Obj("CrosshairHolder", gc.unitTargetPanel, false);
+            gc.headShotTarget = Obj<Image>("HeadShotTarget", gc.crosshairHolder).gameObject;
+            gc.headShotTargetText = Label("HeadShotTargetText", gc.headShotTarget);
+            gc.centerMassTarget = Obj<Image>("CenterMassTarget", gc.crosshairHolder).gameObject;
+            gc.centerMassTargetText = Label("CenterMassTargetText", gc.centerMassTarget);
+            gc.healthPaneName = Label("HealthPaneName", gc.crosshairHolder).gameObject;
+            gc.healthPips = Pips("TargetHealthPip", gc.crosshairHolder).Take(10).ToArray();
+            gc.armorPips = Pips("TargetArmorPip", gc.crosshairHolder).Take(8).ToArray();
+            foreach (var pip in gc.healthPips) pip.AddComponent<HealthPip>();
+            foreach (var pip in gc.armorPips) pip.AddComponent<ArmorPip>();
+            // The grid's buttons that GameController offers, and the bindings loaded as the main menu's are.
+            var turnButtons = Obj("TurnButtons", canvas);
+            foreach (var name in new[] { "UIAttackButton", "UIGuardButton", "UIMeleeButton", "UICycleTargetButton", "UISubcycleButton", "UICycleMarineButton", "UIEndTurnButton", "TriggerAbilitySlot1", "TriggerAbilitySlot2", "TriggerAbilitySlot3", "TriggerAbilitySlot4", "UICamRotateButton", "UICamAngleButton" })
+                Btn(turnButtons, (UnityEngine.Events.UnityAction)System.Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), gc, name));
+            var keys = Obj<KeybindingManager>("_KeybindingManager");
+            keys.keybindingPanel = Obj("KeybindingPanel", canvas, false);
+            foreach (var f in typeof(KeybindingManager).GetFields())
+                if (f.FieldType == typeof(Text)) f.SetValue(keys, Label(f.Name, keys.keybindingPanel));
             var log = Obj<TacticalEventLog>("TacticalEventLog", canvas);
             log.logBackpanel = Obj("TacticalEventLogBackpanel", canvas);
             log.logText = Label("TacticalEventLogText", log.logBackpanel);
 
+            var config = Prefab("WeaponStats").AddComponent<ConfigManager>();
             weapons = new GameObject[20];
             for (int i = 0; i < weapons.Length; i++)
             {
                 weapons[i] = Prefab("Weapon" + i);
                 weapons[i].AddComponent<MeshRenderer>();
-                weapons[i].AddComponent<WeaponLoadout>().callsign = InventoryManager.GetWeaponCallsignByIndex(i);
+                var wl = weapons[i].AddComponent<WeaponLoadout>();
+                wl.callsign = InventoryManager.GetWeaponCallsignByIndex(i);
+                // The weapon's stats as its prefab holds them: the settings' defaults for its class.
+                var kind = new[] { "Impact", "Precision", "Explosive", "Rapid", "Rapid" }[i % 5] + "Weapon";
+                System.Func<string, int> stat = n => (int)typeof(ConfigManager).GetField(kind + n).GetValue(config);
+                wl.damage = stat("Damage"); wl.critDamage = stat("CritDamage"); wl.critRange = stat("CritRange"); wl.accuracy = stat("Accuracy"); wl.capacity = stat("Capacity");
+                wl.ammoToFire = 1;
             }
             overlay = Prefab("UnitInfoOverlay");
             overlay.AddComponent<TextMesh>();
@@ -147,8 +175,11 @@ namespace Launcher
             masterGo.AddComponent<TacticalFieldInit>();
             var node = Prefab("node");
             node.AddComponent<TileNode>();
-            node.AddComponent<BoxCollider>();
+            var tile = node.AddComponent<BoxCollider>();
+            tile.center = new Vector3(0f, -0.1f, 0f);
+            tile.size = new Vector3(1f, 0.1f, 1f); // the flat tile, under a shot along the floor
             node.AddComponent<AudioSource>();
+            mapNav.tilesLayer = 8;
             master.nodePrefab = node;
             var wall = Prefab("WallTile");
             wall.AddComponent<BoxCollider>();
@@ -198,6 +229,7 @@ namespace Launcher
             bool marine = index < 5;
             var go = Prefab(marine ? "Marine" + index : "Enemy" + index);
             go.tag = marine ? "Player" : "Enemy";
+            go.layer = 9; // units: out of the line-of-sight mask, as the tiles are
             go.AddComponent<BoxCollider>();
             go.AddComponent<AudioSource>();
             go.AddComponent<Animation>();
@@ -205,7 +237,14 @@ namespace Launcher
             unit.unitObject = go;
             unit.playerSide = marine ? 1 : 2;
             unit.marineClass = index;
-            go.AddComponent<UnitClass>();
+            var stats = go.AddComponent<UnitClass>();
+            stats.maximumHealth = 4;
+            stats.armorRating = 1;
+            go.AddComponent<LineRenderer>();
+            var cone = go.AddComponent<ConeFire>();
+            cone.segments = 9;
+            cone.xradius = 6f;
+            cone.yheight = 0.52f;
             go.AddComponent<UnitAbilities>();
             go.AddComponent<TalentManager>();
             go.AddComponent<WeaponLoadout>();
@@ -217,8 +256,27 @@ namespace Launcher
                 am.bones = new ArmourManager.Bones();
                 am.characterName = "";
                 Part("SM2_Marine_Skeleton", go).AddComponent<Animation>();
+                // The right hand's bone chain that WeaponManager equips the weapon on.
+                var bone = go;
+                foreach (var b in "Bone_ROOT/Bone_Pelvis/Bone_Spine_lower/Bone_Spine_upper/Bone_Neck/Bone_Clavicle_R/Bone_UpperArm_R/Bone_Forearm_R/Bone_Hand_R/bone_WeaponHolder_R".Split('/')) bone = Part(b, bone);
             }
-            else go.AddComponent<EnemyController>().enemyType = (EnemyController.EnemyType)index;
+            else
+            {
+                // The enemy's weapon as the inspector sets it: the Amputator and Ripsaw strike in melee, the others shoot.
+                var ec = go.AddComponent<EnemyController>();
+                ec.enemyType = (EnemyController.EnemyType)index;
+                stats.className = ec.enemyType.ToString();
+                if (ec.enemyType == EnemyController.EnemyType.Ripsaw) go.AddComponent<SkinnedMeshRenderer>();
+                else go.AddComponent<MeshRenderer>();
+                ec.canMelee = index == 10 || index == 11;
+                ec.canRanged = !ec.canMelee;
+                ec.maxTileRange = ec.maxMeleeTileRange = 5;
+                ec.weaponDamage = 3;
+                ec.weaponAccuracy = 70;
+                ec.weaponCritDamage = 1;
+                ec.weaponCritRange = 10;
+                ec.experienceGivenUponKilled = 10;
+            }
             unit.fowRevealer = Part("FOWRevealer", go);
             unit.fowRevealer.AddComponent<FOWRevealer>();
             unit.unitInfoOverlayObject = overlay;
