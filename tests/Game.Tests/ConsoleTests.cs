@@ -19,6 +19,7 @@ namespace Game.Tests
             Assert.Contains("==>Unity version 2017.4.0f1", Typed("unityversion"));
             Assert.Contains("setres <width> <height>: Sets resolution.", Typed("help"));
             Assert.Contains("v0.7.9a", Typed("version"));
+            Assert.Contains("==>Generating aggregate mod assembly!", Typed("gama"));
         }
 
         [Fact]
