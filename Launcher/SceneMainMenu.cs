@@ -128,6 +128,9 @@ namespace Launcher
             console.fpsPrefab = Prefab("_ConsoleFPS");
             console.fpsPrefab.AddComponent<Text>();
             console.fpsPrefab.AddComponent<FpsCounter>();
+            // The corrupted-save notice: its OK button gets the console's DisableSaveFileCorruptedDialogBox.
+            console.saveFileCorruptedDialogBoxPrefab = Prefab("SaveFileCorruptedDialogBox");
+            Obj<Button>("DisableSaveFileCorruptedDialogBox", console.saveFileCorruptedDialogBoxPrefab);
 
             var music = Prefab("_MusicManager");
             for (int i = 0; i <= (int)MusicManager.MusicIndices.TacticalAmbient; i++) music.AddComponent<AudioSource>();

@@ -108,7 +108,7 @@ namespace Launcher
             Obj("_DoorHandler");
             Obj<ExplosionTrigger>("_ExplosionHandler");
             Obj("_PlayerUnits");
-            Obj<TacticalButtoncControls>("_ASID_Button_Control");
+            MissionEnd(canvas, gc, Obj<TacticalButtoncControls>("_ASID_Button_Control"));
             Obj<ResourceLoader>("_ResourceLoader");
             Obj<InventoryManager>("_InventoryManager").configManagerObject = GameObject.Find("_ConfigManager");
             var bar = Obj<ActionBarAdjuster>("ActionBarPanel", canvas);
@@ -174,6 +174,40 @@ namespace Launcher
             Obj("_DoorObjects");
             Obj("_ClutterObjects");
             master.myFOWSystem = fow;
+        }
+
+        /// <summary>The pause menu, the abort prompt, the mission overview, and the debriefing,
+        /// victory and defeat screens, hidden until the game shows them.</summary>
+        static void MissionEnd(GameObject canvas, GameController gc, TacticalButtoncControls tbc)
+        {
+            gc.asidButtonControl = tbc.gameObject;
+            tbc.canvas = canvas;
+            tbc.missionManagerObject = GameObject.Find("_MissionManager");
+            tbc.MenuPanel = Obj("MenuPanel", canvas, false);
+            tbc.saveGameButton = Btn(canvas, tbc.MenuSaveGame, false).gameObject;
+            // The menu button's onClick, set in the inspector, shows the panel and its save button.
+            Btn("Menu", canvas, () => { tbc.MenuPanel.SetActive(true); tbc.saveGameButton.SetActive(true); });
+            foreach (var handler in new UnityEngine.Events.UnityAction[] { tbc.MenuResume, tbc.LoadSaveGame, tbc.ConfirmAbortMission, tbc.MenuQuitToMainMenu })
+                Btn(tbc.MenuPanel, handler);
+            tbc.confirmAbortPanel = Obj("ConfirmAbortPanel", canvas, false);
+            Btn(tbc.confirmAbortPanel, tbc.AbortMission);
+            Btn(tbc.confirmAbortPanel, tbc.BelayAbortMission);
+            tbc.missionOverviewPanel = Obj("MissionOverviewPanel", canvas, false);
+            Btn(tbc.missionOverviewPanel, tbc.ReturnToShip);
+            Btn(tbc.missionOverviewPanel, tbc.ReturnToLevel);
+
+            gc.playerWinUIObject = Obj("PlayerWinUI", canvas, false);
+            gc.playerWinTopText = Label("PlayerWinTopText", gc.playerWinUIObject);
+            gc.playerWinLeftText = Label("PlayerWinLeftText", gc.playerWinUIObject);
+            gc.playerWinMiddleText = Label("PlayerWinMiddleText", gc.playerWinUIObject);
+            gc.playerWinRightText = Label("PlayerWinRightText", gc.playerWinUIObject);
+            gc.playerWinContinueButton = Btn(gc.playerWinUIObject, gc.CloseMissionDebriefingScreen, false).gameObject;
+            gc.playerGameVictoryPanel = Obj("PlayerGameVictoryPanel", canvas, false);
+            gc.playerGameVictoryText = Label("PlayerGameVictoryText", gc.playerGameVictoryPanel);
+            Btn(gc.playerGameVictoryPanel, gc.SlowLoadMainMenuScene);
+            gc.enemyWinUIObject = Obj("EnemyWinUI", canvas, false);
+            gc.enemyWinUIText = Label("EnemyWinUIText", gc.enemyWinUIObject);
+            Btn(gc.enemyWinUIObject, gc.SlowLoadMainMenuScene);
         }
 
         static GameObject[] weapons;

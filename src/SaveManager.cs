@@ -705,12 +705,8 @@ public class SaveManager : FileManager
         }
         sb.Append("LevelDataSeed " + seed + Environment.NewLine);
 
-        // If the level type is still unknown it is read from the file, and 0 is written when the
-        // file has none either.
-        if (levelType == -1)
-        {
-            levelType = GetFileLevelType();
-        }
+        // A level type still unknown (-1, as GetFileLevelType reads a stored 0) is written as 0;
+        // the file was emptied above, so it cannot be read back here.
         if (levelType == -1)
         {
             levelType = 0;
@@ -1523,7 +1519,7 @@ public class SaveManager : FileManager
             string findKey1 = "mapIndex";
             string findKey2 = "InTacticalField";
             string findKey3 = "enemy";
-            string findKey4 = "LevelData";
+            string findKey4 = "LevelData_";
             string findKey5 = "LevelDataType";
             System.Text.StringBuilder s = new System.Text.StringBuilder();
             // The file is emptied first and the filtered text is appended afterwards. If this
