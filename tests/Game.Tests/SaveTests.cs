@@ -1,0 +1,48 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Saves on the grid: continuing one, and one that is corrupt (issue 13).</summary>
+    public class SaveTests : GameTest
+    {
+        public SaveTests() { Random.InitState(1); }
+
+        string Save() { return File.ReadAllText(GameFile("Save.bum")); }
+
+        static string Section(string save, string from, string to)
+        {
+            int start = save.IndexOf(from);
+            return save.Substring(start, save.IndexOf(to, start) - start);
+        }
+
+        [Fact]
+        public void ContinuingAGameSavedOnTheGridBringsBackTheSameSquad()
+        {
+            TacticalTests.Launch(TacticalTests.ShipSave(2, 1234));
+            Play("wait 2", "click Menu", "click MenuSaveGame", "wait 1");
+            var saved = Save();
+            Assert.Contains("chest Leader_Chestplate", saved);
+            var screen = Start("mainMenu", "click LoadGame", "wait 3", "click Menu", "click MenuSaveGame", "wait 1", "show");
+            Assert.Contains("text SelectedUnitNameText: Pvt. Ann0 \"Ace0\" Lee0", screen);
+            var again = Save();
+            Assert.Equal(Section(saved, "MarineData", "EnemyUnits"), Section(again, "MarineData", "EnemyUnits"));
+        }
+
+        [Fact]
+        public void ASaveWithAMissingKeyGoesBackToTheMenuWithTheBackupAndTheNotice()
+        {
+            TacticalTests.Launch(TacticalTests.ShipSave(2, 1234));
+            Play("wait 2");
+            var good = Save();
+            File.WriteAllText(GameFile("Save.bum"), good.Replace("SquadAmmo", "Squad"));
+            var screen = Start("mainMenu", "click LoadGame", "wait 3", "show");
+            Assert.Contains("scene: mainMenu", screen);
+            Assert.Contains("DisableSaveFileCorruptedDialogBox", screen);
+            Assert.Equal(good, Save());
+            Assert.DoesNotContain("DisableSaveFileCorruptedDialogBox", Play("click DisableSaveFileCorruptedDialogBox", "show"));
+        }
+    }
+}
