@@ -29,6 +29,8 @@ namespace Game.Tests
             Assert.Contains("text SelectedUnitNameText: Pvt. Ann0 \"Ace0\" Lee0", screen);
             var again = Save();
             Assert.Equal(Section(saved, "MarineData", "EnemyUnits"), Section(again, "MarineData", "EnemyUnits"));
+            Assert.Equal(System.Text.RegularExpressions.Regex.Match(saved, "EnemyUnits .*").Value, System.Text.RegularExpressions.Regex.Match(again, "EnemyUnits .*").Value);
+            Assert.Equal(Section(saved, "EnemyUnits", "LevelDataSeed"), Section(again, "EnemyUnits", "LevelDataSeed"));
         }
 
         [Fact]
