@@ -458,8 +458,8 @@ public class SaveManager : FileManager
                     return;
                 }
 
-                // rosterCount ends up as the number of living marines, and the write loop below
-                // runs over that many list entries.
+                // rosterCount ends up as the number of living marines; the write loop below runs
+                // over every list entry and writes the living ones.
                 int rosterCountT = 0;
                 rosterCount = gms.units[0].Count;
                 for (int j = 0; j < rosterCount; j++)
@@ -542,7 +542,7 @@ public class SaveManager : FileManager
         Unit unit;
         ArmourManager testArmour;
 
-        for (int i = 0; i < rosterCount; i++)
+        for (int i = 0; i < gms.units[0].Count; i++)
         {
             unit = gms.units[0][i].GetComponent<Unit>();
             if (!unit.playerUnitIsDead)

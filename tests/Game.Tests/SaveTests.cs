@@ -34,6 +34,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADeadMarineBeforeLivingOnesIsLeftOutAndTheRestReadBackInStep()
+        {
+            TacticalTests.Launch(TacticalTests.ShipSave(2, 1234));
+            Play("wait 2", "click Menu");
+            Object.FindObjectOfType<GameController>().units[0][1].playerUnitIsDead = true;
+            Play("click MenuSaveGame", "wait 1");
+            var saved = Save();
+            Assert.Contains("MarineData 3\n", saved.Replace("\r", ""));
+            Assert.DoesNotContain("givenName Ann1", saved); Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(saved, "^marine ", System.Text.RegularExpressions.RegexOptions.Multiline).Count);
+            Start("mainMenu", "click LoadGame", "wait 3", "click Menu", "click MenuSaveGame", "wait 1");
+            var names = Object.FindObjectOfType<GameController>().units[0].Select(u => u.GetComponent<UnitClass>().givenName);
+            Assert.Equal(new[] { "Ann0", "Ann2", "Ann3" }, names);
+            // The "marine N" headers number the list places, which close up after the load.
+            System.Func<string, string> marines = save => System.Text.RegularExpressions.Regex.Replace(Section(save, "MarineData", "EnemyUnits"), "^marine .*$", "", System.Text.RegularExpressions.RegexOptions.Multiline);
+            Assert.Equal(marines(saved), marines(Save()));
+        }
+
+        [Fact]
         public void ASaveWithAMissingKeyGoesBackToTheMenuWithTheBackupAndTheNotice()
         {
             TacticalTests.Launch(TacticalTests.ShipSave(2, 1234));
@@ -45,6 +63,10 @@ namespace Game.Tests
             Assert.Contains("DisableSaveFileCorruptedDialogBox", screen);
             Assert.Equal(good, Save());
             Assert.DoesNotContain("DisableSaveFileCorruptedDialogBox", Play("click DisableSaveFileCorruptedDialogBox", "show"));
+            File.WriteAllText(GameFile("Save.bum"), System.Text.RegularExpressions.Regex.Replace(good, "SquadAmmo .*", "SquadAmmo lots"));
+            screen = Start("mainMenu", "click LoadGame", "wait 3", "show");
+            Assert.Contains("DisableSaveFileCorruptedDialogBox", screen);
+            Assert.Equal(good, Save());
         }
     }
 }
