@@ -216,8 +216,6 @@ namespace Launcher
             tbc.missionManagerObject = GameObject.Find("_MissionManager");
             tbc.MenuPanel = Obj("MenuPanel", canvas, false);
             tbc.saveGameButton = Btn(canvas, tbc.MenuSaveGame, false).gameObject;
-            // The menu button's onClick, set in the inspector, shows the panel and its save button.
-            Btn("Menu", canvas, () => { tbc.MenuPanel.SetActive(true); tbc.saveGameButton.SetActive(true); });
             foreach (var handler in new UnityEngine.Events.UnityAction[] { tbc.MenuResume, tbc.LoadSaveGame, tbc.ConfirmAbortMission, tbc.MenuQuitToMainMenu })
                 Btn(tbc.MenuPanel, handler);
             tbc.confirmAbortPanel = Obj("ConfirmAbortPanel", canvas, false);

@@ -41,6 +41,21 @@ public class TacticalButtoncControls : MonoBehaviour {
     }
 
     /// <summary>
+    /// The pause binding opens the escape menu with its save button, and closes it again.
+    /// </summary>
+    void Update() {
+        if (Input.GetKeyUp(KeybindingManager.pauseMenuKeybind)) {
+            if (escapeMenuIsActive) {
+                HideMenu();
+            } else {
+                MenuPanel.gameObject.SetActive(true);
+                saveGameButton.gameObject.SetActive(true);
+                escapeMenuIsActive = true;
+            }
+        }
+    }
+
+    /// <summary>
     /// Closes the escape menu by hiding the panel and the save button together and clearing the
     /// flag.
     /// </summary>

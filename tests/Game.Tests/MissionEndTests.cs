@@ -20,14 +20,14 @@ namespace Game.Tests
         public void PauseMenuResumesSavesAndQuitsToTheMenuToContinue()
         {
             TacticalTests.Launch(TacticalTests.ShipSave(2, 1234));
-            var screen = Play("wait 2", "click Menu", "show");
+            var screen = Play("wait 2", "key Escape", "show");
             Assert.Contains("MenuResume, LoadSaveGame, ConfirmAbortMission, MenuQuitToMainMenu", screen);
             Assert.DoesNotContain("MenuResume", Play("click MenuResume", "show"));
             File.Delete(GameFile("Save.bum"));
-            Play("click Menu", "click MenuSaveGame");
+            Play("key Escape", "click MenuSaveGame");
             Assert.Contains("ItemPickups 0", Save());
             Assert.Contains("scene: squareTileShipInterior", Play("click LoadSaveGame", "wait 1", "show"));
-            Assert.Contains("scene: mainMenu", Play("click Menu", "click MenuQuitToMainMenu", "wait 3", "show"));
+            Assert.Contains("scene: mainMenu", Play("click MenuQuitToMainMenu", "wait 3", "show"));
             Assert.Contains("text SelectedUnitNameText: Pvt. Ann0", Play("click LoadGame", "wait 3", "show"));
         }
 
@@ -35,7 +35,7 @@ namespace Game.Tests
         public void AbortStripsTheSaveThenRetriesTheLevelOrReturnsToTheShip()
         {
             TacticalTests.Launch(TacticalTests.ShipSave(2, 1234));
-            Assert.Contains("AbortMission, BelayAbortMission", Play("wait 2", "click Menu", "click ConfirmAbortMission", "show"));
+            Assert.Contains("AbortMission, BelayAbortMission", Play("wait 2", "key Escape", "click ConfirmAbortMission", "show"));
             Assert.DoesNotContain("AbortMission", Play("click BelayAbortMission", "show").Replace("ConfirmAbortMission", ""));
             Assert.Contains("ReturnToShip, ReturnToLevel", Play("click ConfirmAbortMission", "click AbortMission", "show"));
             var save = Save();
@@ -45,7 +45,7 @@ namespace Game.Tests
             Assert.DoesNotContain("LevelData_", save);
             Assert.Contains("text SelectedUnitNameText: Pvt. Ann0", Play("click ReturnToLevel", "wait 3", "show"));
             Assert.Contains("InTacticalField 1", Save());
-            var ship = Play("click Menu", "click ConfirmAbortMission", "click AbortMission", "click ReturnToShip", "wait 2", "show");
+            var ship = Play("key Escape", "click ConfirmAbortMission", "click AbortMission", "click ReturnToShip", "wait 2", "show");
             Assert.Contains("scene: shipInteriorView", ship);
         }
 

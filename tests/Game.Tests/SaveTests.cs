@@ -22,10 +22,10 @@ namespace Game.Tests
         public void ContinuingAGameSavedOnTheGridBringsBackTheSameSquad()
         {
             TacticalTests.Launch(TacticalTests.ShipSave(2, 1234));
-            Play("wait 2", "click Menu", "click MenuSaveGame", "wait 1");
+            Play("wait 2", "key Escape", "click MenuSaveGame", "wait 1");
             var saved = Save();
             Assert.Contains("chest Leader_Chestplate", saved);
-            var screen = Start("mainMenu", "click LoadGame", "wait 3", "click Menu", "click MenuSaveGame", "wait 1", "show");
+            var screen = Start("mainMenu", "click LoadGame", "wait 3", "key Escape", "click MenuSaveGame", "wait 1", "show");
             Assert.Contains("text SelectedUnitNameText: Pvt. Ann0 \"Ace0\" Lee0", screen);
             var again = Save();
             Assert.Equal(Section(saved, "MarineData", "EnemyUnits"), Section(again, "MarineData", "EnemyUnits"));
@@ -37,13 +37,13 @@ namespace Game.Tests
         public void ADeadMarineBeforeLivingOnesIsLeftOutAndTheRestReadBackInStep()
         {
             TacticalTests.Launch(TacticalTests.ShipSave(2, 1234));
-            Play("wait 2", "click Menu");
+            Play("wait 2", "key Escape");
             Object.FindObjectOfType<GameController>().units[0][1].playerUnitIsDead = true;
             Play("click MenuSaveGame", "wait 1");
             var saved = Save();
             Assert.Contains("MarineData 3\n", saved.Replace("\r", ""));
             Assert.DoesNotContain("givenName Ann1", saved); Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(saved, "^marine ", System.Text.RegularExpressions.RegexOptions.Multiline).Count);
-            Start("mainMenu", "click LoadGame", "wait 3", "click Menu", "click MenuSaveGame", "wait 1");
+            Start("mainMenu", "click LoadGame", "wait 3", "key Escape", "click MenuSaveGame", "wait 1");
             var names = Object.FindObjectOfType<GameController>().units[0].Select(u => u.GetComponent<UnitClass>().givenName);
             Assert.Equal(new[] { "Ann0", "Ann2", "Ann3" }, names);
             // The "marine N" headers number the list places, which close up after the load.
