@@ -160,6 +160,9 @@ namespace Launcher
                 wl.damage = stat("Damage"); wl.critDamage = stat("CritDamage"); wl.critRange = stat("CritRange"); wl.accuracy = stat("Accuracy"); wl.capacity = stat("Capacity");
                 wl.ammoToFire = 1;
             }
+            levelUp = Prefab("LevelUpEmitter");
+            levelUp.AddComponent<ParticleSystem>();
+            levelUp.AddComponent<LevelUpParticleSystem>();
             overlay = Prefab("UnitInfoOverlay");
             overlay.AddComponent<TextMesh>();
             overlay.AddComponent<CameraBillboardBehavior>();
@@ -208,7 +211,7 @@ namespace Launcher
         }
 
         static GameObject[] weapons;
-        static GameObject overlay;
+        static GameObject overlay, levelUp;
 
         static GameObject[] Pips(string name, GameObject parent)
         {
@@ -240,6 +243,7 @@ namespace Launcher
             var stats = go.AddComponent<UnitClass>();
             stats.maximumHealth = 4;
             stats.armorRating = 1;
+            stats.levelUpEmitterObject = levelUp;
             go.AddComponent<LineRenderer>();
             var cone = go.AddComponent<ConeFire>();
             cone.segments = 9;

@@ -11,18 +11,22 @@ namespace Game.Tests
         static GameController Gc { get { return GameObject.Find("GAME_MAIN").GetComponent<GameController>(); } }
         static string Select { get { return " " + (KeybindingManager.selectMoveKeybind - KeyCode.Mouse0); } }
 
-        /// <summary>Enters a generated level; with pick, reloads its save with the first enemy on the node picked near the commander.</summary>
-        void Enter(System.Func<Unit, TileNode> pick = null)
+        /// <summary>Enters a generated level and reloads its save with the squad placed on free floor: the commander on a cell near the middle,
+        /// the first enemy gap cells east of it, the other marines on the three cells north of it.</summary>
+        void Enter(int gap = 1)
         {
             TacticalTests.Launch(TacticalTests.ShipSave(2, 1234).Replace("GameMode 1", "GameMode 2"));
             Play("wait 2");
-            if (pick == null) return;
-            var node = pick(Gc.units[0][0]);
+            var lg = Gc.lg;
+            System.Func<int, bool> free = i => lg.mazeRoom[i / 64, i % 64] == 1 && GameObject.Find("node_" + i / 64 + "_" + i % 64) is GameObject n && n.GetComponent<TileNode>().units.Count == 0;
+            int at = Enumerable.Range(64, 62 * 64).OrderBy(i => System.Math.Abs(i / 64 - 32) + System.Math.Abs(i % 64 - 32)).First(i => Enumerable.Range(0, gap + 1).All(k => free(i + k * 64)) && free(i + 1) && free(i + 2) && free(i + 3));
             var path = GameFile("Save.bum");
             var lines = File.ReadAllLines(path);
-            lines[System.Array.IndexOf(lines, "enemyUnit 0") + 2] = "enemyMapIndex " + node.idx;
+            for (int m = 0; m < 4; m++)
+                lines[System.Array.FindIndex(lines, System.Array.IndexOf(lines, "marine " + m), l => l.StartsWith("mapIndex "))] = "mapIndex " + (at + m);
+            lines[System.Array.IndexOf(lines, "enemyUnit 0") + 2] = "enemyMapIndex " + (at + gap * 64);
             File.WriteAllLines(path, lines);
-            Start("mainMenu", "click LoadGame", "wait 3");
+            Start("mainMenu", "click LoadGame", "wait 5");
         }
 
         /// <summary>A free node the unit reaches in exactly steps moves, in a straight line if there is one.</summary>
@@ -49,6 +53,18 @@ namespace Game.Tests
             Assert.Equal(near, marine.node);
             Assert.Equal(1, marine.currMoves);
             Assert.Contains("text SelectedUnitNameText: Pvt. Ann2 \"Ace2\" Lee2", Play("click UICycleMarineButton", "show"));
+        }
+    
+        [Fact]
+        public void TheAttackKeyTargetsTheEnemyInSightAndFiresOnTheSecondPress()
+        {
+            Enter(2);
+            var screen = Play("key Alpha1", "show");
+            Assert.Contains("text HealthPaneName: ", screen);
+            Assert.Matches("CenterMassTargetText: <size=32>\\d+%</size>", screen);
+            screen = Play("key Alpha1", "wait 1", "key Alpha1", "wait 3", "show");
+            Assert.Matches("DialogueText: (Miss!|\\d+ damage)", screen);
+            Assert.Equal(0, Gc.units[0][0].currAttacks);
         }
     }
 }
