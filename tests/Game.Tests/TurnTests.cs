@@ -11,11 +11,13 @@ namespace Game.Tests
         static GameController Gc { get { return GameObject.Find("GAME_MAIN").GetComponent<GameController>(); } }
         static string Select { get { return " " + (KeybindingManager.selectMoveKeybind - KeyCode.Mouse0); } }
 
+        static readonly string Save = TacticalTests.ShipSave(2, 1234).Replace("GameMode 1", "GameMode 2");
+
         /// <summary>Enters a generated level and reloads its save with the squad placed on free floor: the commander on a cell near the middle,
         /// the first enemy gap cells east of it, the other marines on the three cells north of it.</summary>
-        void Enter(int gap = 1)
+        void Enter(int gap = 1, string save = null)
         {
-            TacticalTests.Launch(TacticalTests.ShipSave(2, 1234).Replace("GameMode 1", "GameMode 2"));
+            TacticalTests.Launch(save ?? Save);
             Play("wait 2");
             var lg = Gc.lg;
             System.Func<int, bool> free = i => lg.mazeRoom[i / 64, i % 64] == 1 && GameObject.Find("node_" + i / 64 + "_" + i % 64) is GameObject n && n.GetComponent<TileNode>().units.Count == 0;
@@ -65,6 +67,33 @@ namespace Game.Tests
             screen = Play("key Alpha1", "wait 1", "key Alpha1", "wait 3", "show");
             Assert.Matches("DialogueText: (Miss!|\\d+ damage)", screen);
             Assert.Equal(0, Gc.units[0][0].currAttacks);
+        }
+    
+        [Fact]
+        public void MeleeBlastsWhatStandsBesideAndGuardMitigates()
+        {
+            Enter(1);
+            var enemy = Gc.units[1][0];
+            int hp = enemy.health;
+            Play("key Alpha3", "wait 2");
+            Assert.Equal(hp - 1, enemy.health);
+            Assert.Equal(3, Gc.units[0][1].health);
+            Assert.Contains("DialogueText: Guarding: Mitigate up to 1 damage", Play("click UICycleMarineButton", "key Alpha2", "wait 1", "show"));
+        }
+
+        [Fact]
+        public void AbilityKeysUseTheSlotsItemsAndTheTalentButtonAims()
+        {
+            var rx = new System.Text.RegularExpressions.Regex("talent11 False|unitAbility1 0|unitAbility2 0");
+            var values = new System.Collections.Generic.Queue<string>(new[] { "talent11 True", "unitAbility1 3", "unitAbility2 2" });
+            Enter(3, rx.Replace(Save, m => values.Count > 0 ? values.Dequeue() : m.Value));
+            var commander = Gc.units[0][0];
+            Assert.Contains("Medkit</color>: Granted +3 Health!", Play("key Alpha4", "wait 1", "show"));
+            Assert.Equal(1, commander.currMoves);
+            Assert.Contains("Adrenal Shot</color>: Restored up to +3 Action!", Play("key Alpha5", "wait 1", "show"));
+            Assert.Equal(3, commander.currMoves);
+            Assert.Contains("CenterMassTargetText", Play("click TriggerAbilitySlot1", "show"));
+            Assert.Equal(TalentManager.flakCannonAttackCost, commander.GetComponent<TalentManager>().attackCost);
         }
     }
 }
