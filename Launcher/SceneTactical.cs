@@ -106,7 +106,9 @@ namespace Launcher
                 p.AddComponent<BoxCollider>();
                 typeof(PickupSpawner).GetField(name).SetValue(pickups, p);
             }
-            Obj("_DoorHandler");
+            var doors = Obj<DoorController>("_DoorHandler");
+            doors.masterObject = masterGo;
+            doors.gameMain = game;
             Obj<ExplosionTrigger>("_ExplosionHandler");
             Obj("_PlayerUnits");
             Obj<TacticalButtoncControls>("_ASID_Button_Control");
@@ -134,6 +136,17 @@ namespace Launcher
             gc.armorPips = Pips("TargetArmorPip", gc.crosshairHolder).Take(8).ToArray();
             foreach (var pip in gc.healthPips) pip.AddComponent<HealthPip>();
             foreach (var pip in gc.armorPips) pip.AddComponent<ArmorPip>();
+            // The ship strike: the targeting with the ship it spawns, and the strafe menu with its two buttons.
+            var ship = Obj<ShipTargeting>("ShipTargeting");
+            gc.shipTargetingObject = ship.gameObject;
+            ship.delhi = Prefab("Delhi");
+            ship.delhi.AddComponent<AudioSource>();
+            ship.delhi.AddComponent<ShipStrafingRun>().thrusters = Part("Thrusters", ship.delhi);
+            ship.shipStrafeTextObject = Label("ShipStrafeText", canvas).gameObject;
+            gc.shipStrafeMenu = Obj("ShipStrafeMenu", canvas, false);
+            gc.shipStrafeDescription = Label("ShipStrafeDescription", gc.shipStrafeMenu);
+            Btn(gc.shipStrafeMenu, gc.ExecuteShipStrafe);
+            Btn(gc.shipStrafeMenu, gc.AbortShipStrafe);
             // The grid's buttons that GameController offers, and the bindings loaded as the main menu's are.
             var turnButtons = Obj("TurnButtons", canvas);
             foreach (var name in new[] { "UIAttackButton", "UIGuardButton", "UIMeleeButton", "UICycleTargetButton", "UISubcycleButton", "UICycleMarineButton", "UIEndTurnButton", "TriggerAbilitySlot1", "TriggerAbilitySlot2", "TriggerAbilitySlot3", "TriggerAbilitySlot4", "UICamRotateButton", "UICamAngleButton" })
@@ -177,7 +190,8 @@ namespace Launcher
             master.saveManagerObject = GameObject.Find("_SaveManager");
             masterGo.AddComponent<TacticalFieldInit>();
             var node = Prefab("node");
-            node.AddComponent<TileNode>();
+            // The mask LevelGenerator leaves on black space and closed doors: they block until a door opens.
+            node.AddComponent<TileNode>().tileTypeMask = TileNode.TileType.Wall;
             var tile = node.AddComponent<BoxCollider>();
             tile.center = new Vector3(0f, -0.1f, 0f);
             tile.size = new Vector3(1f, 0.1f, 1f); // the flat tile, under a shot along the floor
@@ -254,6 +268,7 @@ namespace Launcher
             go.AddComponent<WeaponLoadout>();
             if (marine)
             {
+                stats.className = ((Unit.MarineClass)index).ToString();
                 var wm = go.AddComponent<WeaponManager>();
                 wm.prefabWeapons = weapons;
                 var am = go.AddComponent<ArmourManager>();

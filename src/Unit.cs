@@ -270,8 +270,10 @@ public class Unit : NaviUnit {
 
                 if(tileToMoveTo != null) {
                     // MoveTo takes currMoves by reference, so the move cost is deducted there.
-                    MoveTo(tileToMoveTo, ref currMoves);
-                    mapIndex = newMapIndex;
+                    // The index follows only a move that started, so a failed pick does not shift the next range.
+                    if(MoveTo(tileToMoveTo, ref currMoves)) {
+                        mapIndex = newMapIndex;
+                    }
                 }
                 else {
                     SetAction(0);

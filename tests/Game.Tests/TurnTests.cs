@@ -14,19 +14,22 @@ namespace Game.Tests
         static readonly string Save = TacticalTests.ShipSave(2, 1234).Replace("GameMode 1", "GameMode 2");
 
         /// <summary>Enters a generated level and reloads its save with the squad placed on free floor: the commander on a cell near the middle,
-        /// the first enemy gap cells east of it, the other marines on the three cells north of it.</summary>
-        void Enter(int gap = 1, string save = null)
+        /// the first enemy gap cells east of it, the other marines on the three cells north of it;
+        /// near picks the commander's cell, alone keeps only that enemy.</summary>
+        void Enter(int gap = 1, string save = null, System.Func<int, bool> near = null, bool alone = false)
         {
             TacticalTests.Launch(save ?? Save);
             Play("wait 2");
             var lg = Gc.lg;
-            System.Func<int, bool> free = i => lg.mazeRoom[i / 64, i % 64] == 1 && GameObject.Find("node_" + i / 64 + "_" + i % 64) is GameObject n && n.GetComponent<TileNode>().units.Count == 0;
-            int at = Enumerable.Range(64, 62 * 64).OrderBy(i => System.Math.Abs(i / 64 - 32) + System.Math.Abs(i % 64 - 32)).First(i => Enumerable.Range(0, gap + 1).All(k => free(i + k * 64)) && free(i + 1) && free(i + 2) && free(i + 3));
+            System.Func<int, bool> free = i => lg.mazeRoom[i / 64, i % 64] == 1 && GameObject.Find("node_" + i / 64 + "_" + i % 64) is GameObject n && (alone || n.GetComponent<TileNode>().units.Count == 0);
+            int at = Enumerable.Range(64, 62 * 64).OrderBy(i => System.Math.Abs(i / 64 - 32) + System.Math.Abs(i % 64 - 32)).FirstOrDefault(i => Enumerable.Range(0, gap + 1).All(k => free(i + k * 64)) && free(i + 1) && free(i + 2) && free(i + 3) && (near == null || near(i)));
+            if (at == 0) { Enter(gap, save, near, alone); return; } // this level has no such place: generate another
             var path = GameFile("Save.bum");
             var lines = File.ReadAllLines(path);
             for (int m = 0; m < 4; m++)
                 lines[System.Array.FindIndex(lines, System.Array.IndexOf(lines, "marine " + m), l => l.StartsWith("mapIndex "))] = "mapIndex " + (at + m);
             lines[System.Array.IndexOf(lines, "enemyUnit 0") + 2] = "enemyMapIndex " + (at + gap * 64);
+            if (alone) lines[System.Array.FindIndex(lines, l => l.StartsWith("EnemyUnits "))] = "EnemyUnits 1";
             File.WriteAllLines(path, lines);
             Start("mainMenu", "click LoadGame", "wait 5");
         }
@@ -46,7 +49,7 @@ namespace Game.Tests
             var marine = Gc.units[0][1];
             var screen = Play("click " + marine.name + Select, "show");
             Assert.Contains("text SelectedUnitNameText: Pvt. Ann1 \"Ace1\" Lee1", screen);
-            var far = Reach(marine, 6);
+            var far = Object.FindObjectsOfType<TileNode>().Where(n => n.units.Count == 0 && !n.IsVisible).OrderBy(n => n.name).First();
             Play("click " + far.name + Select, "wait 2");
             Assert.NotEqual(far, marine.node);
             var near = Reach(marine, 3);
@@ -94,6 +97,44 @@ namespace Game.Tests
             Assert.Equal(3, commander.currMoves);
             Assert.Contains("CenterMassTargetText", Play("click TriggerAbilitySlot1", "show"));
             Assert.Equal(TalentManager.flakCannonAttackCost, commander.GetComponent<TalentManager>().attackCost);
+        }
+    
+        [Fact]
+        public void AMarineBesideADoorOpensItWithAClick()
+        {
+            System.Func<int, int> cell = i => Gc.lg.mazeRoom[i / 64, i % 64];
+            Enter(1, null, i => cell(i - 64) == 4 || cell(i - 1) == 4, true);
+            int at = Gc.units[0][0].mapIndex, door = cell(at - 64) == 4 ? at - 64 : at - 1;
+            Assert.Contains("Leader: All marines gain +1 Action!", Play("click door_" + door / 64 + "_" + door % 64 + Select, "wait 2", "show"));
+            Assert.Equal((int)LevelGenerator.NodeType.openedDoor, cell(door));
+            Assert.Equal(5, Gc.units[0][1].currMoves);
+        }
+
+        [Fact]
+        public void OnlyTheCommanderCallsAShipStrikeOnTheHoveredTile()
+        {
+            Enter(3);
+            var enemy = Gc.units[1][0];
+            int hp = enemy.health;
+            Assert.Contains("Only the Commander can order space strikes!", Play("click UICycleMarineButton", "key V", "wait 1", "show"));
+            var tile = "click node_" + (enemy.mapIndex / 64 - 1) + "_" + enemy.mapIndex % 64 + " 2"; // pointed at with the middle button, which moves no one
+            Play("click UICycleMarineButton", "click UICycleMarineButton", "click UICycleMarineButton", tile, "key V", "wait 1");
+            Assert.Contains("ShipStrafeDescription: You are about", Play("show"));
+            Assert.DoesNotContain("ShipStrafeDescription", Play("click AbortShipStrafe", "show"));
+            Assert.Contains("Strafe Fuel 9 / 3", Play(tile, "key V", "wait 1", "click ExecuteShipStrafe", "wait 3", "show"));
+            Assert.True(enemy.health < hp);
+        }
+
+        [Fact]
+        public void EndingTheTurnLetsTheEnemyActThenHandsBackControlAndSaves()
+        {
+            Enter(1, null, null, true);
+            File.Delete(GameFile("Save.bum"));
+            Assert.Contains("EnemyTurnEffect: ENEMY TURN", Play("click UIEndTurnButton", "wait 1", "show"));
+            Assert.False(Gc.isPlayerTurn);
+            Assert.Matches("DialogueText: (Miss!|\\d+ damage!)", Play("wait 8", "show"));
+            Assert.True(Gc.isPlayerTurn);
+            Assert.NotNull(GameFile("Save.bum"));
         }
     }
 }
