@@ -11,18 +11,27 @@ namespace Game.Tests
         static GameController Gc { get { return GameObject.Find("GAME_MAIN").GetComponent<GameController>(); } }
         static string Select { get { return " " + (KeybindingManager.selectMoveKeybind - KeyCode.Mouse0); } }
 
-        /// <summary>Enters a generated level; with pick, reloads its save with the first enemy on the node picked near the commander.</summary>
-        void Enter(System.Func<Unit, TileNode> pick = null)
+        static readonly string Save = TacticalTests.ShipSave(2, 1234).Replace("GameMode 1", "GameMode 2");
+
+        /// <summary>Enters a generated level and reloads its save with the squad placed on free floor: the commander on a cell near the middle,
+        /// the first enemy gap cells east of it, the other marines on the three cells north of it;
+        /// near picks the commander's cell, alone keeps only that enemy.</summary>
+        void Enter(int gap = 1, string save = null, System.Func<int, bool> near = null, bool alone = false)
         {
-            TacticalTests.Launch(TacticalTests.ShipSave(2, 1234).Replace("GameMode 1", "GameMode 2"));
+            TacticalTests.Launch(save ?? Save);
             Play("wait 2");
-            if (pick == null) return;
-            var node = pick(Gc.units[0][0]);
+            var lg = Gc.lg;
+            System.Func<int, bool> free = i => lg.mazeRoom[i / 64, i % 64] == 1 && GameObject.Find("node_" + i / 64 + "_" + i % 64) is GameObject n && (alone || n.GetComponent<TileNode>().units.Count == 0);
+            int at = Enumerable.Range(64, 62 * 64).OrderBy(i => System.Math.Abs(i / 64 - 32) + System.Math.Abs(i % 64 - 32)).FirstOrDefault(i => Enumerable.Range(0, gap + 1).All(k => free(i + k * 64)) && free(i + 1) && free(i + 2) && free(i + 3) && (near == null || near(i)));
+            if (at == 0) { Enter(gap, save, near, alone); return; } // this level has no such place: generate another
             var path = GameFile("Save.bum");
             var lines = File.ReadAllLines(path);
-            lines[System.Array.IndexOf(lines, "enemyUnit 0") + 2] = "enemyMapIndex " + node.idx;
+            for (int m = 0; m < 4; m++)
+                lines[System.Array.FindIndex(lines, System.Array.IndexOf(lines, "marine " + m), l => l.StartsWith("mapIndex "))] = "mapIndex " + (at + m);
+            lines[System.Array.IndexOf(lines, "enemyUnit 0") + 2] = "enemyMapIndex " + (at + gap * 64);
+            if (alone) lines[System.Array.FindIndex(lines, l => l.StartsWith("EnemyUnits "))] = "EnemyUnits 1";
             File.WriteAllLines(path, lines);
-            Start("mainMenu", "click LoadGame", "wait 3");
+            Start("mainMenu", "click LoadGame", "wait 5");
         }
 
         /// <summary>A free node the unit reaches in exactly steps moves, in a straight line if there is one.</summary>
@@ -40,7 +49,7 @@ namespace Game.Tests
             var marine = Gc.units[0][1];
             var screen = Play("click " + marine.name + Select, "show");
             Assert.Contains("text SelectedUnitNameText: Pvt. Ann1 \"Ace1\" Lee1", screen);
-            var far = Reach(marine, 6);
+            var far = Object.FindObjectsOfType<TileNode>().Where(n => n.units.Count == 0 && !n.IsVisible).OrderBy(n => n.name).First();
             Play("click " + far.name + Select, "wait 2");
             Assert.NotEqual(far, marine.node);
             var near = Reach(marine, 3);
@@ -49,6 +58,83 @@ namespace Game.Tests
             Assert.Equal(near, marine.node);
             Assert.Equal(1, marine.currMoves);
             Assert.Contains("text SelectedUnitNameText: Pvt. Ann2 \"Ace2\" Lee2", Play("click UICycleMarineButton", "show"));
+        }
+    
+        [Fact]
+        public void TheAttackKeyTargetsTheEnemyInSightAndFiresOnTheSecondPress()
+        {
+            Enter(2);
+            var screen = Play("key Alpha1", "show");
+            Assert.Contains("text HealthPaneName: ", screen);
+            Assert.Matches("CenterMassTargetText: <size=32>\\d+%</size>", screen);
+            screen = Play("key Alpha1", "wait 1", "key Alpha1", "wait 3", "show");
+            Assert.Matches("DialogueText: (Miss!|\\d+ damage)", screen);
+            Assert.Equal(0, Gc.units[0][0].currAttacks);
+        }
+    
+        [Fact]
+        public void MeleeBlastsWhatStandsBesideAndGuardMitigates()
+        {
+            Enter(1);
+            var enemy = Gc.units[1][0];
+            int hp = enemy.health;
+            Play("key Alpha3", "wait 2");
+            Assert.Equal(hp - 1, enemy.health);
+            Assert.Equal(3, Gc.units[0][1].health);
+            Assert.Contains("DialogueText: Guarding: Mitigate up to 1 damage", Play("click UICycleMarineButton", "key Alpha2", "wait 1", "show"));
+        }
+
+        [Fact]
+        public void AbilityKeysUseTheSlotsItemsAndTheTalentButtonAims()
+        {
+            var rx = new System.Text.RegularExpressions.Regex("talent11 False|unitAbility1 0|unitAbility2 0");
+            var values = new System.Collections.Generic.Queue<string>(new[] { "talent11 True", "unitAbility1 3", "unitAbility2 2" });
+            Enter(3, rx.Replace(Save, m => values.Count > 0 ? values.Dequeue() : m.Value));
+            var commander = Gc.units[0][0];
+            Assert.Contains("Medkit</color>: Granted +3 Health!", Play("key Alpha4", "wait 1", "show"));
+            Assert.Equal(1, commander.currMoves);
+            Assert.Contains("Adrenal Shot</color>: Restored up to +3 Action!", Play("key Alpha5", "wait 1", "show"));
+            Assert.Equal(3, commander.currMoves);
+            Assert.Contains("CenterMassTargetText", Play("click TriggerAbilitySlot1", "show"));
+            Assert.Equal(TalentManager.flakCannonAttackCost, commander.GetComponent<TalentManager>().attackCost);
+        }
+    
+        [Fact]
+        public void AMarineBesideADoorOpensItWithAClick()
+        {
+            System.Func<int, int> cell = i => Gc.lg.mazeRoom[i / 64, i % 64];
+            Enter(1, null, i => cell(i - 64) == 4 || cell(i - 1) == 4, true);
+            int at = Gc.units[0][0].mapIndex, door = cell(at - 64) == 4 ? at - 64 : at - 1;
+            Assert.Contains("Leader: All marines gain +1 Action!", Play("click door_" + door / 64 + "_" + door % 64 + Select, "wait 2", "show"));
+            Assert.Equal((int)LevelGenerator.NodeType.openedDoor, cell(door));
+            Assert.Equal(5, Gc.units[0][1].currMoves);
+        }
+
+        [Fact]
+        public void OnlyTheCommanderCallsAShipStrikeOnTheHoveredTile()
+        {
+            Enter(3);
+            var enemy = Gc.units[1][0];
+            int hp = enemy.health;
+            Assert.Contains("Only the Commander can order space strikes!", Play("click UICycleMarineButton", "key V", "wait 1", "show"));
+            var tile = "click node_" + (enemy.mapIndex / 64 - 1) + "_" + enemy.mapIndex % 64 + " 2"; // pointed at with the middle button, which moves no one
+            Play("click UICycleMarineButton", "click UICycleMarineButton", "click UICycleMarineButton", tile, "key V", "wait 1");
+            Assert.Contains("ShipStrafeDescription: You are about", Play("show"));
+            Assert.DoesNotContain("ShipStrafeDescription", Play("click AbortShipStrafe", "show"));
+            Assert.Contains("Strafe Fuel 9 / 3", Play(tile, "key V", "wait 1", "click ExecuteShipStrafe", "wait 3", "show"));
+            Assert.True(enemy.health < hp);
+        }
+
+        [Fact]
+        public void EndingTheTurnLetsTheEnemyActThenHandsBackControlAndSaves()
+        {
+            Enter(1, null, null, true);
+            File.Delete(GameFile("Save.bum"));
+            Assert.Contains("EnemyTurnEffect: ENEMY TURN", Play("click UIEndTurnButton", "wait 1", "show"));
+            Assert.False(Gc.isPlayerTurn);
+            Assert.Matches("DialogueText: (Miss!|\\d+ damage!)", Play("wait 8", "show"));
+            Assert.True(Gc.isPlayerTurn);
+            Assert.NotNull(GameFile("Save.bum"));
         }
     }
 }
