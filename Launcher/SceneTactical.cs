@@ -20,7 +20,7 @@ namespace Launcher
             EventSystemObject();
             Common();
             var canvas = Obj<Canvas>("Canvas").gameObject;
-            Obj<Canvas>("TertiaryCanvas");
+            var tertiary = Obj<Canvas>("TertiaryCanvas").gameObject;
             var quinary = Obj<Canvas>("QuinaryCanvas").gameObject;
             var side = quinary.AddComponent<SidePanelController>();
             side.sidePanels = new GameObject[4];
@@ -39,6 +39,7 @@ namespace Launcher
                 follow.actionCounter = Label("ActionCounter", panel).gameObject;
             }
             var pivot = Obj<CameraMove>("CamPivot");
+            cam.GetComponent<CameraOrbit>().pivot = pivot.transform;
 
             var mapNav = Obj<MapNav>("MapNav");
             var masterGo = Obj("MasterObject");
@@ -68,6 +69,7 @@ namespace Launcher
             gc.selectionMarker = Obj<SelectionIndicator>("SelectionIndicator");
             gc.attackRangeMarker = Obj<RadiusMarker>("RadiusMarker");
             gc.camPivot = pivot.gameObject;
+            gc.tertiaryCanvas = tertiary;
             gc.fow = fow;
             gc.activeTalentsPanel = Obj<ActiveTalentTooltips>("ActiveTalentsPanel", canvas).gameObject;
             gc.enemyTurnEffectObject = Label("EnemyTurnEffect", canvas).gameObject;

@@ -136,5 +136,35 @@ namespace Game.Tests
             Assert.True(Gc.isPlayerTurn);
             Assert.NotNull(GameFile("Save.bum"));
         }
+
+        [Fact]
+        public void AMarineThatWalksOntoAPickupTakesItForScore()
+        {
+            Enter(2);
+            var gm = GameObject.Find("GAME_MAIN").GetComponent<GAME_MAIN>();
+            var node = Reach(Gc.units[0][0], 1);
+            GameObject.Find("_PickupSpawner").GetComponent<PickupSpawner>().SpawnItemAtLocation("AlienTool", (int)node.transform.position.x, (int)node.transform.position.z); // as a loaded save places it
+            var pickup = Object.FindObjectOfType<PickupBehavior>();
+            int score = gm.playerRunScore;
+            var screen = Play("click " + node.name + Select, "wait 3", "show");
+            Assert.Contains("DialogueText: Picked up AlienTool!", screen);
+            Assert.Contains("</color>: Picked up AlienTool!", screen);
+            Assert.True(pickup == null);
+            Assert.Equal(score + 100, gm.playerRunScore);
+        }
+
+        [Fact]
+        public void TheOverlayKeyHidesTheOverlaysAndTheCameraButtonsTurnTheView()
+        {
+            Enter();
+            var cam = Object.FindObjectOfType<CameraOrbit>().transform;
+            float yaw = cam.eulerAngles.y;
+            Assert.NotNull(GameObject.Find("ResourcePanel"));
+            Play("key LeftAlt", "click UICamRotateButton", "wait 2");
+            Assert.Null(GameObject.Find("ResourcePanel"));
+            Assert.InRange(Mathf.DeltaAngle(yaw, cam.eulerAngles.y), 89f, 91f);
+            Play("click UICamAngleButton", "wait 2");
+            Assert.InRange(Mathf.DeltaAngle(45f, cam.eulerAngles.y), -1f, 1f);
+        }
     }
 }
