@@ -166,5 +166,23 @@ namespace Game.Tests
             Play("click UICamAngleButton", "wait 2");
             Assert.InRange(Mathf.DeltaAngle(45f, cam.eulerAngles.y), -1f, 1f);
         }
+
+        [Fact]
+        public void ASureHitDealsTheShownDamageAndStripsArmourAndTheNextTurnRestoresAttacks()
+        {
+            Enter(2, null, null, true);
+            var marine = Gc.units[0][0];
+            var enemy = Gc.units[1][0];
+            int hp = enemy.health, armour = enemy.GetComponent<UnitClass>().armorRating;
+            marine.GetComponent<UnitClass>().nextHitChance = 1000; // a one-shot bonus: every roll of 1-100 hits
+            var screen = Play("key Alpha1", "wait 1", "key Alpha1", "wait 3", "show");
+            int damage = int.Parse(System.Text.RegularExpressions.Regex.Match(screen, "DialogueText: (\\d+) damage").Groups[1].Value);
+            Assert.Equal(System.Math.Max(0, hp - damage), enemy.health);
+            Assert.InRange(enemy.GetComponent<UnitClass>().armorRating, System.Math.Max(0, armour - 2), System.Math.Max(0, armour - 1));
+            Assert.Equal(0, marine.currAttacks);
+            Play("click UIEndTurnButton", "wait 9");
+            Assert.True(Gc.isPlayerTurn);
+            Assert.Equal(1, marine.currAttacks);
+        }
     }
 }
