@@ -52,11 +52,12 @@ namespace Game.Tests
             var far = Object.FindObjectsOfType<TileNode>().Where(n => n.units.Count == 0 && !n.IsVisible).OrderBy(n => n.name).First();
             Play("click " + far.name + Select, "wait 2");
             Assert.NotEqual(far, marine.node);
-            var near = Reach(marine, 3);
-            Assert.True(near.IsVisible);
+            var near = Object.FindObjectsOfType<TileNode>().Where(n => n.IsVisible && n.units.Count == 0)
+                .OrderByDescending(n => n.mapnav.GetPath(marine.node, n).Length).ThenBy(n => n.name).First();
+            int steps = near.mapnav.GetPath(marine.node, near).Length - 1, moves = marine.currMoves;
             Play("click " + near.name + Select, "wait 3");
             Assert.Equal(near, marine.node);
-            Assert.Equal(1, marine.currMoves);
+            Assert.Equal(moves - steps, marine.currMoves);
             Assert.Contains("text SelectedUnitNameText: Pvt. Ann2 \"Ace2\" Lee2", Play("click UICycleMarineButton", "show"));
         }
     
