@@ -51,7 +51,11 @@ namespace Launcher
             var spawner = game.AddComponent<UnitSpawner>();
             game.AddComponent<EnemyController>();
             game.AddComponent<DialogueManager>();
-            game.AddComponent<MarineRelationshipEventHandler>();
+            var relations = game.AddComponent<MarineRelationshipEventHandler>();
+            relations.relationshipBanner = Obj<Image>("RelationshipBanner", canvas, false).gameObject;
+            relations.relationshipBanner.AddComponent<AudioSource>();
+            relations.relationshipBannerText = Label("RelationshipBannerText", relations.relationshipBanner).gameObject;
+            relations.relationChangeText = Label("RelationChangeText", relations.relationshipBanner).gameObject;
             var tips = game.AddComponent<TooltipManager>();
             tips.tooltipPanel = Obj("TooltipPanel", canvas);
             tips.tooltipText = Label("TooltipText", tips.tooltipPanel);

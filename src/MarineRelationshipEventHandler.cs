@@ -72,9 +72,33 @@ public class MarineRelationshipEventHandler : MonoBehaviour {
         return smsn;
     }
 
+    /// <summary>
+    /// A saved life raises how much the two marines like each other, a hit on a squad mate raises
+    /// how much they dislike each other; either way the banner tells of it.
+    /// </summary>
     public void TriggerRelationshipEvent(MarineRelationshipEventHandler.RelationshipEvent relationshipEvent,
                                          GameObject marineObjectFrom, GameObject marineObjectTo)
     {
+        int serialFrom = GetSMSNFromMarineObject(marineObjectFrom);
+        int serialTo = GetSMSNFromMarineObject(marineObjectTo);
+        int likeMod = relationshipEvent == RelationshipEvent.SavedLife ? 1 : 0;
+        int dislikeMod = relationshipEvent == RelationshipEvent.Attacked ? 1 : 0;
+        if (likeMod + dislikeMod == 0)
+        {
+            return;
+        }
+
+        // The pair is stored in one order only, so both orders are tried.
+        RelationshipEventMod(serialFrom, serialTo, 0, likeMod, dislikeMod);
+        RelationshipEventMod(serialTo, serialFrom, 0, likeMod, dislikeMod);
+        if (likeMod > 0)
+        {
+            RelationshipEventMessage(marineObjectFrom, "saved", marineObjectTo, "from certain death", 0, likeMod, dislikeMod, serialFrom, serialTo);
+        }
+        else
+        {
+            RelationshipEventMessage(marineObjectFrom, "hit", marineObjectTo, "with friendly fire", 0, likeMod, dislikeMod, serialFrom, serialTo);
+        }
     }
 
     /// <summary>

@@ -79,9 +79,10 @@ namespace Game.Tests
             Enter(1);
             var enemy = Gc.units[1][0];
             int hp = enemy.health;
-            Play("key Alpha3", "wait 2");
+            var screen = Play("key Alpha3", "wait 3", "show");
             Assert.Equal(hp - 1, enemy.health);
             Assert.Equal(3, Gc.units[0][1].health);
+            Assert.Contains("DialogueText: Relationship status updated!", screen);
             Assert.Contains("DialogueText: Guarding: Mitigate up to 1 damage", Play("click UICycleMarineButton", "key Alpha2", "wait 1", "show"));
         }
 
