@@ -46,19 +46,25 @@ namespace Game.Tests
         public void AClickedMarineWalksToAShownNodeAndNotBeyondItsReach()
         {
             Enter();
-            var marine = Gc.units[0][1];
-            var screen = Play("click " + marine.name + Select, "show");
-            Assert.Contains("text SelectedUnitNameText: Pvt. Ann1 \"Ace1\" Lee1", screen);
-            var far = Object.FindObjectsOfType<TileNode>().Where(n => n.units.Count == 0 && !n.IsVisible).OrderBy(n => n.name).First();
-            Play("click " + far.name + Select, "wait 2");
-            Assert.NotEqual(far, marine.node);
-            var near = Object.FindObjectsOfType<TileNode>().Where(n => n.IsVisible && n.units.Count == 0)
+            Unit marine = null;
+            var screen = "";
+            foreach (var m in Gc.units[0].Skip(1)) // the first marine with room to move
+            {
+                screen = Play("click " + m.name + Select, "show");
+                if (Object.FindObjectsOfType<TileNode>().Any(n => n.IsVisible && n.units.Count == 0)) { marine = m; break; }
+            }
+            Assert.Contains("text SelectedUnitNameText: Pvt. " + marine.GetComponent<UnitClass>().givenName, screen);
+            var near = Object.FindObjectsOfType<TileNode>().Where(n => n.IsVisible && n.units.Count == 0 && n.mapnav.GetPath(marine.node, n) != null)
                 .OrderByDescending(n => n.mapnav.GetPath(marine.node, n).Length).ThenBy(n => n.name).First();
             int steps = near.mapnav.GetPath(marine.node, near).Length - 1, moves = marine.currMoves;
+            var far = Object.FindObjectsOfType<TileNode>().Where(n => n.units.Count == 0 && !n.IsVisible).OrderBy(n => n.name).First();
+            Play("click " + far.name + Select, "wait 2", "click " + marine.name + Select);
+            Assert.NotEqual(far, marine.node);
             Play("click " + near.name + Select, "wait 3");
             Assert.Equal(near, marine.node);
             Assert.Equal(moves - steps, marine.currMoves);
-            Assert.Contains("text SelectedUnitNameText: Pvt. Ann2 \"Ace2\" Lee2", Play("click UICycleMarineButton", "show"));
+            var next = Gc.units[0][(Gc.units[0].IndexOf(marine) + 1) % Gc.units[0].Count];
+            Assert.Contains("text SelectedUnitNameText: Pvt. " + next.GetComponent<UnitClass>().givenName, Play("click UICycleMarineButton", "show"));
         }
     
         [Fact]
