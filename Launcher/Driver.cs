@@ -75,7 +75,6 @@ namespace Launcher
             int button = 0;
             string name = args;
             if (parts.Length > 1 && int.TryParse(parts[parts.Length - 1], out button)) name = args.Substring(0, args.LastIndexOf(' '));
-            else button = 0;
             var target = GameObject.Find(name);
             if (target == null) { Console.WriteLine("no active object named " + name); return; }
             Physics.pointerTarget = target;

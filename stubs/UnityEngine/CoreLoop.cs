@@ -332,13 +332,10 @@ namespace UnityEngine
         /// <summary>Destroys every scene object that DontDestroyOnLoad does not keep.</summary>
         internal static void ClearScene()
         {
-            foreach (var go in LiveRoots().ToList())
-                if (!go.m_KeepOnLoad) DestroyNow(go);
             foreach (var go in objects.Where(g => !g.m_Destroyed && !g.m_IsPrefab && g.transform.parent == null && !g.m_KeepOnLoad).ToList())
                 DestroyNow(go);
             destroys.RemoveAll(d => !d.obj);
         }
-        static IEnumerable<GameObject> LiveRoots() { return objects.Where(g => !g.m_Destroyed && !g.m_IsPrefab && g.transform.parent == null); }
 
         /// <summary>Forgets every object, for a fresh start (tests).</summary>
         public static void Reset()

@@ -41,11 +41,16 @@ namespace Game.Tests
             return text;
         }
 
-        /// <summary>A new campaign from the main menu, a mission chosen in orbit and launched: the grid.</summary>
+        /// <summary>A new campaign from the main menu, out of the ship onto the galaxy map.</summary>
+        protected string ToTheGalaxy()
+        {
+            return Start("mainMenu", "wait 1", "click NewCampaign", "click ExecuteNewCampaignGeneration", "wait 3", "click GalaxyMap", "wait 3");
+        }
+
+        /// <summary>From the galaxy map, a mission chosen in orbit and launched: the grid.</summary>
         protected string ToTheGrid()
         {
-            return Start("mainMenu", "wait 1", "click NewCampaign", "click ExecuteNewCampaignGeneration", "wait 3", "click GalaxyMap", "wait 3",
-                "click ScredMinor", "wait 4", "click EnterOrbit", "wait 4", "click LaunchMission", "wait 8");
+            return ToTheGalaxy() + Play("click ScredMinor", "wait 4", "click EnterOrbit", "wait 4", "click LaunchMission", "wait 8");
         }
 
         /// <summary>Runs the start as its own process with these input lines; returns what it printed.</summary>
@@ -61,6 +66,13 @@ namespace Game.Tests
                 if (!game.WaitForExit(60000)) game.Kill();
                 return game.StandardOutput.ReadToEnd();
             }
+        }
+
+        /// <summary>The save file's text, or null when there is none.</summary>
+        protected string Save()
+        {
+            var file = GameFile("Save.bum");
+            return file == null ? null : File.ReadAllText(file);
         }
 
         /// <summary>The game's file of that name under the home folder, or null.</summary>

@@ -30,8 +30,6 @@ namespace Game.Tests
             Assert.Contains("ExecuteNewCampaignGeneration", screen);
         }
 
-        string Save() { return File.ReadAllText(GameFile("Save.bum")); }
-
         [Fact]
         public void CommanderCreatedIsTheFirstMarineOfTheNewCampaign()
         {

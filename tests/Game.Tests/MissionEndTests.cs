@@ -12,7 +12,6 @@ namespace Game.Tests
         // clutter (GetValidClutterPosition never returns): a fixed start keeps these tests' levels the same.
         public MissionEndTests() { Random.InitState(1); }
 
-        string Save() { var f = GameFile("Save.bum"); return f == null ? null : File.ReadAllText(f); }
 
         static GameController Game() { return GameObject.Find("GAME_MAIN").GetComponent<GameController>(); }
 

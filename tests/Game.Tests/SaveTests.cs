@@ -10,7 +10,6 @@ namespace Game.Tests
     {
         public SaveTests() { Random.InitState(1); }
 
-        string Save() { return File.ReadAllText(GameFile("Save.bum")); }
 
         static string Section(string save, string from, string to)
         {

@@ -14,7 +14,6 @@ namespace Game.Tests
             return Play(commands);
         }
 
-        string Save() { return File.ReadAllText(GameFile("Save.bum")); }
 
         string First(string key) { return Regex.Match(Save(), "^" + key + " (.*)$", RegexOptions.Multiline).Groups[1].Value.Trim(); }
 

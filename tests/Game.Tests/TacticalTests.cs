@@ -9,7 +9,6 @@ namespace Game.Tests
     /// <summary>The tactical grid (squareTileShipInterior), entered as from the ship with a save of four marines.</summary>
     public class TacticalTests : GameTest
     {
-        static string SaveText(string home) { return File.ReadAllText(Directory.GetFiles(home, "Save.bum", SearchOption.AllDirectories).First()); }
 
         static string[] Level()
         {
@@ -23,7 +22,7 @@ namespace Game.Tests
             var screen = Play("wait 2", "show");
             Assert.Contains("scene: squareTileShipInterior", screen);
             Assert.Contains("text SelectedUnitNameText: Pvt. Ann0 \"Ace0\" Lee0", screen);
-            var save = SaveText(Home);
+            var save = Save();
             Assert.Equal(4096, save.Split('\n').Count(l => l.StartsWith("LevelData_")));
             Assert.Contains("InTacticalField 1", save);
             Assert.Contains("LevelDataType 2", save);
@@ -42,7 +41,7 @@ namespace Game.Tests
             var screen = Start("mainMenu", "click LoadGame", "wait 3", "show");
             Assert.Contains("scene: squareTileShipInterior", screen);
             Assert.Equal(first, Level());
-            Assert.Contains("LevelDataSeed 777", SaveText(Home));
+            Assert.Contains("LevelDataSeed 777", Save());
         }
 
         /// <summary>A save as the ship writes it at launch: flagged in the tactical field, no level yet.</summary>

@@ -11,14 +11,14 @@ namespace Game.Tests
         static GameController Gc { get { return GameObject.Find("GAME_MAIN").GetComponent<GameController>(); } }
         static string Select { get { return " " + (KeybindingManager.selectMoveKeybind - KeyCode.Mouse0); } }
 
-        static readonly string Save = TacticalTests.ShipSave(2, 1234).Replace("GameMode 1", "GameMode 2");
+        static readonly string LaunchSave = TacticalTests.ShipSave(2, 1234).Replace("GameMode 1", "GameMode 2");
 
         /// <summary>Enters a generated level and reloads its save with the squad placed on free floor: the commander on a cell near the middle,
         /// the first enemy gap cells east of it, the other marines on the three cells north of it;
         /// near picks the commander's cell, alone keeps only that enemy.</summary>
         void Enter(int gap = 1, string save = null, System.Func<int, bool> near = null, bool alone = false)
         {
-            TacticalTests.Launch(save ?? Save);
+            TacticalTests.Launch(save ?? LaunchSave);
             Play("wait 2");
             var lg = Gc.lg;
             System.Func<int, bool> free = i => lg.mazeRoom[i / 64, i % 64] == 1 && GameObject.Find("node_" + i / 64 + "_" + i % 64) is GameObject n && (alone || n.GetComponent<TileNode>().units.Count == 0);
@@ -97,7 +97,7 @@ namespace Game.Tests
         {
             var rx = new System.Text.RegularExpressions.Regex("talent11 False|unitAbility1 0|unitAbility2 0");
             var values = new System.Collections.Generic.Queue<string>(new[] { "talent11 True", "unitAbility1 3", "unitAbility2 2" });
-            Enter(3, rx.Replace(Save, m => values.Count > 0 ? values.Dequeue() : m.Value));
+            Enter(3, rx.Replace(LaunchSave, m => values.Count > 0 ? values.Dequeue() : m.Value));
             var commander = Gc.units[0][0];
             Assert.Contains("Medkit</color>: Granted +3 Health!", Play("key Alpha4", "wait 1", "show"));
             Assert.Equal(1, commander.currMoves);
