@@ -11,7 +11,7 @@ namespace Launcher
             EventSystemObject();
             Common();
             var canvas = Obj<Canvas>("Canvas").gameObject;
-            var game = Obj<GAME_MAIN>("GAME_MAIN").gameObject;
+            Obj<GAME_MAIN>("GAME_MAIN");
 
             var player = Obj<Player>("Player");
             player.transform.position = new Vector3(0f, 1f, 0f);
@@ -44,7 +44,6 @@ namespace Launcher
             door.transform.localScale = new Vector3(2f, 2f, 0.2f);
             door.gameObject.AddComponent<BoxCollider>();
             door.gameObject.AddComponent<DoorHandler>().doorHeight = 1f;
-            Obj<DoorController>("DoorController").gameMain = game;
 
             var npc = Obj("NPC");
             npc.tag = "NPC";

@@ -44,7 +44,7 @@ public class TacticalButtoncControls : MonoBehaviour {
     /// The pause binding opens the escape menu with its save button, and closes it again.
     /// </summary>
     void Update() {
-        if (Input.GetKeyUp(KeybindingManager.pauseMenuKeybind)) {
+        if (GameObject.Find("_DeveloperConsole").GetComponent<DeveloperConsole>().GetKeyUp(KeybindingManager.pauseMenuKeybind)) {
             if (escapeMenuIsActive) {
                 HideMenu();
             } else {

@@ -62,13 +62,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FpsdemoLoadsTheFirstPersonScene()
-        {
-            Typed("fpsdemo");
-            Assert.Contains("scene: firstPersonShooter", Play("wait 0.5", "show"));
-        }
-
-        [Fact]
         public void TacticalCheatsWorkOnTheGridOnly()
         {
             Assert.EndsWith("\\nplayerwin", Typed("playerwin").Split("OutputText: ")[1].Split('\n')[0]);

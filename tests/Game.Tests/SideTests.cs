@@ -25,6 +25,7 @@ namespace Game.Tests
             Assert.NotNull(GameObject.Find("muzzleflash_04"));
             Assert.DoesNotContain("text Door", Play("wait 1", "key E", "wait 2", "show"));
             Assert.True(GameObject.Find("Door").transform.position.y < 0f);
+            Play("click Door 1");
             Assert.Empty(EngineLoop.Exceptions);
         }
 

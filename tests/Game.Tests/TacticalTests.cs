@@ -44,6 +44,13 @@ namespace Game.Tests
             Assert.Contains("LevelDataSeed 777", Save());
         }
 
+        [Fact]
+        public void EscapeTypedIntoTheOpenConsoleStaysInTheConsole()
+        {
+            Launch(ShipSave(2, 1234));
+            Assert.DoesNotContain("MenuResume", Play("wait 2", "key BackQuote", "key Escape", "show"));
+        }
+
         /// <summary>A save as the ship writes it at launch: flagged in the tactical field, no level yet.</summary>
         public static string ShipSave(int levelType, int seed)
         {
