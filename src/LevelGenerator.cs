@@ -519,6 +519,7 @@ public class LevelGenerator : MonoBehaviour {
 			}
 			
 			saveManager.SetSaveFileLevelDataType(levelType);
+			saveManager.levelType = levelType;
 		}
 		
 		SetLevelLayoutType(levelType);

@@ -183,6 +183,7 @@ public class ShipCombatControl : MonoBehaviour {
 		// The fade to black starts now and the scene loads 1.5 seconds later, giving the fade time
 		// to show.
 		sceneTransition.EndScene();
+		Destroy(GameObject.Find("_ShipCombatType"));
 		Invoke("LoadUniverseScene", loadSceneDelay);
 	}
 	

@@ -81,5 +81,33 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("EnemyShip"));
             Assert.Contains("buttons: LaunchMissile, ShieldsUp, Withdraw\n", screen);
         }
+
+        // Issue 21: the ship type of an encounter and of a boarded ship.
+
+        static LevelGenerator Level() { return GameObject.Find("MasterObject").GetComponent<LevelGenerator>(); }
+
+        [Fact]
+        public void AfterAWithdrawTheNextEncounterAndAPlanetMissionHaveTheirOwnType()
+        {
+            ToTheGalaxy();
+            Assert.Contains("Alien Shrimp ship type detected!", Play("wait 40"));
+            var screen = Play("click Withdraw", "wait 4", "click Space_East", "wait 40", "show");
+            Assert.Contains("Robot Grinder ship type detected!", screen);
+            Assert.DoesNotContain("Alien Shrimp", screen);
+            Assert.Null(GameObject.Find("EnemyShip/AlienShrimp"));
+            Play("click Withdraw", "wait 4", "click ScredMinor", "wait 4", "click EnterOrbit", "wait 4", "click LaunchMission", "wait 8");
+            Assert.Equal((int)LevelGenerator.LevelType.icePlanet, Level().currentLevelType);
+        }
+
+        [Fact]
+        public void TheSaveAfterBoardingKeepsTheShipsLevelTypeAndContinueRebuildsIt()
+        {
+            ToTheGalaxy();
+            Play("wait 42", "click LaunchMissile", "wait 2", "click LaunchMissile", "wait 2", "click LaunchMissile", "wait 2", "click BoardShip", "wait 10");
+            Assert.Contains("LevelDataType " + (int)LevelGenerator.LevelType.alienShipInterior + "\n", Save().Replace("\r", ""));
+            Assert.Contains("scene: squareTileShipInterior", Start("mainMenu", "click LoadGame", "wait 3", "show"));
+            Assert.Equal((int)LevelGenerator.LevelType.alienShipInterior, Level().currentLevelType);
+            Assert.NotNull(GameObject.Find("alienShipLightingPrefab(Clone)"));
+        }
     }
 }
