@@ -392,7 +392,7 @@ public class SaveManager : FileManager
         currentlySavingFile = true;
 
         System.Text.StringBuilder sb = new System.Text.StringBuilder();
-        marineRoster = new List<SaveManager.MarineUnit>();
+        marineRoster = marineRoster ?? new List<SaveManager.MarineUnit>();
 
         GameObject gameMainObj = GameObject.Find("GAME_MAIN");
         GameControllerUnits gms = new GameControllerUnits();
@@ -423,15 +423,6 @@ public class SaveManager : FileManager
                         {
                             gms.units[0].Add(child.GetComponent<Unit>());
                         }
-                    }
-
-                    UnitSpawner interiorSpawner = base.gameObject.GetComponent<UnitSpawner>();
-
-                    // marineRoster was just replaced with an empty list, so this loop spawns
-                    // nothing at this point.
-                    for (int i = 0; i < marineRoster.Count; i++)
-                    {
-                        interiorSpawner.SpawnMarineUnitInShipInterior(marineRoster[i], false);
                     }
 
                     rosterCount = gms.units[0].Count;
@@ -2185,8 +2176,8 @@ public class SaveManager : FileManager
         {
             us = base.gameObject.GetComponent<UnitSpawner>();
 
-            // The Unit array is built in marineRoster order, and the relationship setup and the
-            // ship deck roster both receive that same order.
+            // The Unit array is built in marineRoster order, and the ship deck roster receives
+            // that same order.
             Unit[] newMarineRoster = new Unit[marineRoster.Count];
 
             for (int i = 0; i < marineRoster.Count; i++)
@@ -2197,7 +2188,7 @@ public class SaveManager : FileManager
             }
 
             InitializeGameMain();
-            game_main.InitializeMarineRelationships(newMarineRoster);
+            LoadMarineRelationshipData();
 
             GameObject menuButtons = GameObject.Find("_Ship_Menu_Buttons");
             ShipDeckSelection sds = menuButtons.GetComponent<ShipDeckSelection>();
@@ -2366,12 +2357,12 @@ public class SaveManager : FileManager
     }
 
     /// <summary>
-    /// className is not read. Index 0 is always used, so this returns 2 for every class.
+    /// A class name outside Unit.MarineClass gives index -1, so the default rating of 1.
     /// </summary>
     int GetMarineClassBaseArmor(string className)
     {
         int rating = 0;
-        int index = 0;
+        int index = Array.IndexOf(Enum.GetNames(typeof(Unit.MarineClass)), className);
 
         rating = GetMarineClassBaseArmorRating(index);
 
@@ -2643,6 +2634,7 @@ public class SaveManager : FileManager
         UnitSpawner us = g.GetComponent<UnitSpawner>();
 
         Unit temp = us.SpawnMarineUnitInShipInterior(mr, false);
+        marineRoster.Add(mr);
 
         GameObject menuButtons = GameObject.Find("_Ship_Menu_Buttons");
         ShipDeckSelection sds = menuButtons.GetComponent<ShipDeckSelection>();

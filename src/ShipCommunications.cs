@@ -72,7 +72,7 @@ public class ShipCommunications : MonoBehaviour {
     if(gameMain.missionStatusFlags[0] == MissionStatus.Unlaunched) {
       gameMain.missionStatusFlags[0] = MissionStatus.Succeeded;
       ExecuteDelhiMaydayDialogue();
-    } else if(IsSpaceStationVulnerable() && gameMain.missionStatusFlags[4] != MissionStatus.Succeeded) {
+    } else if(IsSpaceStationVulnerable() && gameMain.missionStatusFlags[(int)MissionManager.MissionLocation.SpaceStation] != MissionStatus.Succeeded) {
       DisableShieldSphere();
       // Play dialogue.
       ExecuteSpaceStationVulnerableMessage();

@@ -861,11 +861,11 @@ public class ShipDeckSelection : MonoBehaviour
 
 	public void UpdateRosterArmor(int updateMarineIndex)
 	{
-		UpdateRosterArmorHead(GetCurrentArmorCallsignBySlot(0));
-		UpdateRosterArmorTorso(GetCurrentArmorCallsignBySlot(1));
-		UpdateRosterArmorArms(GetCurrentArmorCallsignBySlot(2));
-		UpdateRosterArmorLegs(GetCurrentArmorCallsignBySlot(3));
-		UpdateRosterArmorPack(GetCurrentArmorCallsignBySlot(4));
+		UpdateRosterArmorHead(GetCurrentArmorCallsignBySlot(0, updateMarineIndex));
+		UpdateRosterArmorTorso(GetCurrentArmorCallsignBySlot(1, updateMarineIndex));
+		UpdateRosterArmorArms(GetCurrentArmorCallsignBySlot(2, updateMarineIndex));
+		UpdateRosterArmorLegs(GetCurrentArmorCallsignBySlot(3, updateMarineIndex));
+		UpdateRosterArmorPack(GetCurrentArmorCallsignBySlot(4, updateMarineIndex));
 		
 		ArmourManager am = marineRoster[updateMarineIndex].gameObject.GetComponent<ArmourManager>();
 		// The name shown in each armour text field picks the prefab, so the text fields must be
@@ -902,13 +902,13 @@ public class ShipDeckSelection : MonoBehaviour
 				al[5].callsign = GetArmorCallsignByIndex(marineRoster[i].gameObject.GetComponent<UnitClass>().packArmorIndex);
 			}
 
-			// UpdateRosterArmor(i) runs five times per marine. The slot texts it reads come from
-			// the currently selected marine.
+			// UpdateRosterArmor(i) runs five times per marine.
 			for(int j=1; j<=5; j++)
 			{
 				UpdateRosterArmor(i);
 			}
 		}
+		UpdateCurrentRosterArmor();
 	}
 
 	string GetArmorCallsignByIndex(int armorIndex)
@@ -1114,9 +1114,9 @@ public class ShipDeckSelection : MonoBehaviour
 		}
 	}
 
-	string GetCurrentArmorCallsignBySlot(int armorSlot)
+	string GetCurrentArmorCallsignBySlot(int armorSlot, int marineIndex)
 	{
-		ArmorLoadout[] al = marineRoster[marineRosterIndex].gameObject.GetComponentsInChildren<ArmorLoadout>(false);
+		ArmorLoadout[] al = marineRoster[marineIndex].gameObject.GetComponentsInChildren<ArmorLoadout>(false);
 		// Index 0 is skipped, and armour slots 0 to 4 map to loadouts 1 to 5. Only active children
 		// are counted, so inactive armour changes the indices.
 		return al[armorSlot+1].callsign.Replace('_', ' ');
