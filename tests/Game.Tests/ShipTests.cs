@@ -103,5 +103,52 @@ namespace Game.Tests
             Assert.Contains("scene: mainMenu", screen);
             Assert.Contains("LoadGame", screen);
         }
+
+        // The roster across visits: armour, relationships, recruits, the commander, the station (issue 22).
+
+        string Armour() { return string.Join("|", Regex.Matches(Save(), "^(head|chest|arms|legs|pack) .*\n.*$", RegexOptions.Multiline).Select(m => m.Value)); }
+
+        string Relationships() { return Save().Substring(Save().IndexOf("MarineRelationships")); }
+
+        [Fact]
+        public void ContinueAndSaveKeepArmourAndRelationships()
+        {
+            NewCampaign(quit);
+            // The commander, the marine shown, wears a Support helmet that no other marine has.
+            Edit("^head .*\n.*$", "head Support_Helmet\nSupport_Helmet 15");
+            string armour = Armour(), relationships = Relationships();
+            Continue(quit);
+            Assert.Equal(armour, Armour());
+            Assert.Equal(relationships, Relationships());
+        }
+
+        [Fact]
+        public void SecondRecruitGetsRelationshipsWithEveryMarine()
+        {
+            NewCampaign(quit);
+            Edit("^Credits .*$", "Credits 10000");
+            Continue("click RecruitMarine", "wait 2", "click RecruitMarine", "wait 2");
+            Assert.Equal("6", First("MarineData"));
+            var pairs = Regex.Matches(Save(), "relationSMSNFrom (\\d+)\\nrelationSMSNTo (\\d+)")
+                .Select(m => string.Join(" ", new[] { m.Groups[1].Value, m.Groups[2].Value }.OrderBy(n => n)));
+            Assert.Equal(15, pairs.Distinct().Count());
+        }
+
+        [Fact]
+        public void GrenadierCommanderHasGrenadierArmour()
+        {
+            Start("mainMenu", "click NewCampaign", "click CycleClass", "click CycleClass", "click ExecuteNewCampaignGeneration", "wait 3");
+            Assert.Equal("2", First("class"));
+            Assert.Equal("3", First("armor"));
+        }
+
+        [Fact]
+        public void AllFourBeamsDownMakeTheStationVulnerable()
+        {
+            NewCampaign(quit);
+            for (int i = 0; i <= 4; i++) Edit("^MissionStatus" + i + " 0$", "MissionStatus" + i + " 1");
+            var screen = Start("mainMenu", "click LoadGame", "wait 4", "click GalaxyMap", "wait 6", "show");
+            Assert.Contains("text MarineStripText: The space station is vulnerable!", screen);
+        }
     }
 }
