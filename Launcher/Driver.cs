@@ -1,4 +1,4 @@
-// The start's input and screen: reads the commands of the design (click, key, type, wait, show,
+// The start's input and screen: reads the commands of the design (click, key, type, slide, wait, show,
 // quit), feeds them to the engine stand-in as a player's input and prints what the screen shows.
 using System;
 using System.Globalization;
@@ -62,6 +62,7 @@ namespace Launcher
                 case "click": Click(rest); break;
                 case "key": Key(rest); break;
                 case "type": Type(rest); break;
+                case "slide": Slide(rest); break;
                 case "wait": Frames((int)Math.Ceiling(float.Parse(rest, CultureInfo.InvariantCulture) / EngineLoop.FrameStep)); break;
                 case "show": Show(); break;
                 case "quit": break;
@@ -83,6 +84,8 @@ namespace Launcher
             var uiButton = target.GetComponent<Button>();
             var handlers = target.GetComponents<IPointerClickHandler>();
             if (EventSystem.current != null) EventSystem.current.pointerOverObject = target;
+            // As the engine's input module: a click selects what it lands on, or nothing, so a field typed in before loses the focus.
+            if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(target.GetComponent<Selectable>() != null ? target : null);
             if (uiButton != null && uiButton.isActiveAndEnabled)
             {
                 if (uiButton.interactable) uiButton.onClick.Invoke();
@@ -111,12 +114,24 @@ namespace Launcher
             Frames(1);
         }
 
+        /// <summary>Drags the active slider NAME to VALUE: its onValueChanged gets the value, clamped to the slider's range.</summary>
+        static void Slide(string args)
+        {
+            int space = args.LastIndexOf(' ');
+            var target = space < 0 ? null : GameObject.Find(args.Substring(0, space));
+            var slider = target == null ? null : target.GetComponent<Slider>();
+            if (slider == null || !slider.isActiveAndEnabled) { Console.WriteLine("no active slider named " + args); return; }
+            if (slider.interactable) slider.value = float.Parse(args.Substring(space + 1), CultureInfo.InvariantCulture);
+            Frames(2);
+        }
+
         /// <summary>Types into the selected input field a key at a time, each character arriving
         /// twice as the engine's Linux player delivered it (the game's InputChange undoes the echo).</summary>
         static void Type(string text)
         {
             var field = SelectedField();
             if (field == null) { Console.WriteLine("no input field to type into"); return; }
+            field.Select();
             foreach (char c in text)
             {
                 field.TypeCharacter(c);

@@ -89,6 +89,10 @@ namespace Launcher
                 avm.CycleQualityPreset, avm.CycleTextures, avm.CycleAAFiltering, avm.CycleShadows, avm.ToggleVSync, avm.SaveAndCloseButton, avm.CancelButton })
                 Btn(avm.audioVideoPanel, handler);
             avm.resolutionText = Label("ResolutionText", avm.audioVideoPanel);
+            // The volume sliders, 0 to 1 (a slider's default range) as the listener and the music sources take them.
+            avm.masterVolumeSlider = Obj<Slider>("MasterVolumeSlider", avm.audioVideoPanel);
+            avm.musicVolumeSlider = Obj<Slider>("MusicVolumeSlider", avm.audioVideoPanel);
+            avm.sfxVolumeSlider = Obj<Slider>("SfxVolumeSlider", avm.audioVideoPanel);
             avm.cycleQualityPresetTextObject = Label("QualityPresetText", avm.audioVideoPanel).gameObject;
 
             var keys = Obj<KeybindingManager>("_KeybindingManager", canvas);

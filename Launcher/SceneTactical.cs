@@ -40,6 +40,9 @@ namespace Launcher
             }
             var pivot = Obj<CameraMove>("CamPivot");
             cam.GetComponent<CameraOrbit>().pivot = pivot.transform;
+            var options = Obj<GameplayOptionsManager>("_GameplayOptionsManager"); // the saved gameplay options that CameraMove reads
+            options.actionCamToggle = Obj<Toggle>("ActionCamToggle", options.gameObject); options.enemyCameraToggle = Obj<Toggle>("EnemyCameraToggle", options.gameObject);
+            options.actionCamToggle.isOn = options.enemyCameraToggle.isOn = true; // on while none are saved, as on the menu
 
             var mapNav = Obj<MapNav>("MapNav");
             var masterGo = Obj("MasterObject");

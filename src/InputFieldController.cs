@@ -23,6 +23,9 @@ public class InputFieldController : MonoBehaviour
 	
 	private void InputChange() // In response to 'Strange behavior for input fields in Web Builds' = https://gamedev.stackexchange.com/a/108579
 	{
+		// A text that code sets arrives once, into a field that no one is typing in: it stays whole.
+		if (!inputField.isFocused) return;
+
 		// Early out
 		if (skipNextInputChange)
 		{

@@ -1,5 +1,6 @@
 // Stand-in for the engine's log, application, screen, quality and system settings and the
-// inspector attributes, written for this project. Settings hold what is set on them.
+// inspector attributes, written for this project. Settings hold what is set on them; the screen
+// mode and the quality level are kept between runs, as the engine's player keeps them.
 using System;
 using System.Runtime.InteropServices;
 
@@ -89,11 +90,12 @@ namespace UnityEngine
             new Resolution { width = 1920, height = 1080, refreshRate = 60 },
         };
         static Resolution current = list[list.Length - 1];
-        internal static void Reset() { current = list[list.Length - 1]; fullScreen = true; }
+        static bool full = true;
+        internal static void Reset() { current = list[list.Length - 1]; full = PlayerKept.Read(0, 1) == 1; }
 
         public static int width { get { return current.width; } }
         public static int height { get { return current.height; } }
-        public static bool fullScreen { get; set; } = true;
+        public static bool fullScreen { get { return full; } set { full = value; PlayerKept.Write(); } }
         public static Resolution[] resolutions { get { return (Resolution[])list.Clone(); } }
         public static Resolution currentResolution { get { return current; } }
         public static float dpi { get { return 96f; } }
@@ -111,11 +113,19 @@ namespace UnityEngine
         public static string[] names { get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
         public static int GetQualityLevel() { return level; }
         public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Mathf.Clamp(index, 0, names.Length - 1); }
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = Mathf.Clamp(index, 0, names.Length - 1); PlayerKept.Write(); }
         public static int vSyncCount { get; set; } = 1;
         public static int masterTextureLimit { get; set; }
         public static int antiAliasing { get; set; }
-        internal static void Reset() { level = 5; vSyncCount = 1; masterTextureLimit = 0; antiAliasing = 0; }
+        internal static void Reset() { level = PlayerKept.Read(1, 5); vSyncCount = 1; masterTextureLimit = 0; antiAliasing = 0; }
+    }
+
+    /// <summary>The screen mode and the quality level, which the engine's player keeps between runs: here a small file in the user's config folder.</summary>
+    static class PlayerKept
+    {
+        static string File { get { return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "PlayerScreenQuality.txt"); } }
+        internal static int Read(int index, int missing) { return System.IO.File.Exists(File) ? int.Parse(System.IO.File.ReadAllText(File).Split(' ')[index]) : missing; }
+        internal static void Write() { System.IO.File.WriteAllText(File, (Screen.fullScreen ? 1 : 0) + " " + QualitySettings.GetQualityLevel()); }
     }
 
     // Inspector attributes: only markers here.
