@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -59,6 +61,52 @@ namespace Game.Tests
             var text = File.ReadAllText(path);
             Assert.DoesNotContain("ConfigVideoVersion old", text);
             Assert.DoesNotContain("ResolutionWidth 1024", text);
+        }
+
+        // Names set by code, the options on the grid, the volume sliders, the screen mode and quality after a restart.
+        [Fact]
+        public void RandomNamesSetByCodeAreSavedWhole()
+        {
+            Start("mainMenu", "wait 1", "click NewCampaign", "click LoadRandomNames", "click ExecuteNewCampaignGeneration", "wait 3");
+            foreach (var key in new[] { "surName", "callsign" })
+            {
+                var list = ((TextAsset)Resources.Load("Names/" + (key == "surName" ? "Surnames" : "Callsigns"))).text.Split('\n').Select(n => n.Trim());
+                Assert.Contains(Regex.Match(Save(), "^" + key + " (.*)$", RegexOptions.Multiline).Groups[1].Value.Trim(), list);
+            }
+        }
+
+        [Fact]
+        public void EnemyTrackingSavedOffKeepsTheCameraOnTheSquadInTheEnemyTurn()
+        {
+            Start("mainMenu", "wait 1", "click SetupGame", "click OpenGameplayPanel", "click EnemyCameraToggle", "click CloseSetupPanels");
+            ToTheGrid();
+            var pivot = GameObject.Find("CamPivot").transform;
+            var before = pivot.position;
+            Play("click UIEndTurnButton", "wait 4");
+            Assert.False(GameObject.Find("GAME_MAIN").GetComponent<GameController>().isPlayerTurn);
+            Assert.Equal(before, pivot.position);
+        }
+
+        [Fact]
+        public void MusicVolumeSlidIsSavedAndHeardAfterARestart()
+        {
+            Start("mainMenu", "wait 1", "click SetupGame", "slide MusicVolumeSlider 0.6", "click SaveAndCloseButton");
+            Assert.Contains("MusicVolume 0.6", File.ReadAllText(GameFile("ConfigAudio.bum")));
+            Start("mainMenu", "wait 1", "click SetupGame");
+            Assert.Equal(0.6f, GameObject.Find("MusicVolumeSlider").GetComponent<Slider>().value);
+            Assert.Equal(0.6f, GameObject.Find("_MusicManager(Clone)").GetComponent<MusicManager>().musicVolume);
+        }
+
+        [Fact]
+        public void WindowedModeAndQualityAreKeptAfterARestart()
+        {
+            Start("mainMenu", "wait 1", "click SetupGame", "click ToggleFullScreen", "click CycleQualityPreset", "click SaveAndCloseButton");
+            var screen = Start("mainMenu", "wait 1", "click SetupGame", "show", "click SaveAndCloseButton");
+            Assert.Contains("text ResolutionText: 1920 x 1080 (W)", screen);
+            Assert.Contains("text QualityPresetText: Fastest (1/6)", screen);
+            var video = File.ReadAllText(GameFile("ConfigVideo.bum"));
+            Assert.Contains("Fullscreen 0", video);
+            Assert.Contains("QualityLevel 0", video);
         }
     }
 }
