@@ -91,10 +91,16 @@ public class TacticalButtoncControls : MonoBehaviour {
         sm.SaveGameFromTacticalField();
     }
 
+    /// <summary>
+    /// Builds the field anew from the save, as a continued game is: without the flag from the
+    /// interior, and with the load flag that has the level generator load the save.
+    /// </summary>
     public void LoadSaveGame() {
-        GameObject saveManager = GameObject.Find("_SaveManager");
-        SaveManager sm = saveManager.GetComponent<SaveManager>();
-        sm.LoadCurrentGame();
+        DestroyPersistFlags();
+        GameObject _PersistLoadFlag = GameObject.CreatePrimitive(PrimitiveType.Cube);
+        _PersistLoadFlag.name = "_PersistLoadFlag";
+        _PersistLoadFlag.AddComponent<PersistObject>();
+        SceneManager.LoadScene("squareTileShipInterior");
     }
 
     public void ConfirmSuccessfulMission() {
