@@ -2664,8 +2664,8 @@ public class GameController : TMNController
 
         // score debriefing
         SaveManager sm = GetSaveManager();
-        // The run score is read before the level stats are cleared further down.
-        int playerRunScore = sm.GetPlayerRunScore();
+        // The run score is the one the win's save below writes.
+        int playerRunScore = gm.playerRunScore;
 
 
         playerWinTopText.text = string.Empty;
@@ -2729,6 +2729,7 @@ public class GameController : TMNController
             else
             {
                 gm.levelNumber = 0;
+                SaveGameFromTacticalField();
 
                 Invoke("SlowLoadShipInteriorScene", loadSceneDelay);
             }
@@ -2754,9 +2755,11 @@ public class GameController : TMNController
     }
 
     /// <summary>
-    /// Losing the commander ends the run. The score is saved before the save file is deleted.
+    /// Losing the commander ends the run. The score is saved before the save file is deleted, and
+    /// shown as saved. The screen names the fallen commander, or without one (the console) the
+    /// first of the squad.
     /// </summary>
-    public void EnemyWinCommanderKilled()
+    public void EnemyWinCommanderKilled(Unit commander = null)
     {
         missionEndSet = true;
 
@@ -2764,18 +2767,17 @@ public class GameController : TMNController
 
         sm.SaveRunScore();
 
-        int playerRunScore = sm.GetPlayerRunScore();
+        int playerRunScore = GetComponent<GAME_MAIN>().playerRunScore;
 
         sm.DeleteSaveFile();
 
-        ContentFillEnemyWinUIObject(playerRunScore);
+        ContentFillEnemyWinUIObject(playerRunScore, commander ? commander : units[0][0]);
         enemyWinUIObject.SetActive(true);
     }
 
-    void ContentFillEnemyWinUIObject(int runScore)
+    void ContentFillEnemyWinUIObject(int runScore, Unit commander)
     {
-        // The first roster entry is named as the fallen commander.
-        enemyWinUIText.text = units[0][0].gameObject.GetComponent<UnitClass>().GetFullNameAndRank() + " has died.\nThe space station remains in enemy hands." + "\n\n" + "Run Score: " + runScore;
+        enemyWinUIText.text = commander.gameObject.GetComponent<UnitClass>().GetFullNameAndRank() + " has died.\nThe space station remains in enemy hands." + "\n\n" + "Run Score: " + runScore;
 
         // assure that debrief box appears on top.
         GameObject.Find("TacticalEventLogBackpanel").transform.SetAsLastSibling();

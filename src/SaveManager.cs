@@ -3515,10 +3515,10 @@ public class SaveManager : FileManager
     public string[,] GetSplitLevelScoreStats()
     {
         string[] filePathLines = GetLevelScoreStats();
-        // The row count is one less than the split length to drop that empty trailing entry. Rows
+        // SplitStringNewlines has dropped the empty trailing entry, so every line is a row. Rows
         // whose line does not split into exactly two words stay null.
-        string[,] newString = new string[filePathLines.Length-1, 3];//minus 1 because the last entry is not loaded
-        for (int i = 0; i < filePathLines.Length-1; i++)
+        string[,] newString = new string[filePathLines.Length, 3];
+        for (int i = 0; i < filePathLines.Length; i++)
         {
             string[] tempString = filePathLines[i].Split(' ');
 

@@ -138,7 +138,6 @@ public class TacticalButtoncControls : MonoBehaviour {
         GameObject saveManager = GameObject.Find("_SaveManager");
         SaveManager sm = saveManager.GetComponent<SaveManager>();
         sm.StripSaveFileOfTacticalData();
-        missionManager.SetAbortMissionSaveFile();
 
 		missionOverviewPanel.SetActive(true); // show mission overview panel
         DestroyPersistFlags();
@@ -159,6 +158,7 @@ public class TacticalButtoncControls : MonoBehaviour {
     public void ReturnToShip() {
         GameObject _DeveloperConsole = GameObject.Find("_DeveloperConsole");
         _DeveloperConsole.GetComponent<DeveloperConsole>().LockInput(false);
+        missionManager.SetAbortMissionSaveFile();
         SceneManager.LoadScene("shipInteriorView");
     }
 

@@ -1559,6 +1559,10 @@ public class Unit : NaviUnit {
         return gameObject.GetComponent<UnitClass>().isCommander;
     }
     public void TriggerDeath(Unit unitResponsible) {
+        // A further hit on a unit that has died runs no second death.
+        if(playerUnitIsDead) {
+            return;
+        }
         // Overwrites Dying declaration to allowtEmergencyStim to take effect first if present;
         var baseModifiers = TalentManager.GetTalentModifiers(this);
         int emergencyStim = baseModifiers[39];
@@ -1613,7 +1617,7 @@ public class Unit : NaviUnit {
     }
 
     private void DelayedEnemyWinCommanderKilled() {
-        gc.EnemyWinCommanderKilled();
+        gc.EnemyWinCommanderKilled(this);
     }
 
     public void EnterGuardMode() {
