@@ -153,6 +153,10 @@ namespace Launcher
             gc.shipStrafeDescription = Label("ShipStrafeDescription", gc.shipStrafeMenu);
             Btn(gc.shipStrafeMenu, gc.ExecuteShipStrafe);
             Btn(gc.shipStrafeMenu, gc.AbortShipStrafe);
+            // The popup box of a turn event, which pauses time until its button closes it.
+            gc.popupMessageBox = Obj("PopupMessageBox", canvas, false);
+            gc.popupText = Label("PopupText", gc.popupMessageBox);
+            Btn(gc.popupMessageBox, gc.ClosePopupMessage);
             // The grid's buttons that GameController offers, and the bindings loaded as the main menu's are.
             var turnButtons = Obj("TurnButtons", canvas);
             foreach (var name in new[] { "UIAttackButton", "UIGuardButton", "UIMeleeButton", "UICycleTargetButton", "UISubcycleButton", "UICycleMarineButton", "UIEndTurnButton", "TriggerAbilitySlot1", "TriggerAbilitySlot2", "TriggerAbilitySlot3", "TriggerAbilitySlot4", "UICamRotateButton", "UICamAngleButton" })
@@ -328,9 +332,9 @@ namespace Launcher
                 ec.canMelee = index == 10 || index == 11;
                 ec.canRanged = !ec.canMelee;
                 ec.maxTileRange = ec.maxMeleeTileRange = 5;
-                ec.weaponDamage = 3;
+                ec.weaponDamage = 5;
                 ec.weaponAccuracy = 70;
-                ec.weaponCritDamage = 1;
+                ec.weaponCritDamage = 3;
                 ec.weaponCritRange = 10;
                 ec.experienceGivenUponKilled = 10;
             }

@@ -11,6 +11,7 @@ public class Unit : NaviUnit {
     public int currMoves;
     public int currAttacks;
     private bool waitingToChooseMoveNode;
+    private Action enemyPick;
     private float timer;
     private int deadlockDetection;
     public GameObject gameMain;
@@ -219,6 +220,10 @@ public class Unit : NaviUnit {
         }
 
         HandleAnimationState();
+
+        if(enemyPick != null) {
+            enemyPick();
+        }
 
         if(isMoving) {
             PlayMoveSFX();
@@ -563,6 +568,7 @@ public class Unit : NaviUnit {
         waitingToChooseMoveNode = true;
         isMoving = false;
         timer = 0.0f;
+        enemyPick = EnemyChooseMoveTile;
 
         EnemyChooseMoveTile();
     }
@@ -575,6 +581,7 @@ public class Unit : NaviUnit {
         waitingToChooseMoveNode = true;
         isMoving = false;
         timer = 0.0f;
+        enemyPick = EnemyChooseMeleeMoveTile;
 
         EnemyChooseMeleeMoveTile();
     }
