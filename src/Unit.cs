@@ -11,6 +11,7 @@ public class Unit : NaviUnit {
     public int currMoves;
     public int currAttacks;
     private bool waitingToChooseMoveNode;
+    // The enemy's move pick that Update runs each frame, so a failed pick is tried again after the timer.
     private Action enemyPick;
     private float timer;
     private int deadlockDetection;

@@ -134,15 +134,24 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EndingTheTurnLetsTheEnemyActThenHandsBackControlAndSaves()
+        public void EndTurnsOnAGeneratedLevelComeBackToThePlayerAndSaveAndATurnEventsPopupClosesWithItsButton()
         {
-            Enter(1, null, null, true);
-            File.Delete(GameFile("Save.bum"));
-            Assert.Contains("EnemyTurnEffect: ENEMY TURN", Play("click UIEndTurnButton", "wait 1", "show"));
-            Assert.False(Gc.isPlayerTurn);
-            Assert.Matches("DialogueText: (Miss!|\\d+ damage!)", Play("wait 8", "show"));
-            Assert.True(Gc.isPlayerTurn);
-            Assert.NotNull(GameFile("Save.bum"));
+            ToTheGrid();
+            for (int turn = 0; turn < 3; turn++)
+            {
+                File.Delete(GameFile("Save.bum"));
+                Assert.Contains("EnemyTurnEffect: ENEMY TURN", Play("key Return", "wait 1", "show"));
+                for (int s = 0; s < 60 && !Gc.isPlayerTurn; s++) Play(Time.timeScale == 0 ? "click ClosePopupMessage" : "wait 1"); // a popup may stop time
+                Assert.True(Gc.isPlayerTurn);
+                Assert.NotNull(GameFile("Save.bum"));
+                Play("wait 3"); // the turn event comes 2 s into the turn
+                if (Time.timeScale == 0) Play("click ClosePopupMessage");
+            }
+            Gc.SetRandomTurnEvent(); // as FireRandomTurnEvent calls it
+            Assert.Contains("text PopupText: <color=yellow>Turn Event:</color>", Play("show"));
+            Assert.Equal(0f, Time.timeScale);
+            Assert.DoesNotContain("PopupText", Play("click ClosePopupMessage", "show"));
+            Assert.Equal(1f, Time.timeScale);
         }
 
         [Fact]
