@@ -11,6 +11,8 @@ public class Unit : NaviUnit {
     public int currMoves;
     public int currAttacks;
     private bool waitingToChooseMoveNode;
+    // The enemy's move pick that Update runs each frame, so a failed pick is tried again after the timer.
+    private Action enemyPick;
     private float timer;
     private int deadlockDetection;
     public GameObject gameMain;
@@ -219,6 +221,10 @@ public class Unit : NaviUnit {
         }
 
         HandleAnimationState();
+
+        if(enemyPick != null) {
+            enemyPick();
+        }
 
         if(isMoving) {
             PlayMoveSFX();
@@ -563,6 +569,7 @@ public class Unit : NaviUnit {
         waitingToChooseMoveNode = true;
         isMoving = false;
         timer = 0.0f;
+        enemyPick = EnemyChooseMoveTile;
 
         EnemyChooseMoveTile();
     }
@@ -575,6 +582,7 @@ public class Unit : NaviUnit {
         waitingToChooseMoveNode = true;
         isMoving = false;
         timer = 0.0f;
+        enemyPick = EnemyChooseMeleeMoveTile;
 
         EnemyChooseMeleeMoveTile();
     }
