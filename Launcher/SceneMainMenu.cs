@@ -136,9 +136,12 @@ namespace Launcher
             console.saveFileCorruptedDialogBoxPrefab = Prefab("SaveFileCorruptedDialogBox");
             Obj<Button>("DisableSaveFileCorruptedDialogBox", console.saveFileCorruptedDialogBoxPrefab);
 
+            // One music manager for the whole run: made with the first scene, kept by PersistObject.
+            if (GameObject.Find("_MusicManager(Clone)") != null) return;
             var music = Prefab("_MusicManager");
             for (int i = 0; i <= (int)MusicManager.MusicIndices.TacticalAmbient; i++) music.AddComponent<AudioSource>();
             music.AddComponent<MusicManager>();
+            music.AddComponent<PersistObject>();
             Object.Instantiate(music);
         }
     }

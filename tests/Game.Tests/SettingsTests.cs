@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -95,6 +96,14 @@ namespace Game.Tests
             Start("mainMenu", "wait 1", "click SetupGame");
             Assert.Equal(0.6f, GameObject.Find("MusicVolumeSlider").GetComponent<Slider>().value);
             Assert.Equal(0.6f, GameObject.Find("_MusicManager(Clone)").GetComponent<MusicManager>().musicVolume);
+        }
+
+        [Fact]
+        public void SfxVolumeSetInTheMenuIsHeardInTheShip()
+        {
+            Start("mainMenu", "wait 1", "click SetupGame", "slide SfxVolumeSlider 0.25", "click SaveAndCloseButton", "click NewCampaign", "click ExecuteNewCampaignGeneration", "wait 3");
+            Assert.Equal("shipInteriorView", SceneManager.GetActiveScene().name);
+            Assert.Equal(0.25f, Object.FindObjectOfType<GAME_MAIN>().GetSFXVolume());
         }
 
         [Fact]
