@@ -231,6 +231,7 @@ namespace Launcher
             var uc = m.AddComponent<UnitClass>();
             uc.className = classNames[marineClass];
             uc.weaponIndex = -1;
+            uc.isHuman = true;
             m.AddComponent<WeaponLoadout>();
             m.AddComponent<ArmorLoadout>();
             var am = m.AddComponent<ArmourManager>();

@@ -303,6 +303,10 @@ namespace Launcher
             stats.maximumHealth = 4;
             stats.armorRating = 1;
             stats.levelUpEmitterObject = levelUp;
+            stats.isHuman = marine;
+            // The kinds as UnitSpawner's level lists spawn them; the Amputator (10) and Sapper (12) are on neither list.
+            stats.isRobot = index == 5 || index == 8 || index == 9;
+            stats.isAlien = index == 6 || index == 7 || index == 11 || index == 13 || index == 14;
             go.AddComponent<LineRenderer>();
             var cone = go.AddComponent<ConeFire>();
             cone.segments = 9;

@@ -61,7 +61,7 @@ namespace Game.Tests
             Assert.Equal("Zed", First("givenName"));
             Assert.Equal("f02", First("portrait"));
             screen = Continue("show");
-            Assert.Contains("MarineNameText: . Zed", screen);
+            Assert.Contains("MarineNameText: Pvt. Zed", screen);
         }
 
         [Fact]
