@@ -934,9 +934,9 @@ public class SaveManager : FileManager
             
             LoadUnitDataIntoScene(loadDataFromPersistentObject);
 
-            //spawn Item Pickups last after map and units
+            //spawn the saved Item Pickups last after map and units; a new map has its own
             itemsFilePath = filePath;
-            Invoke("DelayedItemPickupLoad", 0.05f);
+            if (!loadDataFromPersistentObject) Invoke("DelayedItemPickupLoad", 0.05f);
         }
         else//last save was in universeView, load marine data from file
         {
