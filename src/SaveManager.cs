@@ -936,7 +936,10 @@ public class SaveManager : FileManager
 
             //spawn the saved Item Pickups last after map and units; a new map has its own
             itemsFilePath = filePath;
-            if (!loadDataFromPersistentObject) Invoke("DelayedItemPickupLoad", 0.05f);
+            if (!loadDataFromPersistentObject)
+            {
+                Invoke("DelayedItemPickupLoad", 0.05f);
+            }
         }
         else//last save was in universeView, load marine data from file
         {
