@@ -60,6 +60,11 @@ public class MusicManager : MonoBehaviour
 
     void Update() {
 
+        // The manager outlives its scene, and each scene has its own save manager.
+        if (saveManager == null) {
+            saveManager = GameObject.Find("_SaveManager").GetComponent<SaveManager>();
+        }
+
         // Each branch only starts a track when it differs from the current one, so calling this
         // every frame does not restart music.
         if (SceneManager.GetActiveScene() == SceneManager.GetSceneByName("universeView")) {
