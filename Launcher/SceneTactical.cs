@@ -101,6 +101,7 @@ namespace Launcher
                 armour.armorPrefabList[i] = piece;
             }
             var ammo = Obj<AmmoBarTween>("AmmoFill", canvas).gameObject;
+            ammo.AddComponent<Image>();
             gc.ammoFill = ammo;
             Find<SaveManager>().ammoFillObject = ammo;
             Find<SaveManager>().enemyUnitsTransform = (spawner._EnemyUnits = Obj("_EnemyUnits")).transform;

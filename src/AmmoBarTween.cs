@@ -36,6 +36,7 @@ public class AmmoBarTween : MonoBehaviour
     Color yellowColor = new Color(1f, 1f, 0f, 1f);
     Color orangeColor = new Color(1f, 0.5f, 0f, 1f);
     Color redColor = new Color(1f, 0f, 0f, 1f);
+    Color fullColor;
 
     /// <summary>
     /// Negative insets make the fill 8 pixels narrower and shorter than its frame.
@@ -67,6 +68,7 @@ public class AmmoBarTween : MonoBehaviour
         currentAmmoFillWidth = 1f;
         lastAmmoFillWidth = 1f;
         ammoFillImage = gameObject.GetComponent<Image>();
+        fullColor = ammoFillImage.color;
 
         UpdateBar();
         TweenFill(currentAmmoFillWidth);
@@ -158,6 +160,10 @@ public class AmmoBarTween : MonoBehaviour
         else if (tweenWidth <= redThreshold)
         {
             ammoFillImage.color = redColor;
+        }
+        else
+        {
+            ammoFillImage.color = fullColor;
         }
     }
 }
