@@ -387,6 +387,8 @@ public class AudioVideoManager : FileManager
         int fullscreen;
         int.TryParse(GetValueFromKey(theConfigFilePath, "Fullscreen"), NumberStyles.Any, CultureInfo.InvariantCulture, out fullscreen);
         int.TryParse(GetValueFromKey(theConfigFilePath, "QualityLevel"), NumberStyles.Any, CultureInfo.InvariantCulture, out qualityLevel);
+        QualitySettings.SetQualityLevel(qualityLevel, true);
+        SetCurrentQualityPresetText();
         int.TryParse(GetValueFromKey(theConfigFilePath, "MaxTextureLimit"), NumberStyles.Any, CultureInfo.InvariantCulture, out maxTextureLimit);
         float.TryParse(GetValueFromKey(theConfigFilePath, "SfxVolume"), NumberStyles.Any, CultureInfo.InvariantCulture, out sfxVolume);
         // Only a stored 1 means fullscreen; any other value, including a missing one, gives
@@ -398,9 +400,18 @@ public class AudioVideoManager : FileManager
         devConsole.ShowStringInConsole("fullscreen = " + fullscreen.ToString());
         devConsole.ShowStringInConsole("resolutionIndex = " + resolutionIndex.ToString());
 
-        // The index is recomputed only after SetResolution has been requested, and then matched
-        // against Screen.width and Screen.height.
+        // SetResolution takes effect later, so the index is matched against the loaded width and
+        // height.
         resolutionIndex = GetCurrentResolutionIndex();
+        for (int i = 0; i < resolutions.Length; i++)
+        {
+            if (resolutions[i].width == width && resolutions[i].height == height)
+            {
+                resolutionIndex = i;
+                break;
+            }
+        }
+        fullScreen = fullscreen == 1;
         SetResolutionText();
 
         RefreshVideoDisplays();
@@ -434,7 +445,8 @@ public class AudioVideoManager : FileManager
 
         // Fix for when the user sets their main monitor to a higher resolution.
         // This will save the Current Window/Scene size.
-        if (GetCurrentResolutionIndex() == -1)
+        int currentIndex = GetCurrentResolutionIndex();
+        if (currentIndex == -1 || resolutions[currentIndex].width != Screen.width || resolutions[currentIndex].height != Screen.height)
         {
             width = Screen.width;
             height = Screen.height;
