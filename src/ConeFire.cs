@@ -34,14 +34,14 @@ public class ConeFire : MonoBehaviour {
 	public void StartConeFire()
 	{
 		gameObject.GetComponent<LineRenderer>().enabled = true;
-		// Each call adds another repeating invoke, and StopConeFire does not cancel it, so sweeps
-		// speed up.
+		// Each call adds a repeating invoke, which StopConeFire cancels.
 		InvokeRepeating("UpdateLineSweeper", 0f, 0.03f);
 	}
 
 	public void StopConeFire()
 	{
 		gameObject.GetComponent<LineRenderer>().enabled = false;
+		CancelInvoke("UpdateLineSweeper");
 	}
 
 	void CreatePoints ()
