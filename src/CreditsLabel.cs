@@ -19,7 +19,10 @@ public class CreditsLabel : MonoBehaviour {
 		{
 			InitializeGameMain();
 		}
-		UpdateCreditsLabel();
+		if(gameMain)
+		{
+			UpdateCreditsLabel();
+		}
 	}
 
 	void InitializeGameMain()
