@@ -62,7 +62,8 @@ public class DialogueManager : MonoBehaviour {
         {
             // UpdateDialogue sets lastDialogueUpdate itself when it shows the line; if it
             // re-queues instead, the head is still removed below, so the entry moves to the back.
-            UpdateDialogue(dialogueQueue[0].target, dialogueQueue[0].dialogue, dialogueQueue[0].setFirstSibling, dialogueQueue[0].isCommendation);
+            if (dialogueQueue[0].target != null)
+                UpdateDialogue(dialogueQueue[0].target, dialogueQueue[0].dialogue, dialogueQueue[0].setFirstSibling, dialogueQueue[0].isCommendation);
             dialogueQueue.RemoveAt(0);
             // Set again after removal so the next dequeue waits a full delay from now, whether the
             // line was shown or re-queued.
@@ -85,7 +86,7 @@ public class DialogueManager : MonoBehaviour {
     {
         // The same half-second gate as Update: a line arriving too soon after the last bubble, or
         // with a null target, goes to the queue instead of being shown. A queued null target is
-        // retried on each dequeue and re-queued again, so it keeps cycling through the queue.
+        // dropped when it reaches the head of the queue.
         if (Time.realtimeSinceStartup > lastDialogueUpdate + queueProcessDelay
              && target != null)
         {
@@ -548,12 +549,12 @@ public class DialogueManager : MonoBehaviour {
 
     public void MarineNotEnoughShipAmmo(Transform target)
     {
-        // Rolls are 0..9; case 10 is unreachable, and a roll of 0 matches no case, so
-        // dialogueString keeps whatever text the last call left in it.
+        // Rolls are 0..9; case 10 is unreachable, and a roll of 0 shares the line of case 1.
         dialogueRoll = Random.Range(0, 10);
 
         switch (dialogueRoll)
         {
+            case 0:
             case 1:
                 dialogueString = "Not enough ammo.";
                 break;
