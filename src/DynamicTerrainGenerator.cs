@@ -59,6 +59,8 @@ public class DynamicTerrainGenerator : MonoBehaviour {
 
 
 		terrainPlane.transform.GetComponent<MeshFilter>().mesh.vertices = vertices;
+		terrainPlane.transform.GetComponent<MeshFilter>().mesh.RecalculateNormals ();
+		terrainPlane.transform.GetComponent<MeshFilter>().mesh.RecalculateBounds ();
 		MeshCollider meshCollider = terrainPlane.GetComponent<MeshCollider> ();
 		// The collider is reassigned so physics uses the changed heights and not the flat mesh.
 		meshCollider.sharedMesh = terrainPlane.transform.GetComponent<MeshFilter>().mesh;
