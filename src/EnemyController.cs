@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using AnimationStateType = Unit.AnimationStateType;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -105,7 +106,8 @@ public class EnemyController : MonoBehaviour {
             // row, then shrinks, and this gives the diamond shape.
             for (int j = (-1) * h; j <= h; j++) {
                 if ((i + j) != currentIndex) {
-                    indices[count] = (i + j);
+                    int column = (currentIndex % mazeDimension) + j;
+                    indices[count] = (column >= 0 && column < mazeDimension) ? (i + j) : -1;
                     count++;
                 }
             }
@@ -552,9 +554,8 @@ public class EnemyController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Invoke cannot pass arguments, so the attack inputs are kept in fields for
-    /// PerformRangedAttack. A second attack started within attackEffectDelay replaces them before
-    /// the first one resolves.
+    /// The attack inputs are kept in fields for PerformRangedAttack. The delayed call carries its
+    /// own copy and puts it into the fields just before the attack resolves.
     /// </summary>
     private void RangeAttackTarget(EnemyController ec, EnemyType et, Unit enemyUnit, Unit target) {
         enemyUnit.isActing = true;
@@ -566,7 +567,7 @@ public class EnemyController : MonoBehaviour {
 
         // Damage lands attackEffectDelay (1 s) later, at the same moment the weapon effects and
         // sound are scheduled to play.
-        Invoke("PerformRangedAttack", attackEffectDelay);
+        StartCoroutine(DelayedAttack(true, ec, et, enemyUnit, target));
         enemyUnit.DelayPlayWeaponFX(attackEffectDelay);
         enemyUnit.DelayPlayPrimaryWeaponSFX(attackEffectDelay);
         // Deactivation is scheduled 2 s after the effect, which gives the effect time to play out.
@@ -577,6 +578,20 @@ public class EnemyController : MonoBehaviour {
         ec.HandleAnimationState();
 
         gc.HandleEnemyAttackStep(this);
+    }
+
+    private IEnumerator DelayedAttack(bool ranged, EnemyController ec, EnemyType et, Unit enemyUnit, Unit target) {
+        yield return new WaitForSeconds(attackEffectDelay);
+        this.ec = ec;
+        this.et = et;
+        this.enemyUnit = enemyUnit;
+        this.target = target;
+        if (ranged) {
+            PerformRangedAttack();
+        }
+        else {
+            PerformMeleeAttack();
+        }
     }
 
     /// <summary>
@@ -625,7 +640,7 @@ public class EnemyController : MonoBehaviour {
         this.enemyUnit = enemyUnit;
         this.target = target;
 
-        Invoke("PerformMeleeAttack", attackEffectDelay);
+        StartCoroutine(DelayedAttack(false, ec, et, enemyUnit, target));
         enemyUnit.DelayPlayPrimaryWeaponSFX(attackEffectDelay);
         ec.SetAnimationStateToIdleToCombat();
         ec.HandleAnimationState();

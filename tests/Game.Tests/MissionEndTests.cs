@@ -135,7 +135,8 @@ namespace Game.Tests
             for (int i = 0; i < lines.Length; i++) if (lines[i].StartsWith("enemyMapIndex ")) lines[i] = "enemyMapIndex " + free[enemy++];
             File.WriteAllLines(GameFile("Save.bum"), lines);
             Start("mainMenu", "click LoadGame", "wait 5");
-            var screen = Play("click UIEndTurnButton", "wait 15", "show");
+            // A turn event at the next player turn pauses the game until its popup is closed.
+            var screen = Play("click UIEndTurnButton", "wait 15", "click ClosePopupMessage", "wait 6", "show");
             Assert.Contains("text EnemyWinUIText: Pvt. Ann0 \"Ace0\" Lee0 has died.", screen);
             var runs = File.ReadAllLines(GameFile("RunScores.bum")).Where(l => l.Length > 0).ToList();
             Assert.Single(runs);

@@ -201,5 +201,31 @@ namespace Game.Tests
             Assert.True(Gc.isPlayerTurn);
             Assert.True(marine.currAttacks >= 1); // a turn event may give one more
         }
+
+        [Fact]
+        public void TwoEnemiesFiringInOneTurnEachHitWithTheirOwnWeapon()
+        {
+            Enter(1, null, i => Gc.lg.mazeRoom[i / 64 + 1, i % 64 + 1] == 1 && GameObject.Find("node_" + (i / 64 + 1) + "_" + (i % 64 + 1)));
+            // Both enemies shoot, the first on the commander's next tile and the second beside it.
+            var lines = File.ReadAllLines(GameFile("Save.bum"));
+            int second = System.Array.IndexOf(lines, "enemyUnit 1");
+            lines[System.Array.FindIndex(lines, l => l.StartsWith("EnemyUnits "))] = "EnemyUnits 2";
+            lines[System.Array.IndexOf(lines, "enemyUnit 0") + 1] = lines[second + 1] = "enemyType " + (int)EnemyController.EnemyType.Brute;
+            lines[second + 2] = "enemyMapIndex " + (Gc.units[1][0].mapIndex + 1);
+            File.WriteAllLines(GameFile("Save.bum"), lines);
+            Start("mainMenu", "click LoadGame", "wait 5");
+            var commander = Gc.units[0][0];
+            int health = commander.health;
+            foreach (var enemy in Gc.units[1])
+            {
+                var ec = enemy.GetComponent<EnemyController>();
+                ec.weaponAccuracy = 100;
+                ec.weaponCritRange = -1;
+                // The first weapon gets through the commander's armour, the second does not.
+                ec.weaponDamage = enemy == Gc.units[1][0] ? commander.GetComponent<UnitClass>().armorRating + 4 : 0;
+            }
+            Play("click UIEndTurnButton", "wait 9");
+            Assert.True(commander.health < health);
+        }
     }
 }
