@@ -35,10 +35,9 @@ public class ExplosionTrigger : MonoBehaviour {
 		PlayExplosionSFX (target.GetComponent<AudioSource> (), flashbangExplosionSFX);
 	}
 	public void ThrowSmokeGrenadeAtTarget(GameObject target) {
-		// The smoke grenade plays the flashbang animation and sound; the smoke fields are not
-		// used.
-		PlayExplosionAnimation (target.transform.position, flashbangExplosionAnimation);
-		PlayExplosionSFX (target.GetComponent<AudioSource> (), flashbangExplosionSFX);
+		// The smoke grenade plays the smoke animation and sound.
+		PlayExplosionAnimation (target.transform.position, smokeGrenadeExplosionAnimation);
+		PlayExplosionSFX (target.GetComponent<AudioSource> (), smokeGrenadeExplosionSFX);
 	}
 	public void ThrowAcidBombAtTarget(GameObject target) {
 		PlayExplosionAnimation (target.transform.position, acidBombExplosionAnimation);
