@@ -220,8 +220,8 @@ public class FileManager : MonoBehaviour {
 
 	protected void AppendAllText (string filePath, string contents) {
 		if (filePath == GetSaveFileCompletePath()) {
-			currentContents = currentContents + contents;
 			File.AppendAllText(filePath, contents);
+			currentContents = File.ReadAllText(filePath);
 		} else {
 			File.AppendAllText(filePath, contents);
 		}
