@@ -83,11 +83,11 @@ public class FxMod_FlameThrower : MonoBehaviour
     {
         if (flameThrowerPsTransform == null) {
             flameThrowerPsTransform = Instantiate<GameObject>(particleStreamPrefab).GetComponent<Transform>();
-            // Starts the stream 0.58 units ahead of the muzzle along the firing direction.
-            flameThrowerPsTransform.position = weaponFX.GetStartPosition() + (weaponFX.GetEndPosition() - weaponFX.GetStartPosition()).normalized * 0.58f;
-            flameThrowerPsTransform.SetParent(weaponFX.transform);
-			flameThrowerPsTransform.rotation = Quaternion.LookRotation(weaponFX.GetEndPosition() - weaponFX.GetStartPosition());
-		}
+        }
+        // Starts the stream 0.58 units ahead of the muzzle along the firing direction.
+        flameThrowerPsTransform.position = weaponFX.GetStartPosition() + (weaponFX.GetEndPosition() - weaponFX.GetStartPosition()).normalized * 0.58f;
+        flameThrowerPsTransform.SetParent(weaponFX.transform);
+		flameThrowerPsTransform.rotation = Quaternion.LookRotation(weaponFX.GetEndPosition() - weaponFX.GetStartPosition());
 
         flameThrowerPS = flameThrowerPsTransform.GetComponent<ParticleSystem>();
 
@@ -145,8 +145,8 @@ public class FxMod_FlameThrower : MonoBehaviour
 
         for (int i = 0; i < lightsRequired; i++) {
             // Spreads lights evenly from 0 at the muzzle to 1 at the end; with a single light this
-            // is 0 / -1 = -0, so it sits at the muzzle.
-            float lerpT = i / (lightsRequired - 1.0f);
+            // is 0, so it sits at the muzzle.
+            float lerpT = lightsRequired > 1 ? i / (lightsRequired - 1.0f) : 0.0f;
             availableLights[i].lightTransform.position = Vector3.Lerp(weaponFX.GetStartPosition(), weaponFX.GetEndPosition(), lerpT);
             availableLights[i].lightFlicker.fadeMultiplier = 0.0f;
             availableLights[i].lightFlicker.flickerRate = 0.05f;
@@ -173,7 +173,7 @@ public class FxMod_FlameThrower : MonoBehaviour
 
             for (int i = 0; i < lightsRequired; i++) {
                 if (availableLights[i].effectId == effectId) {
-                    float lerpT = i / (lightsRequired - 1.0f);
+                    float lerpT = lightsRequired > 1 ? i / (lightsRequired - 1.0f) : 0.0f;
                     availableLights[i].lightFlicker.fadeMultiplier = lifeClock * Mathf.Clamp01(1.0f - lerpT + lifeClock);
                     // Each light follows an older end position the further out it is, so the flame
                     // bends behind a moving aim.
@@ -194,7 +194,7 @@ public class FxMod_FlameThrower : MonoBehaviour
 
             for (int i = 0; i < lightsRequired; i++) {
                 if (availableLights[i].effectId == effectId) {
-                    float lerpT = i / (lightsRequired - 1.0f);
+                    float lerpT = lightsRequired > 1 ? i / (lightsRequired - 1.0f) : 0.0f;
                     availableLights[i].lightTransform.position = Vector3.Lerp(weaponFX.GetStartPosition(), GetPastEndPosition(lerpT), lerpT);
                 }
             }
@@ -217,7 +217,7 @@ public class FxMod_FlameThrower : MonoBehaviour
                 if (availableLights[i].effectId == effectId) {
                     availableLights[i].lightFlicker.fadeMultiplier = lifeClock;
 
-                    float lerpT = i / (lightsRequired - 1.0f);
+                    float lerpT = lightsRequired > 1 ? i / (lightsRequired - 1.0f) : 0.0f;
                     // This overrides the value set just above; only 1 - lifeClock takes effect.
                     availableLights[i].lightFlicker.fadeMultiplier = 1.0f - lifeClock;
                     availableLights[i].lightTransform.position = Vector3.Lerp(weaponFX.GetStartPosition(), GetPastEndPosition(lerpT), lerpT);
