@@ -217,12 +217,15 @@ public class FxMod_Instahit : MonoBehaviour {
 		// == SET UP LINE RENDERER == 
 		laser.laserLineRenderer.startWidth = laserFXPreset.initialWidth;
 		laser.laserLineRenderer.endWidth = laserFXPreset.endWidth;
-		// Example: a 30 unit beam with spacing 4 gives 7 segments; a beam under 4 units gives 0
-		// points.
+		// Example: a 30 unit beam with spacing 4 gives 7 segments; a beam under 8 units gets the
+		// minimum of 2 points.
 		int laserSegmentsRequired = (int)(laserLength/laserLineSegmentsSpacing);
 		if(laserSegmentsRequired>maxLaserLineSegments){
 			// cap it at a sensible number to save performance since you can't tell the difference anyway.
 			laserSegmentsRequired=maxLaserLineSegments;
+		}
+		if(laserSegmentsRequired<2){
+			laserSegmentsRequired=2;
 		}
 
 		// Allocated once and reused for every redraw of this shot.
@@ -236,9 +239,8 @@ public class FxMod_Instahit : MonoBehaviour {
 		}else{
 			laser.laserLineRenderer.positionCount=laserSegmentsRequired;
 			for (int k = 0; k < laserSegmentsRequired; k++) {
-				// Fraction k/count stops short of 1, so the last point lies one segment before the
-				// end position.
-				points[k]=Vector3.Lerp(weaponFX.GetStartPosition(),weaponFX.GetEndPosition()+spreadOffset,(float)k/(float)laserSegmentsRequired);
+				// Fraction k/(count-1) runs from 0 to 1, so the last point lies on the end position.
+				points[k]=Vector3.Lerp(weaponFX.GetStartPosition(),weaponFX.GetEndPosition()+spreadOffset,(float)k/(float)(laserSegmentsRequired-1));
 			}
 			laser.laserLineRenderer.SetPositions(points);
 		}
@@ -293,7 +295,7 @@ public class FxMod_Instahit : MonoBehaviour {
 						}else{
 							laser.laserLineRenderer.positionCount=laserSegmentsRequired;
 							for (int k = 0; k < laserSegmentsRequired; k++) {
-								points[k]=Vector3.Lerp(lastStartPosition,lastEndPosition+spreadOffset,(float)k/(float)laserSegmentsRequired);
+								points[k]=Vector3.Lerp(lastStartPosition,lastEndPosition+spreadOffset,(float)k/(float)(laserSegmentsRequired-1));
 							}
 							laser.laserLineRenderer.SetPositions(points);
 						}
@@ -322,8 +324,20 @@ public class FxMod_Instahit : MonoBehaviour {
 			// --- ...cycle with the last known position of the weapon when the effect was launched.
 			// --- This is faster for quick bursty effects.
 			}else{
-				// The geometry stays where it was drawn at launch; only the shader noise keeps
-				// moving.
+				// The geometry is drawn once per repetition; only the shader noise keeps moving.
+				if(laser.effectId==effectId){
+					if(laserFXPreset.initialDistortion<0.01f){
+						laser.laserLineRenderer.positionCount=2;
+						laser.laserLineRenderer.SetPosition(0,lastStartPosition);
+						laser.laserLineRenderer.SetPosition(1,lastEndPosition+spreadOffset);
+					}else{
+						laser.laserLineRenderer.positionCount=laserSegmentsRequired;
+						for (int k = 0; k < laserSegmentsRequired; k++) {
+							points[k]=Vector3.Lerp(lastStartPosition,lastEndPosition+spreadOffset,(float)k/(float)(laserSegmentsRequired-1));
+						}
+						laser.laserLineRenderer.SetPositions(points);
+					}
+				}
 				while(initialLifeClock<lifeAmount){
 					yield return null;
 					shaderTime+=laserFXPreset.initialNoiseSpeed*Time.deltaTime;
@@ -379,7 +393,7 @@ public class FxMod_Instahit : MonoBehaviour {
 					}else{
 						laser.laserLineRenderer.positionCount=laserSegmentsRequired;
 						for (int k = 0; k < laserSegmentsRequired; k++) {
-							points[k]=Vector3.Lerp(lastStartPosition,lastEndPosition+spreadOffset,(float)k/(float)laserSegmentsRequired);
+							points[k]=Vector3.Lerp(lastStartPosition,lastEndPosition+spreadOffset,(float)k/(float)(laserSegmentsRequired-1));
 						}
 						laser.laserLineRenderer.SetPositions(points);
 					}
@@ -457,10 +471,12 @@ public class FxMod_Instahit : MonoBehaviour {
 					}
 
 					// == DISPOSE OF LASER ==
-					laser.laserLineRenderer.positionCount=0;
-					// The laser is released after every repetition that trails, yet later
-					// repetitions keep writing to it while effectId still matches.
-					laser.isAvailable=true;
+					// The laser is released only after the last repetition, and only while this
+					// coroutine still owns it.
+					if(laser.effectId==effectId && i-laserFXPreset.repetition==-1){
+						laser.laserLineRenderer.positionCount=0;
+						laser.isAvailable=true;
+					}
 				}
 			}
 			
