@@ -96,9 +96,9 @@ public class GalaxyShipControl : MonoBehaviour {
 				horizontal = Input.GetAxis("HorizontalJoystick");
 				vertical = Input.GetAxis("VerticalJoystick");
 
-				// Both axes must clear their deadspace together, so a stick pushed only along one
-				// axis never sets a target. Example: horizontal 0.5 with vertical 0.1 is ignored.
-				if((horizontal > xDeadspace || horizontal < -1 * xDeadspace) && (vertical > yDeadspace || vertical < -1 * yDeadspace)){
+				// Either axis clearing its deadspace sets a target, so a stick pushed along one
+				// axis still moves the ship. Example: horizontal 0.5 with vertical 0.1 is accepted.
+				if((horizontal > xDeadspace || horizontal < -1 * xDeadspace) || (vertical > yDeadspace || vertical < -1 * yDeadspace)){
 					isMoving = true;
 					SideThrusterActivate(isMoving);
 					// Vertical is negated before use; the target sits two world units per full
