@@ -81,7 +81,7 @@ public class HighScoresBehavior : MonoBehaviour
 				runs = 10;
 			}
 			
-			if(runs >= 10)
+			if(ints.Length > 10)
 			{
 				ints[ints.Length - 11] = ints[0];
 				versions[ints.Length - 11] = versions[0];

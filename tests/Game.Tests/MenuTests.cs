@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -68,6 +69,17 @@ namespace Game.Tests
             Assert.Contains("text scoresText: Score\\n00300\\n00120\\n", screen);
             Assert.Equal("00300 v2\n00120 v1\n00045 v1\n", File.ReadAllText(Path.Combine(saves, "RunScores.bum")).Replace("\r", ""));
             Assert.DoesNotContain("scoresText", Play("click HighScoresOff", "show"));
+        }
+
+        [Fact]
+        public void NineStoredRunsStillFillTheTableAndAreRewrittenSorted()
+        {
+            Start("mainMenu", "wait 1");
+            var file = Path.Combine(Path.GetDirectoryName(GameFile("ConfigVideo.bum")), "Saves", "RunScores.bum");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, string.Concat(Enumerable.Range(1, 9).Select(i => i * 10 + " v1\n")));
+            Assert.Contains("text scoresText: Score\\n00090\\n00080\\n", Play("click HighScores", "show"));
+            Assert.StartsWith("00090 v1\n00080 v1\n", File.ReadAllText(file).Replace("\r", ""));
         }
 
         [Fact]
