@@ -153,7 +153,7 @@ public class KeybindingManager : FileManager {
 
 			// The mouse check runs after the key check in the same event, with no else between
 			// them. Buttons 0 to 6 map one-to-one to Mouse0 to Mouse6.
-			if (e.button >= 0 && e.button <= 6 && e.isMouse) {
+			if (e.button >= 0 && e.button <= 6 && e.type == EventType.MouseDown) {
 				switch (e.button) {
 				case 0:
 					kc = KeyCode.Mouse0;
