@@ -1164,9 +1164,9 @@ public class LevelGenerator : MonoBehaviour {
 	{
 		int count = x * mazeDimension + y;
 		
-		// The cache lookup only runs for indices below mazeDimension, meaning x = 0. The
-		// Find-and-Destroy below covers every other cell by name.
-		if(count >= 0 && count < mazeDimension)
+		// The cache lookup runs for every index in the grid. The Find-and-Destroy below then
+		// removes the node's GameObject by name.
+		if(count >= 0 && count < mazeDimension * mazeDimension)
 		{
 			TileNode node = map[count];
 		
