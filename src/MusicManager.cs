@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -138,10 +139,19 @@ public class MusicManager : MonoBehaviour
     }
 
     public void FadeOutMusicChannel() {
-        // The channel to fade is stored in a field because Invoke cannot pass arguments to the
-        // repeated call.
+        // Each fade runs as its own coroutine so it keeps the channel it was started for; the
+        // field is still set for callers of FadeOutSpecificMusicChannel.
         specificMusicChannelToFade = (int)currentlyPlayingMusic;
-        FadeOutSpecificMusicChannel();
+        StartCoroutine(FadeOutChannel((int)currentlyPlayingMusic));
+    }
+
+    private IEnumerator FadeOutChannel(int channel) {
+        while (audioSources[channel].volume >= fadeStep) {
+            audioSources[channel].volume -= fadeStep;
+            yield return new WaitForSeconds(fadeStepDelay);
+        }
+        audioSources[channel].volume = 0f;
+        audioSources[channel].Stop();
     }
 
     public void FadeOutSpecificMusicChannel() {
