@@ -8,6 +8,7 @@ using UnityEngine;
 public static class NameGenerator
 {
     private static string[] givenNamesList = new string[0];
+    private static string givenNamesFolder = String.Empty;
     private static string[] givenKorean1SList = new string[0];
     private static string[] givenKorean2SList = new string[0];
     private static string[] givenIndianFList = new string[0];
@@ -45,10 +46,11 @@ public static class NameGenerator
         }
 
         // if gendered list not loaded load it
-        if (givenNamesList.Length <= 0) {
+        if (givenNamesList.Length <= 0 || (folderLocation.Length > 0 && givenNamesFolder != folderLocation)) {
 
             textFileTemp = Resources.Load("Names/" + folderLocation) as TextAsset;
             givenNamesList = GetSanitizedStrings(textFileTemp.text.Split('\n'));
+            givenNamesFolder = folderLocation;
 
         }
 
