@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -17,14 +18,20 @@ public class PickupSpawner : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        // Repeats until the component is found; if masterObject never has one, Start never
-        // returns.
+        StartCoroutine(FindLevelGenerator());
+	}
+
+    // Repeats each frame until the component is found; if masterObject never has one, lg
+    // stays unset.
+    private IEnumerator FindLevelGenerator()
+    {
         do
         {
             lg = masterObject.GetComponent<LevelGenerator>();
+            if (!lg) yield return null;
         }
         while(!lg);
-	}
+    }
 
     public void DelayedItemPickupsSpawn()
     {
