@@ -29,8 +29,10 @@ public class Player : MonoBehaviour {
     void Initialize() {
 
         player = GameObject.Find("Player");
-        movementSpeed = 100f;
-        strafeSpeed = 100f;
+        // Units per second: the walking pace that 100 gave when frame time was applied twice, at
+        // 60 frames a second.
+        movementSpeed = 100f / 60f;
+        strafeSpeed = 100f / 60f;
         idleWalkDelay = 0.4f;
         walkIdleDelay = 0.4f;
         idleToCombatDelay = 0.4f;
@@ -177,9 +179,9 @@ public class Player : MonoBehaviour {
             if (Input.GetAxis("Vertical") != 0) {
 
                 float translation = Input.GetAxis("Vertical") * movementSpeed * Time.deltaTime;
-                // Time.deltaTime is applied twice, once in translation and again here, so actual
-                // speed scales with the square of frame time.
-                gameObject.GetComponent<Rigidbody>().MovePosition(transform.position + (transform.forward * translation * Time.deltaTime));
+                // Time.deltaTime is applied once, in translation, so speed does not depend on
+                // frame rate.
+                gameObject.GetComponent<Rigidbody>().MovePosition(transform.position + (transform.forward * translation));
 
                 if (Input.GetAxis("Horizontal") != 0)
                 {
@@ -187,7 +189,7 @@ public class Player : MonoBehaviour {
                     float strafe = Input.GetAxis("Horizontal") * strafeSpeed * Time.deltaTime;
                     // When both axes are pressed this second MovePosition replaces the first one
                     // from the same frame with a combined move.
-                    gameObject.GetComponent<Rigidbody>().MovePosition(transform.position + (transform.right * strafe * Time.deltaTime) + (transform.forward * translation * Time.deltaTime));
+                    gameObject.GetComponent<Rigidbody>().MovePosition(transform.position + (transform.right * strafe) + (transform.forward * translation));
 
                 }
 
@@ -198,13 +200,13 @@ public class Player : MonoBehaviour {
             else if (Input.GetAxis("Horizontal") != 0) {
 
                 float strafe = Input.GetAxis("Horizontal") * strafeSpeed * Time.deltaTime;
-                gameObject.GetComponent<Rigidbody>().MovePosition(transform.position + (transform.right * strafe * Time.deltaTime));
+                gameObject.GetComponent<Rigidbody>().MovePosition(transform.position + (transform.right * strafe));
 
                 if (Input.GetAxis("Vertical") != 0)
                 {
 
                     float translation = Input.GetAxis("Vertical") * movementSpeed * Time.deltaTime;
-                    gameObject.GetComponent<Rigidbody>().MovePosition(transform.position + (transform.forward * translation * Time.deltaTime) + (transform.right * strafe * Time.deltaTime));
+                    gameObject.GetComponent<Rigidbody>().MovePosition(transform.position + (transform.forward * translation) + (transform.right * strafe));
 
                 }
 

@@ -18,7 +18,7 @@ namespace Game.Tests
             var screen = Start("mainMenu", "click NewCommando", "wait 1.1", "key E", "show");
             Assert.Contains("scene: corridorShooter", screen);
             Assert.DoesNotContain("text Door", screen);
-            Run(Repeat("key W", 6));
+            Run(Repeat("key W", 12));
             Assert.True(GameObject.Find("Player").transform.position.z > 0.6f);
             Assert.Contains("text DoorStatus: Open door (E)", Play("show"));
             Play("wait 1", "click Player", "wait 0.35");
@@ -33,7 +33,7 @@ namespace Game.Tests
         public void CorridorTalksToTheNpcWithE()
         {
             Start("corridorShooter", "wait 1.1");
-            Run(Repeat("key D", 8));
+            Run(Repeat("key D", 16));
             Assert.Contains("text NpcDialogueStatus: Talk (E)", Play("show"));
             Assert.Contains("text NpcDialogueBox:", Play("key E", "show"));
         }
