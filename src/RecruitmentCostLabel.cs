@@ -24,7 +24,10 @@ public class RecruitmentCostLabel : MonoBehaviour
             InitializeGameMain();
         }
 
-        UpdateRecruitmentCostLabel();
+        if (gameMain)
+        {
+            UpdateRecruitmentCostLabel();
+        }
     }
 
     void InitializeGameMain()
