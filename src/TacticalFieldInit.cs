@@ -16,6 +16,10 @@ public class TacticalFieldInit : MonoBehaviour {
         // Runs on every scene load until SaveCurrentTacticalField unsubscribes.
         SceneManager.sceneLoaded += LevelLoadSave;
     }
+
+    void OnDestroy () {
+        SceneManager.sceneLoaded -= LevelLoadSave;
+    }
 	
     /// <summary>
     /// Retries every 0.1 s with the stored scene arguments until enemy data is loaded and level
