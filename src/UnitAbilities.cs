@@ -704,10 +704,9 @@ public class UnitAbilities : MonoBehaviour
 		for (int i = 0; i < nearbyEnemies.Count; i++)
 		{
 			enemy = nearbyEnemies[i];
-			// Each enemy's damage is capped against its current health by GetCappedAoeDamage, and
-			// then the BlastBonus talent is added on top of the capped value. The result is passed
-			// straight to ModHealth.
-			cappedDamage = gc.GetCappedAoeDamage(damage, enemy.health) + blastBonusMod;
+			// The BlastBonus talent is added to the damage, which GetCappedAoeDamage then caps
+			// against the enemy's current health and returns as a negative health change.
+			cappedDamage = gc.GetCappedAoeDamage(damage + blastBonusMod, enemy.health);
 			enemy.ModHealth(cappedDamage);
 			enemy.TriggerMarineDamageDialogue(-1 * cappedDamage, 0);
 		}
@@ -806,9 +805,8 @@ public class UnitAbilities : MonoBehaviour
 	void UAMedstim()
 	{
 		gc.selectedUnit.ModHealth(5);
-		// Random.Range(0, 100) yields 0 to 99, so this comparison is always true and the bonus
-		// branch always runs.
-		if (Random.Range(0, 100) < 500)
+		// Random.Range(0, 100) yields 0 to 99, so the bonus branch runs 20% of the time.
+		if (Random.Range(0, 100) < 20)
 		{
 			gc.selectedUnit.gameObject.GetComponent<UnitClass>().maximumAction++;
 			// After max action is raised, the unit is set to full action, not just +1.
