@@ -60,12 +60,11 @@ public class UnitSpawner : MonoBehaviour {
         GameController gameController = GameObject.Find("GAME_MAIN").GetComponent<GameController>();
 
         if (mapIndex == -1) {
-            // A landing search can return -1 when it fails. That value then indexes the map on the
-            // next line.
+            // A landing search can return -1 when it fails. No unit is spawned in that case.
             mapIndex = GetMarineCapsuleLandingIndex(levelGenerator.map, gameController.unitFabs);
         }
 
-        if (levelGenerator.map[mapIndex] == null) {
+        if (mapIndex == -1 || levelGenerator.map[mapIndex] == null) {
             return null;
         }
 
@@ -523,7 +522,7 @@ public class UnitSpawner : MonoBehaviour {
 
             // randomIndex is reused here, changing from the class index to the tile index.
             randomIndex = GetMarineCapsuleLandingIndex(map, unitFabs);
-            TileNode randomNode = map[randomIndex];
+            TileNode randomNode = randomIndex == -1 ? null : map[randomIndex];
 
             if (randomNode == null) {
                 continue;
