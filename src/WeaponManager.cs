@@ -97,11 +97,14 @@ public class WeaponManager : MonoBehaviour {
         {
             if (weaponHolderR != null)
             {
-                // Clears anything already on the holder; Destroy is deferred to frame end, so the
-                // old weapon is gone only after the new one has been parented.
+                // Clears anything other than the selected weapon from the holder; Destroy is deferred
+                // to frame end, so the old weapon is gone only after the new one has been parented.
                 foreach (Transform t in weaponHolderR)
                 {
-                    Destroy(t.gameObject);
+                    if (t != selectedWeapon)
+                    {
+                        Destroy(t.gameObject);
+                    }
                 }
             }
 
