@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>How a mission ends: the pause menu, the abort, the win and the loss (issue 12).</summary>
+    /// <summary>How a mission ends: the pause menu, the abort, the win and the loss.</summary>
     public class MissionEndTests : GameTest
     {
         // The layout is drawn before the level's seed is set, and a small one can leave no cell for its
@@ -90,7 +90,7 @@ namespace Game.Tests
             Assert.Contains("scene: mainMenu", Play("click SlowLoadMainMenuScene", "wait 1", "show"));
         }
 
-        // Issue 20: the pause menu's load, the debriefing of a set's last level, a mission lost by play.
+        // The pause menu's load, the debriefing of a set's last level, a mission lost by play.
 
         [Fact]
         public void LoadSaveGamePutsOnTheFieldWhatTheSaveHolds()

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>The item pickups that a level's save holds (issue 29).</summary>
+    /// <summary>The item pickups that a level's save holds.</summary>
     public class PickupTests : GameTest
     {
         // A fixed start keeps the levels the same from run to run (see MissionEndTests).

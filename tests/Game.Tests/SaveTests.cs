@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Saves on the grid: continuing one, and one that is corrupt (issue 13).</summary>
+    /// <summary>Saves on the grid: continuing one, and one that is corrupt.</summary>
     public class SaveTests : GameTest
     {
         public SaveTests() { Random.InitState(1); }

@@ -82,7 +82,7 @@ namespace Game.Tests
             Assert.Contains("buttons: LaunchMissile, ShieldsUp, Withdraw\n", screen);
         }
 
-        // Issue 21: the ship type of an encounter and of a boarded ship.
+        // The ship type of an encounter and of a boarded ship.
 
         static LevelGenerator Level() { return GameObject.Find("MasterObject").GetComponent<LevelGenerator>(); }
 

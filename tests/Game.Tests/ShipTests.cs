@@ -104,7 +104,7 @@ namespace Game.Tests
             Assert.Contains("LoadGame", screen);
         }
 
-        // The roster across visits: armour, relationships, recruits, the commander, the station (issue 22).
+        // The roster across visits: armour, relationships, recruits, the commander, the station.
 
         string Armour() { return string.Join("|", Regex.Matches(Save(), "^(head|chest|arms|legs|pack) .*\n.*$", RegexOptions.Multiline).Select(m => m.Value)); }
 
