@@ -275,9 +275,9 @@ public class CombineChildren : MonoBehaviour {
 		{
 			lg = GameObject.Find("MasterObject").GetComponent<LevelGenerator>();
 		}
-		// Marks the cell as 6 so the level generator can replicate the destroyed tile on the next
-		// play through.
-		lg.mazeRoom[(int)tilePosition.x, (int)tilePosition.z] = 6;
+		// Marks the cell as destroyed so the level generator can replicate the destroyed tile on the
+		// next play through.
+		lg.mazeRoom[(int)tilePosition.x, (int)tilePosition.z] = (int)LevelGenerator.NodeType.destroyed;
 
 		CreateAdjacentTileBlockersAtPosition(tilePosition);
 	}
@@ -314,7 +314,7 @@ public class CombineChildren : MonoBehaviour {
 		{
 			for(int y = 0; y < lg.mazeDimension; y++)
 			{
-				if(lg.mazeRoom[x, y] == 6)
+				if(lg.mazeRoom[x, y] == (int)LevelGenerator.NodeType.destroyed)
 				{
 					for(int c = 0; c < 4; c++) //4 walls around every floor tile suffix _0: West wall, _1: North Wall, _2: East Wall, _3: South Wall
 					{

@@ -1313,7 +1313,7 @@ public class GameController : TMNController
                 {
                     // Every wall cell in the area is marked in the maze grid first. Destruction
                     // then runs as a separate pass over the already-updated grid.
-                    lg.mazeRoom[(int)tempTile.transform.position.x, (int)tempTile.transform.position.z] = 6;
+                    lg.mazeRoom[(int)tempTile.transform.position.x, (int)tempTile.transform.position.z] = (int)LevelGenerator.NodeType.destroyed;
                 }
             }
         }

@@ -415,7 +415,7 @@ public class LevelGenerator : MonoBehaviour {
 	void ClearMazeRoom() {
 		for (int i = 0; i < mazeDimension; i++) {
 			for (int j = 0; j < mazeDimension; j++) {
-				mazeRoom[i, j] = 0;
+				mazeRoom[i, j] = (int)NodeType.space;
 			}
 		}
 	}

@@ -111,14 +111,14 @@ public class ShipStrafingRun : MonoBehaviour {
 		int targetX = Mathf.RoundToInt (target.transform.position.x);
 		int targetY = Mathf.RoundToInt (target.transform.position.z);
 		GameObject wtdummy;
-		// All map cells are marked with value 6 before any tile is destroyed, so lookups by name
+		// All map cells are marked destroyed before any tile is destroyed, so lookups by name
 		// still succeed in the first pass.
 		for (i = -1 * wallTileRadius + targetX; i <= wallTileRadius + targetX; i++) {
 			for (j = -1 * wallTileRadius + targetY; j <= wallTileRadius + targetY; j++) {
 				wtdummy = GameObject.Find ("WallTile_" + i + "_" + j);
 				if (wtdummy != null) {
 					// Update lgController mazeRoom array with new destroyed tile
-					gc.lg.mazeRoom[(int)wtdummy.transform.position.x, (int)wtdummy.transform.position.z] = 6;
+					gc.lg.mazeRoom[(int)wtdummy.transform.position.x, (int)wtdummy.transform.position.z] = (int)LevelGenerator.NodeType.destroyed;
 				}
 			}
 		}
