@@ -387,7 +387,7 @@ public class ArmourManager : MonoBehaviour {
         {
             // Each call makes a new clone, so loading the same prefab twice creates two objects;
             // the old set is only removed by the swap that follows.
-            GameObject clone = Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject clone = Instantiate(prefab, Vector3.zero, Quaternion.identity);
 
             // Parenting the clone to this manager keeps spawned sets under the character until
             // their pieces are moved onto bones.

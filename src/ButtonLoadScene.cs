@@ -116,7 +116,7 @@ public class ButtonLoadScene : MonoBehaviour {
 
 	public void ExecuteNewCampaignGeneration() {
 		// The commander data is created and filled before the scene change that follows.
-		GameObject persistCommanderDataObj = Instantiate(this.persistCommanderDataPrefab, this.persistCommanderDataPrefab.transform.position, Quaternion.identity) as GameObject;
+		GameObject persistCommanderDataObj = Instantiate(this.persistCommanderDataPrefab, this.persistCommanderDataPrefab.transform.position, Quaternion.identity);
 		persistCommanderDataObj.name = "_PersistCommanderData";
 		this.cc = this.commanderCreatorObject.GetComponent<CommanderCreator>();
 		this.cc.CommitCommanderData(persistCommanderDataObj);

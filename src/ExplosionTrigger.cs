@@ -18,7 +18,7 @@ public class ExplosionTrigger : MonoBehaviour {
 	
 	// for SpawnBlueExplosion() as a test
 	public void SpawnBlueExplosion(Vector3 explosionPosition) {
-		GameObject explosion = (GameObject) GameObject.Instantiate (currentDetonator, explosionPosition, Quaternion.identity);
+		GameObject explosion = GameObject.Instantiate (currentDetonator, explosionPosition, Quaternion.identity);
 		float scale = 0.01f;
 		// This prefab is spawned at 1% scale and destroyed after 10 seconds.
 		explosion.transform.localScale = (Vector3.one * scale);
@@ -46,7 +46,7 @@ public class ExplosionTrigger : MonoBehaviour {
 
 	void PlayExplosionAnimation(Vector3 targetPosition, GameObject explosionAnimationObject) {
 		// Explosion instances are never destroyed here.
-		GameObject explosion = (GameObject) GameObject.Instantiate (explosionAnimationObject, targetPosition, Quaternion.identity);
+		GameObject.Instantiate (explosionAnimationObject, targetPosition, Quaternion.identity);
 	}
 	void PlayExplosionSFX(AudioSource audioSource, AudioClip audioClip) {
 		// Looks up GAME_MAIN on every play and needs an AudioSource on the target.

@@ -407,9 +407,7 @@ public class LevelGenerator : MonoBehaviour {
 	void Start() {
 		saveManager = saveManagerObject.GetComponent<SaveManager>();
 
-        int[,] a = null;
-
-		seed = GenerateLevel(saveManager.GetFileLevelType(), true, saveManager.GetFileSeed(), a);
+		seed = GenerateLevel(saveManager.GetFileLevelType(), true, saveManager.GetFileSeed(), null);
 	}
 
 	void ClearMazeRoom() {

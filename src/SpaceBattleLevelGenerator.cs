@@ -33,7 +33,7 @@ public class SpaceBattleLevelGenerator : MonoBehaviour {
 
 	private void CreateTileNodeInLevelMapNav(int tileType, int x, int y, int count){
 		GameObject node;
-		node = Instantiate(nodePrefab, CalculateTilePositionFromIndices(x, y), Quaternion.identity) as GameObject;
+		node = Instantiate(nodePrefab, CalculateTilePositionFromIndices(x, y), Quaternion.identity);
 		node.name = "node_" + x + "_" + y;
 		node.layer = map.tilesLayer;
 		node.tag = "Node";

@@ -1665,7 +1665,7 @@ public class Unit : NaviUnit {
 
     private void SetUnitInfoOverlay() {
         // The overlay is parented to the unit so it follows it and is destroyed with it.
-        unitInfoOverlay = Instantiate(unitInfoOverlayObject, gameObject.transform.position, Quaternion.identity) as GameObject;
+        unitInfoOverlay = Instantiate(unitInfoOverlayObject, gameObject.transform.position, Quaternion.identity);
         unitInfoOverlay.transform.parent = gameObject.transform;
         unitInfoOverlayTextMesh = unitInfoOverlay.GetComponent<TextMesh>();
         var billboard = unitInfoOverlay.GetComponent<CameraBillboardBehavior>();

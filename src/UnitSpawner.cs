@@ -85,7 +85,7 @@ public class UnitSpawner : MonoBehaviour {
 
         //Spawn shield
         if (isCommander || (talent32 && marineClass == 0)) {
-            GameObject shield = (GameObject)Instantiate(commanderShieldPrefab, Vector3.zero, Quaternion.identity);
+            GameObject shield = Instantiate(commanderShieldPrefab, Vector3.zero, Quaternion.identity);
             shield.gameObject.transform.parent = newUnit.gameObject.transform;
             shield.transform.localPosition = new Vector3(0, 0.5f, 0);
             shield.transform.localScale = new Vector3(1.1f, 1.1f, 1.1f);
@@ -125,7 +125,7 @@ public class UnitSpawner : MonoBehaviour {
         }
 
         Unit uPrefab = marinePrefabs[mu.marineClass].GetComponent<Unit>();
-        var gObject = (GameObject)Instantiate(uPrefab.gameObject);
+        var gObject = Instantiate(uPrefab.gameObject);
         gObject.transform.position = new Vector3(0, 0, -1);
         gObject.transform.rotation = Quaternion.Euler(0, 180, 0);
         gObject.name = mu.militaryRank + ". " + mu.givenName + " \"" + mu.callsign + "\" " + mu.surName;
