@@ -421,7 +421,7 @@ public class FxMod_Instahit : MonoBehaviour {
 						trailLife=laserFXPreset.delayBetweenShots;
 					}
 					
-					int ijk=0;
+					int fadeFrames=0;
 					while(trailLife>0 && laser.effectId==effectId){
 						laser.weaponFxMaterial.SetFloat("_Dissipate",dissipation);
 						// Rate uses the unclamped trail life, so dissipation reaches 1 after
@@ -462,10 +462,10 @@ public class FxMod_Instahit : MonoBehaviour {
 						trailLife-=Time.deltaTime;
 						
 						// Need to avoid infinite loops, just in case!
-						ijk++;
+						fadeFrames++;
 						// Stops the fade after 1000 frames whatever trail time is left, about 16
 						// seconds at 60 fps.
-						if(ijk>=1000){
+						if(fadeFrames>=1000){
 							break;
 						}
 					}

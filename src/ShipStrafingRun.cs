@@ -110,23 +110,23 @@ public class ShipStrafingRun : MonoBehaviour {
 		// Destroy Nearby Tiles
 		int targetX = Mathf.RoundToInt (target.transform.position.x);
 		int targetY = Mathf.RoundToInt (target.transform.position.z);
-		GameObject wtdummy;
+		GameObject wallTile;
 		// All map cells are marked destroyed before any tile is destroyed, so lookups by name
 		// still succeed in the first pass.
 		for (i = -1 * wallTileRadius + targetX; i <= wallTileRadius + targetX; i++) {
 			for (j = -1 * wallTileRadius + targetY; j <= wallTileRadius + targetY; j++) {
-				wtdummy = GameObject.Find ("WallTile_" + i + "_" + j);
-				if (wtdummy != null) {
+				wallTile = GameObject.Find ("WallTile_" + i + "_" + j);
+				if (wallTile != null) {
 					// Update lgController mazeRoom array with new destroyed tile
-					gc.lg.mazeRoom[(int)wtdummy.transform.position.x, (int)wtdummy.transform.position.z] = (int)LevelGenerator.NodeType.destroyed;
+					gc.lg.mazeRoom[(int)wallTile.transform.position.x, (int)wallTile.transform.position.z] = (int)LevelGenerator.NodeType.destroyed;
 				}
 			}
 		}
 		for (i = -1 * wallTileRadius + targetX; i <= wallTileRadius + targetX; i++) {
 			for (j = -1 * wallTileRadius + targetY; j <= wallTileRadius + targetY; j++) {
-				wtdummy = GameObject.Find ("WallTile_" + i + "_" + j);
-				if (wtdummy != null) {
-					gc.lg.DestroyWallTile(wtdummy);
+				wallTile = GameObject.Find ("WallTile_" + i + "_" + j);
+				if (wallTile != null) {
+					gc.lg.DestroyWallTile(wallTile);
 				}
 			}
 		}
