@@ -378,8 +378,8 @@ public class EnemyController : MonoBehaviour {
                 }
 
                 if (targetInRange) {
-                    // A strike needs the target under 2 world units away, which is less than one
-                    // 4-unit tile. Anything further means moving closer.
+                    // A strike needs the target under 2 world units away: the tiles around the
+                    // enemy, which lie 1 unit apart. Anything further means moving closer.
                     if (distance < maxMeleeAttackRange) {
                         //melee attack target
                         gc.units[(int)gc.playerUnit.Enemy][enemyIndex].transform.rotation = Quaternion.LookRotation(targetUnit.gameObject.transform.position - gc.units[(int)gc.playerUnit.Enemy][enemyIndex].transform.position);
