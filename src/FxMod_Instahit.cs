@@ -135,6 +135,25 @@ public class FxMod_Instahit : MonoBehaviour {
 	/// <param name="laserFXPreset">Laser F.</param>
 	/// <param name="laser">Laser.</param>
 	/// <param name="simultaneousIndex">Simultaneous index.</param>
+	/// <summary>
+	/// Draws the beam from start to end. If we DON'T want distortion, 2 points will do, this is
+	/// faster; otherwise a bunch of fancy points along the way, one per place in points, the last
+	/// on the end position.
+	/// </summary>
+	void DrawLaserLine(FXManager.LaserPool laser,float distortion,Vector3 start,Vector3 end,Vector3[] points){
+		if(distortion<0.01f){
+			laser.laserLineRenderer.positionCount=2;
+			laser.laserLineRenderer.SetPosition(0,start);
+			laser.laserLineRenderer.SetPosition(1,end);
+		}else{
+			laser.laserLineRenderer.positionCount=points.Length;
+			for (int k = 0; k < points.Length; k++) {
+				points[k]=Vector3.Lerp(start,end,(float)k/(float)(points.Length-1));
+			}
+			laser.laserLineRenderer.SetPositions(points);
+		}
+	}
+
 	IEnumerator FireInstahit(WeaponFX weaponFX,LaserFXpreset laserFXPreset,FXManager.LaserPool laser,int simultaneousIndex){
 		
 		// == Give this process an Effect ID ==
@@ -230,20 +249,7 @@ public class FxMod_Instahit : MonoBehaviour {
 
 		// Allocated once and reused for every redraw of this shot.
 		Vector3[] points = new Vector3[laserSegmentsRequired];
-		// if we DON'T want distortion, we can just use 2 points, this is faster
-		if(laserFXPreset.initialDistortion<0.01f){
-			laser.laserLineRenderer.positionCount=2;
-			laser.laserLineRenderer.SetPosition(0,weaponFX.GetStartPosition());
-			laser.laserLineRenderer.SetPosition(1,weaponFX.GetEndPosition()+spreadOffset);
-		// Otherwise we want a bunch of fancy points along the way
-		}else{
-			laser.laserLineRenderer.positionCount=laserSegmentsRequired;
-			for (int k = 0; k < laserSegmentsRequired; k++) {
-				// Fraction k/(count-1) runs from 0 to 1, so the last point lies on the end position.
-				points[k]=Vector3.Lerp(weaponFX.GetStartPosition(),weaponFX.GetEndPosition()+spreadOffset,(float)k/(float)(laserSegmentsRequired-1));
-			}
-			laser.laserLineRenderer.SetPositions(points);
-		}
+		DrawLaserLine(laser,laserFXPreset.initialDistortion,weaponFX.GetStartPosition(),weaponFX.GetEndPosition()+spreadOffset,points);
 		
 		// === INITIAL REPETITION === ("repetition" is how many times the laser expands and contracts)
 		randomFudger = Random.Range (1-laserFXPreset.randomisationAmount, 1 + laserFXPreset.randomisationAmount);
@@ -288,17 +294,7 @@ public class FxMod_Instahit : MonoBehaviour {
 					if(laser.effectId==effectId){
 						// Checked every frame because another effect may have taken this laser by
 						// overwriting its effectId.
-						if(laserFXPreset.initialDistortion<0.01f){
-							laser.laserLineRenderer.positionCount=2;
-							laser.laserLineRenderer.SetPosition(0,lastStartPosition);
-							laser.laserLineRenderer.SetPosition(1,lastEndPosition+spreadOffset);
-						}else{
-							laser.laserLineRenderer.positionCount=laserSegmentsRequired;
-							for (int k = 0; k < laserSegmentsRequired; k++) {
-								points[k]=Vector3.Lerp(lastStartPosition,lastEndPosition+spreadOffset,(float)k/(float)(laserSegmentsRequired-1));
-							}
-							laser.laserLineRenderer.SetPositions(points);
-						}
+						DrawLaserLine(laser,laserFXPreset.initialDistortion,lastStartPosition,lastEndPosition+spreadOffset,points);
 					}
 					
 					for (int k = 0; k < lightsRequired; k++) {
@@ -326,17 +322,7 @@ public class FxMod_Instahit : MonoBehaviour {
 			}else{
 				// The geometry is drawn once per repetition; only the shader noise keeps moving.
 				if(laser.effectId==effectId){
-					if(laserFXPreset.initialDistortion<0.01f){
-						laser.laserLineRenderer.positionCount=2;
-						laser.laserLineRenderer.SetPosition(0,lastStartPosition);
-						laser.laserLineRenderer.SetPosition(1,lastEndPosition+spreadOffset);
-					}else{
-						laser.laserLineRenderer.positionCount=laserSegmentsRequired;
-						for (int k = 0; k < laserSegmentsRequired; k++) {
-							points[k]=Vector3.Lerp(lastStartPosition,lastEndPosition+spreadOffset,(float)k/(float)(laserSegmentsRequired-1));
-						}
-						laser.laserLineRenderer.SetPositions(points);
-					}
+					DrawLaserLine(laser,laserFXPreset.initialDistortion,lastStartPosition,lastEndPosition+spreadOffset,points);
 				}
 				while(initialLifeClock<lifeAmount){
 					yield return null;
@@ -386,17 +372,7 @@ public class FxMod_Instahit : MonoBehaviour {
 					// The beam might have moved around while we were emitting initial dissipation. We position
 					// the two laser points at its last known position before Starting the steam trail so
 					// that the start is locked down,don't continue tracking the weapon.
-					if(laserFXPreset.trailDistortion<0.01f){
-						laser.laserLineRenderer.positionCount=2;
-						laser.laserLineRenderer.SetPosition(0,lastStartPosition);
-						laser.laserLineRenderer.SetPosition(1,lastEndPosition+spreadOffset);
-					}else{
-						laser.laserLineRenderer.positionCount=laserSegmentsRequired;
-						for (int k = 0; k < laserSegmentsRequired; k++) {
-							points[k]=Vector3.Lerp(lastStartPosition,lastEndPosition+spreadOffset,(float)k/(float)(laserSegmentsRequired-1));
-						}
-						laser.laserLineRenderer.SetPositions(points);
-					}
+					DrawLaserLine(laser,laserFXPreset.trailDistortion,lastStartPosition,lastEndPosition+spreadOffset,points);
 					
 					float dissipation=0f;
 
