@@ -554,16 +554,11 @@ public class EnemyController : MonoBehaviour {
     }
 
     /// <summary>
-    /// The attack inputs are kept in fields for PerformRangedAttack. The delayed call carries its
-    /// own copy and puts it into the fields just before the attack resolves.
+    /// The delayed call carries the attack inputs and puts them into the fields that
+    /// PerformRangedAttack reads just before the attack resolves.
     /// </summary>
     private void RangeAttackTarget(EnemyController ec, EnemyType et, Unit enemyUnit, Unit target) {
         enemyUnit.isActing = true;
-
-        this.ec = ec;
-        this.et = et;
-        this.enemyUnit = enemyUnit;
-        this.target = target;
 
         // Damage lands attackEffectDelay (1 s) later, at the same moment the weapon effects and
         // sound are scheduled to play.
@@ -634,11 +629,6 @@ public class EnemyController : MonoBehaviour {
     /// </summary>
     private void MeleeAttackTarget(EnemyController ec, EnemyType et, Unit enemyUnit, Unit target) {
         enemyUnit.isActing = true;
-
-        this.ec = ec;
-        this.et = et;
-        this.enemyUnit = enemyUnit;
-        this.target = target;
 
         StartCoroutine(DelayedAttack(false, ec, et, enemyUnit, target));
         enemyUnit.DelayPlayPrimaryWeaponSFX(attackEffectDelay);
