@@ -379,13 +379,13 @@ public class SaveManager : FileManager
             Debug.Log("saveFromTacticalField = " + saveFromTacticalField);
         }
 
-        // When a save is already marked in progress, the request is stored in fields and SaveFile
-        // is called again straight away from QueuedSaveFile.
+        // When a save is already marked in progress, the request is stored in fields and
+        // QueuedSaveFile calls SaveFile again after the retry delay.
         if (this.SaveFileInUse() == true)
         {
             this.lastSaveFilePath = filePath;
             this.lastSaveFromTacticalField = saveFromTacticalField;
-            QueuedSaveFile();
+            Invoke("QueuedSaveFile", saveFileInUseRetryDelay);
             return;
         }
 

@@ -31,6 +31,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASaveAskedForWhileAnotherIsInProgressIsWrittenOnceThatOneEnds()
+        {
+            TacticalTests.Launch(TacticalTests.ShipSave(2, 1234));
+            Play("wait 2");
+            var saveManager = GameObject.Find("_SaveManager").GetComponent<SaveManager>();
+            File.Delete(GameFile("Save.bum"));
+            saveManager.currentlySavingFile = true;
+            Play("key Escape", "click MenuSaveGame", "wait 1");
+            Assert.Null(GameFile("Save.bum"));
+            saveManager.currentlySavingFile = false;
+            Play("wait 1");
+            Assert.EndsWith("END Save", Save().TrimEnd());
+        }
+
+        [Fact]
         public void AbortStripsTheSaveThenRetriesTheLevelOrReturnsToTheShip()
         {
             TacticalTests.Launch(TacticalTests.ShipSave(2, 1234));
