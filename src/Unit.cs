@@ -1301,9 +1301,9 @@ public class Unit : NaviUnit {
 
     private void HandleChainsplosion() {
         var unitTalentModifiers = TalentManager.GetTalentModifiers(gc.selectedUnit);
-        // The chain-explosion talent is read from the selected bad target's modifiers, while the
-        // splash radius comes from the selected unit's modifiers.
-        var splashTalentModifiers =  TalentManager.GetTalentModifiers(gc.currentTarget.gameObject.GetComponent<Unit>());
+        // The chain-explosion talent is read from this marine's modifiers, while the splash radius
+        // comes from the selected unit's modifiers.
+        var splashTalentModifiers =  TalentManager.GetTalentModifiers(this);
         int splashEffectValue = unitTalentModifiers[26]; // ON_The_OUTSIDE
         int chainsplosionEffectValue = splashTalentModifiers[37]; // "Splash Make Absolutely Sure
         if(chainsplosionEffectValue != 0) {

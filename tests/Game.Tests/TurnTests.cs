@@ -93,6 +93,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGrenadeSplashesTheEnemyBesideAndChainsWithTheGrenadiersTalent()
+        {
+            Enter(1, null, i => Gc.lg.mazeRoom[i / 64 + 1, i % 64 + 1] == 1 && GameObject.Find("node_" + (i / 64 + 1) + "_" + (i % 64 + 1)));
+            var lines = File.ReadAllLines(GameFile("Save.bum"));
+            lines[System.Array.FindIndex(lines, l => l.StartsWith("EnemyUnits "))] = "EnemyUnits 2";
+            lines[System.Array.IndexOf(lines, "enemyUnit 1") + 2] = "enemyMapIndex " + (Gc.units[1][0].mapIndex + 1);
+            lines[System.Array.FindIndex(lines, System.Array.IndexOf(lines, "marine 2"), l => l.StartsWith("talent41 "))] = "talent41 True"; // Chainsplosion
+            File.WriteAllLines(GameFile("Save.bum"), lines);
+            Start("mainMenu", "click LoadGame", "wait 5");
+            var grenadier = Gc.units[0][2];
+            Play("click UICycleMarineButton", "click UICycleMarineButton", "key Alpha1", "wait 1");
+            grenadier.GetComponentsInChildren<WeaponLoadout>()[1].critRange = -1;
+            grenadier.GetComponent<UnitClass>().nextHitChance = 1000;
+            var screen = Play("key Alpha1", "wait 3", "show");
+            Assert.DoesNotContain("Exception", screen);
+            Assert.Contains("CHAINSPLOSION", screen);
+        }
+
+        [Fact]
         public void AbilityKeysUseTheSlotsItemsAndTheTalentButtonAims()
         {
             var rx = new System.Text.RegularExpressions.Regex("talent11 False|unitAbility1 0|unitAbility2 0");
