@@ -775,9 +775,9 @@ public class Unit : NaviUnit {
         int armorFrostResistance = 0;
         int armorAcidResistance = 0;
 
-        ArmorLoadout armLoad = currentTarget.gameObject.transform.root.GetComponentInChildren<ArmorLoadout>();
+        ArmorLoadout armLoad = targetUnit.gameObject.transform.root.GetComponentInChildren<ArmorLoadout>();
         if(armLoad) {
-            armorIntegrity = currentTarget.gameObject.GetComponent<UnitClass>().armorRating;
+            armorIntegrity = targetUnit.gameObject.GetComponent<UnitClass>().armorRating;
             armorFireResistance = armLoad.fireResistance;
             armorFrostResistance = armLoad.frostResistance;
             armorAcidResistance = armLoad.acidResistance;
@@ -825,10 +825,10 @@ public class Unit : NaviUnit {
                                                         armorFireResistance,
                                                         armorFrostResistance,
                                                         armorAcidResistance);
-                StripTargetArmor(true);
+                StripTargetArmor(targetUnit, true);
             }
             else {
-                StripTargetArmor(false);
+                StripTargetArmor(targetUnit, false);
             }
         }
         else {
@@ -855,7 +855,7 @@ public class Unit : NaviUnit {
     /// <summary>
     /// "Steel the Fort" talent
     /// </summary>
-    private void StripTargetArmor(bool wasCrit) {
+    private void StripTargetArmor(Unit targetUnit, bool wasCrit) {
         var talentModifiers = TalentManager.GetTalentModifiers(this);
         int effectValue = talentModifiers[5];
 
@@ -866,11 +866,11 @@ public class Unit : NaviUnit {
         }
         // Armor is clamped at zero. With armor 3 and a strip of 2, armor becomes 1. With armor 2
         // and a strip of 2, it becomes 0.
-        if(currentTarget.gameObject.GetComponent<UnitClass>().armorRating > armorToStrip) {
-            currentTarget.gameObject.GetComponent<UnitClass>().armorRating -= armorToStrip;
+        if(targetUnit.gameObject.GetComponent<UnitClass>().armorRating > armorToStrip) {
+            targetUnit.gameObject.GetComponent<UnitClass>().armorRating -= armorToStrip;
         }
         else {
-            currentTarget.gameObject.GetComponent<UnitClass>().armorRating = 0;
+            targetUnit.gameObject.GetComponent<UnitClass>().armorRating = 0;
         }
     }
 

@@ -93,7 +93,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AGrenadeSplashesTheEnemyBesideAndChainsWithTheGrenadiersTalent()
+        public void AGrenadeSplashesTheEnemyBesideWithoutStrippingTheTargetAndChainsWithTheGrenadiersTalent()
         {
             Enter(1, null, i => Gc.lg.mazeRoom[i / 64 + 1, i % 64 + 1] == 1 && GameObject.Find("node_" + (i / 64 + 1) + "_" + (i % 64 + 1)));
             var lines = File.ReadAllLines(GameFile("Save.bum"));
@@ -104,11 +104,14 @@ namespace Game.Tests
             Start("mainMenu", "click LoadGame", "wait 5");
             var grenadier = Gc.units[0][2];
             Play("click UICycleMarineButton", "click UICycleMarineButton", "key Alpha1", "wait 1");
+            var target = Gc.currentTarget;
+            target.GetComponent<UnitClass>().armorRating = 9;
             grenadier.GetComponentsInChildren<WeaponLoadout>()[1].critRange = -1;
             grenadier.GetComponent<UnitClass>().nextHitChance = 1000;
             var screen = Play("key Alpha1", "wait 3", "show");
             Assert.DoesNotContain("Exception", screen);
             Assert.Contains("CHAINSPLOSION", screen);
+            Assert.InRange(target.GetComponent<UnitClass>().armorRating, 8, 9); // stripped by its own hit alone
         }
 
         [Fact]
