@@ -795,14 +795,15 @@ public class Unit : NaviUnit {
                                             armorFrostResistance,
                                             armorAcidResistance);
         // When true, this is a real attack. The attacker's talent gains to actions, health and
-        // armor are applied, the crit is actually rolled, and target armor is stripped. When
-        // false, this is a side-effect-free preview, apart from the BACK_PATTING change inside
-        // CalculateDamageDealt.
+        // armor and the BACK_PATTING change to the target's maximum health are applied, the crit
+        // is actually rolled, and target armor is stripped. When false, this is a side-effect-free
+        // preview.
         if(actuallyDealDamage) {
             var talentModifiers = TalentManager.GetTalentModifiers(this);
             int modActionPoints = talentModifiers[7];
             int modHealth = talentModifiers[8];
             int modArmor = talentModifiers[9];
+            int modTargetMaximumHealth = talentModifiers[22]; // BACK_PATTING;
 
             ModAction(modActionPoints);
             // Nearby tiles are refreshed only when action points actually changed, so movement
@@ -812,6 +813,7 @@ public class Unit : NaviUnit {
             }
             ModHealth(modHealth);
             gameObject.GetComponent<UnitClass>().ModArmor(modArmor);
+            targetUnit.gameObject.GetComponent<UnitClass>().maximumHealth += modTargetMaximumHealth;
 
             if(GetCritRollHit(critRange)) {
                 damageRange += CalculateCritDamageDealt(attackingUnit,
@@ -879,7 +881,6 @@ public class Unit : NaviUnit {
         int effectValue = talentModifiers[0]; // LAST_LEGS;
         int influenceBonus = talentModifiers[4];
         int modEnemyResistance = talentModifiers[14];
-        int effectValue2 = talentModifiers[22]; // BACK_PATTING;
         int effectValue3 = talentModifiers[23]; // NECESSARY_EVIL;
         int effectValue4 = talentModifiers[24]; // FOR_THE_GREATER_GOOD;
         int effectValue5 = talentModifiers[36];
@@ -942,12 +943,6 @@ public class Unit : NaviUnit {
         if(targUnitClass.isRobot) {
             finalDamage += uClass.robotDamageDealt;
             finalDamage += modEnemyResistance;
-        }
-
-        if(effectValue2 != 0) {
-            // This grows the target's maximum health on every call, including previews and crit
-            // recalculations, not once per attack.
-            targUnitClass.maximumHealth += effectValue2;
         }
         return finalDamage + effectValue;
     }

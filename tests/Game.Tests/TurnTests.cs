@@ -115,6 +115,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SharkRoundsLowerTheTargetsMaximumHealthOncePerShotAndNotWhileAiming()
+        {
+            int talent = LaunchSave.IndexOf("talent22 False", LaunchSave.IndexOf("marine 3")); // the Support's Shark Rounds
+            Enter(1, LaunchSave.Remove(talent, 14).Insert(talent, "talent22 True"), i => Gc.lg.mazeRoom[i / 64 + 1, i % 64 + 3] == 1 && GameObject.Find("node_" + (i / 64 + 1) + "_" + (i % 64 + 3)), true);
+            var lines = File.ReadAllLines(GameFile("Save.bum"));
+            lines[System.Array.IndexOf(lines, "enemyUnit 0") + 2] = "enemyMapIndex " + (Gc.units[0][0].mapIndex + 67); // beside the Support
+            File.WriteAllLines(GameFile("Save.bum"), lines);
+            Start("mainMenu", "click LoadGame", "wait 5");
+            var support = Gc.units[0][3];
+            var enemy = Gc.units[1][0].GetComponent<UnitClass>();
+            int maximum = enemy.maximumHealth;
+            Assert.Contains("CenterMassTargetText", Play("click UICycleMarineButton", "click UICycleMarineButton", "click UICycleMarineButton", "key Alpha1", "wait 1", "show"));
+            Assert.Equal(maximum, enemy.maximumHealth);
+            support.GetComponentsInChildren<WeaponLoadout>()[1].critRange = -1;
+            support.GetComponent<UnitClass>().nextHitChance = 1000;
+            Play("key Alpha1", "wait 3");
+            Assert.Equal(maximum - 1, enemy.maximumHealth);
+        }
+
+        [Fact]
         public void AbilityKeysUseTheSlotsItemsAndTheTalentButtonAims()
         {
             var rx = new System.Text.RegularExpressions.Regex("talent11 False|unitAbility1 0|unitAbility2 0");
