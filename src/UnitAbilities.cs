@@ -834,7 +834,7 @@ public class UnitAbilities : MonoBehaviour
 	}
 	void UAMatrixJack()
 	{
-		gc.selectedUnit.gameObject.GetComponent<UnitClass>().robotDamageTaken++;
+		gc.selectedUnit.gameObject.GetComponent<UnitClass>().robotDamageDealt++;
 		gc.dm.UpdateDialogue(gc.selectedUnit.gameObject.transform, "<color=cyan>Matrix Jack</color>: You gain a permanent +1 damage bonus against Robots!", true, true);
 	}
 	void UAAlienSerum()

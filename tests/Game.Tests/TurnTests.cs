@@ -150,6 +150,17 @@ namespace Game.Tests
         }
     
         [Fact]
+        public void AMatrixJackRaisesTheDamageDealtToRobots()
+        {
+            int slot = LaunchSave.IndexOf("unitAbility1 0", LaunchSave.IndexOf("marine 1"));
+            Enter(3, LaunchSave.Remove(slot, 14).Insert(slot, "unitAbility1 " + (int)UnitClass.UnitAbilities.MatrixJack));
+            var scout = Gc.units[0][1].GetComponent<UnitClass>();
+            Assert.Contains("Matrix Jack</color>: You gain a permanent +1 damage bonus against Robots!", Play("click UICycleMarineButton", "key Alpha4", "wait 1", "show"));
+            Assert.Equal(1, scout.robotDamageDealt);
+            Assert.Equal(0, scout.robotDamageTaken);
+        }
+
+        [Fact]
         public void AMarineBesideADoorOpensItWithAClick()
         {
             System.Func<int, int> cell = i => Gc.lg.mazeRoom[i / 64, i % 64];
