@@ -217,13 +217,11 @@ public class DoorHandler : MonoBehaviour {
 			Invoke ("OpenDoorWithoutSFX", 0.1f);
 		} else {
 			doorNodeObject.GetComponent<TileNode> ().tileTypeMask												= TileNode.TileType.Normal;
-			//	ANIMATE DOOR OPENING
-			FlagOpenDoor ();
 			
 			//	SET CLOSED POSITION
 			if (saveManager == null) {
-				// Until the save manager is found, FlagOpenDoor reruns on each retry and
-				// doorClosed stays true.
+				// Until the save manager is found, the door stays in place and doorClosed stays
+				// true.
 				Invoke ("OpenDoorWithoutSFX", 0.1f);
 			} else {
 				if (saveManager && saveManager.levelType == (int)LevelGenerator.LevelType.firePlanet) {
@@ -232,6 +230,8 @@ public class DoorHandler : MonoBehaviour {
 				}
 				// With the default -1 and height 2, the target is y = -2.1.
 				closedPosition													= new Vector3 (transform.position.x, doorCloseDistance * doorHeight - closedTolerance, transform.position.z);
+				//	ANIMATE DOOR OPENING
+				FlagOpenDoor ();
 				
 				doorClosed														= false;
 			}

@@ -45,6 +45,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADoorSavedOpenIsLoadedOpenInItsOwnCell()
+        {
+            Launch(ShipSave(2, 1234));
+            Play("wait 2");
+            var lines = File.ReadAllLines(GameFile("Save.bum"));
+            int door = System.Array.FindIndex(lines, l => l.StartsWith("LevelData_") && l.EndsWith(" " + (int)LevelGenerator.NodeType.closedDoor));
+            var cell = lines[door].Split(' ')[0].Split('_');
+            lines[door] = lines[door].Split(' ')[0] + " " + (int)LevelGenerator.NodeType.openedDoor;
+            File.WriteAllLines(GameFile("Save.bum"), lines);
+            Start("mainMenu", "click LoadGame", "wait 5");
+            var handler = GameObject.Find("door_" + cell[1] + "_" + cell[2]).GetComponent<DoorHandler>();
+            Assert.False(handler.doorClosed);
+            Assert.Equal(new Vector3(float.Parse(cell[1]), 0f, float.Parse(cell[2])), Vector3.Scale(handler.transform.position, new Vector3(1f, 0f, 1f)));
+        }
+
+        [Fact]
         public void EscapeTypedIntoTheOpenConsoleStaysInTheConsole()
         {
             Launch(ShipSave(2, 1234));
