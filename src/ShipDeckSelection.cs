@@ -153,12 +153,10 @@ public class ShipDeckSelection : MonoBehaviour
 		ShowMissionBriefing();
 		HideMarineInfoPanel();
 
-		// missionManager is only found here. When overrideBriefText is false, its use at line 183
-		// finds no reference.
+		missionManagerObject = GameObject.Find("_MissionManager");
+		missionManager = missionManagerObject.GetComponent<MissionManager>();
 		if(overrideBriefText)
 		{
-			missionManagerObject = GameObject.Find("_MissionManager");
-			missionManager = missionManagerObject.GetComponent<MissionManager>();
 			missionBriefText.text = missionManager.GetCurrentMissionBriefingText();
 		}
 
