@@ -1121,7 +1121,7 @@ public class SaveManager : FileManager
 
         mazeRoom = new int[mazeDimension, mazeDimension];
 
-        levelType = GetIntValueFromString(splitFileLines[keyIndex]);
+        levelType = GetIntValueFromString(splitFileLines[keyIndex + 1]);
 
         //load actual room data values from file
         keyIndex++;
