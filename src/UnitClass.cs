@@ -1308,14 +1308,10 @@ public class UnitClass : MonoBehaviour
 
     /// <summary>
     /// Slots open with level: one at level 0, two at level 1 and three from level 2. Icons are
-    /// refreshed before visibility changes.
+    /// refreshed after visibility changes, so a button shown here gets its slot's icon.
     /// </summary>
     public void RefreshUnitAbilityIcons()
     {
-        for(int i = 0; i < 3; i++)
-        {
-            RefreshUnitAbilityIcon(i);
-        }
         if(level == 0)
         {
             actionButton1Object.SetActive(true);
@@ -1341,6 +1337,10 @@ public class UnitClass : MonoBehaviour
             actionButton2Object.SetActive(true);
             actionButton3Object.SetActive(true);
 
+        }
+        for(int i = 0; i < 3; i++)
+        {
+            RefreshUnitAbilityIcon(i);
         }
 
     }
