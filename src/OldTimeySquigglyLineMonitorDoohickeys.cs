@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Full-screen post effect that passes the public fields to a shader each frame; it only draws once
-/// isRunning is set.
+/// Full-screen post effect that passes the public fields to a shader each frame; until isRunning is
+/// set it passes the image through unchanged.
 /// </summary>
 public class OldTimeySquigglyLineMonitorDoohickeys : MonoBehaviour {
 
@@ -33,7 +33,7 @@ public class OldTimeySquigglyLineMonitorDoohickeys : MonoBehaviour {
 
     void OnRenderImage(RenderTexture source, RenderTexture destination) {
         
-        // While not running, nothing is blitted to the destination.
+        // While not running, the image is passed through unchanged.
         if (isRunning) {
 
             // Time is fed in each frame so the squiggle animates.
@@ -51,6 +51,8 @@ public class OldTimeySquigglyLineMonitorDoohickeys : MonoBehaviour {
             material.SetVector("greenOffset", greenOffset);
             Graphics.Blit(source, destination, material);
 
+        } else {
+            Graphics.Blit(source, destination);
         }
 
     }
