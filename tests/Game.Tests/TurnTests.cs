@@ -23,7 +23,7 @@ namespace Game.Tests
             var lg = Gc.lg;
             System.Func<int, bool> free = i => lg.mazeRoom[i / 64, i % 64] == 1 && GameObject.Find("node_" + i / 64 + "_" + i % 64) is GameObject n && (alone || n.GetComponent<TileNode>().units.Count == 0);
             int at = Enumerable.Range(64, 62 * 64).OrderBy(i => System.Math.Abs(i / 64 - 32) + System.Math.Abs(i % 64 - 32)).FirstOrDefault(i => Enumerable.Range(0, gap + 1).All(k => free(i + k * 64)) && free(i + 1) && free(i + 2) && free(i + 3) && (near == null || near(i)));
-            if (at == 0) { Enter(gap, save, near, alone); return; } // this level has no such place: generate another
+            if (at == 0 || Gc.units[0].Count < 4) { Enter(gap, save, near, alone); return; } // this level has no such place, or no room for the squad to land: generate another
             var path = GameFile("Save.bum");
             var lines = File.ReadAllLines(path);
             for (int m = 0; m < 4; m++)
@@ -265,6 +265,7 @@ namespace Game.Tests
             lines[System.Array.FindIndex(lines, l => l.StartsWith("EnemyUnits "))] = "EnemyUnits 2";
             lines[System.Array.IndexOf(lines, "enemyUnit 0") + 1] = lines[second + 1] = "enemyType " + (int)EnemyController.EnemyType.Brute;
             lines[second + 2] = "enemyMapIndex " + (Gc.units[1][0].mapIndex + 1);
+            lines[System.Array.FindIndex(lines, System.Array.IndexOf(lines, "marine 0"), l => l.StartsWith("will "))] = "will -1"; // no Will save voids the hit
             File.WriteAllLines(GameFile("Save.bum"), lines);
             Start("mainMenu", "click LoadGame", "wait 5");
             var commander = Gc.units[0][0];
