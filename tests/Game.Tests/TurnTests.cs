@@ -24,13 +24,25 @@ namespace Game.Tests
             System.Func<int, bool> free = i => lg.mazeRoom[i / 64, i % 64] == 1 && GameObject.Find("node_" + i / 64 + "_" + i % 64) is GameObject n && (alone || n.GetComponent<TileNode>().units.Count == 0);
             int at = Enumerable.Range(64, 62 * 64).OrderBy(i => System.Math.Abs(i / 64 - 32) + System.Math.Abs(i % 64 - 32)).FirstOrDefault(i => Enumerable.Range(0, gap + 1).All(k => free(i + k * 64)) && free(i + 1) && free(i + 2) && free(i + 3) && (near == null || near(i)));
             if (at == 0 || Gc.units[0].Count < 4) { Enter(gap, save, near, alone); return; } // this level has no such place, or no room for the squad to land: generate another
-            var path = GameFile("Save.bum");
-            var lines = File.ReadAllLines(path);
+            var lines = File.ReadAllLines(GameFile("Save.bum"));
             for (int m = 0; m < 4; m++)
                 lines[System.Array.FindIndex(lines, System.Array.IndexOf(lines, "marine " + m), l => l.StartsWith("mapIndex "))] = "mapIndex " + (at + m);
             lines[System.Array.IndexOf(lines, "enemyUnit 0") + 2] = "enemyMapIndex " + (at + gap * 64);
             if (alone) lines[System.Array.FindIndex(lines, l => l.StartsWith("EnemyUnits "))] = "EnemyUnits 1";
-            File.WriteAllLines(path, lines);
+            Continue(lines);
+        }
+
+        /// <summary>Whether the cell dx east and dz north of map index i is floor with its tile node: a near for Enter.</summary>
+        static bool FloorBeside(int i, int dx, int dz)
+        {
+            int x = i / 64 + dx, z = i % 64 + dz;
+            return Gc.lg.mazeRoom[x, z] == 1 && GameObject.Find("node_" + x + "_" + z);
+        }
+
+        /// <summary>Writes the edited save and continues it from the main menu, as a player does.</summary>
+        void Continue(string[] lines)
+        {
+            File.WriteAllLines(GameFile("Save.bum"), lines);
             Start("mainMenu", "click LoadGame", "wait 5");
         }
 
@@ -95,13 +107,12 @@ namespace Game.Tests
         [Fact]
         public void AGrenadeSplashesTheEnemyBesideWithoutStrippingTheTargetAndChainsWithTheGrenadiersTalent()
         {
-            Enter(1, null, i => Gc.lg.mazeRoom[i / 64 + 1, i % 64 + 1] == 1 && GameObject.Find("node_" + (i / 64 + 1) + "_" + (i % 64 + 1)));
+            Enter(1, null, i => FloorBeside(i, 1, 1));
             var lines = File.ReadAllLines(GameFile("Save.bum"));
             lines[System.Array.FindIndex(lines, l => l.StartsWith("EnemyUnits "))] = "EnemyUnits 2";
             lines[System.Array.IndexOf(lines, "enemyUnit 1") + 2] = "enemyMapIndex " + (Gc.units[1][0].mapIndex + 1);
             lines[System.Array.FindIndex(lines, System.Array.IndexOf(lines, "marine 2"), l => l.StartsWith("talent41 "))] = "talent41 True"; // Chainsplosion
-            File.WriteAllLines(GameFile("Save.bum"), lines);
-            Start("mainMenu", "click LoadGame", "wait 5");
+            Continue(lines);
             var grenadier = Gc.units[0][2];
             Play("click UICycleMarineButton", "click UICycleMarineButton", "key Alpha1", "wait 1");
             var target = Gc.currentTarget;
@@ -118,11 +129,10 @@ namespace Game.Tests
         public void SharkRoundsLowerTheTargetsMaximumHealthOncePerShotAndNotWhileAiming()
         {
             int talent = LaunchSave.IndexOf("talent22 False", LaunchSave.IndexOf("marine 3")); // the Support's Shark Rounds
-            Enter(1, LaunchSave.Remove(talent, 14).Insert(talent, "talent22 True"), i => Gc.lg.mazeRoom[i / 64 + 1, i % 64 + 3] == 1 && GameObject.Find("node_" + (i / 64 + 1) + "_" + (i % 64 + 3)), true);
+            Enter(1, LaunchSave.Remove(talent, 14).Insert(talent, "talent22 True"), i => FloorBeside(i, 1, 3), true);
             var lines = File.ReadAllLines(GameFile("Save.bum"));
             lines[System.Array.IndexOf(lines, "enemyUnit 0") + 2] = "enemyMapIndex " + (Gc.units[0][0].mapIndex + 67); // beside the Support
-            File.WriteAllLines(GameFile("Save.bum"), lines);
-            Start("mainMenu", "click LoadGame", "wait 5");
+            Continue(lines);
             var support = Gc.units[0][3];
             var enemy = Gc.units[1][0].GetComponent<UnitClass>();
             int maximum = enemy.maximumHealth;
@@ -258,7 +268,7 @@ namespace Game.Tests
         [Fact]
         public void TwoEnemiesFiringInOneTurnEachHitWithTheirOwnWeapon()
         {
-            Enter(1, null, i => Gc.lg.mazeRoom[i / 64 + 1, i % 64 + 1] == 1 && GameObject.Find("node_" + (i / 64 + 1) + "_" + (i % 64 + 1)));
+            Enter(1, null, i => FloorBeside(i, 1, 1));
             // Both enemies shoot, the first on the commander's next tile and the second beside it.
             var lines = File.ReadAllLines(GameFile("Save.bum"));
             int second = System.Array.IndexOf(lines, "enemyUnit 1");
@@ -266,8 +276,7 @@ namespace Game.Tests
             lines[System.Array.IndexOf(lines, "enemyUnit 0") + 1] = lines[second + 1] = "enemyType " + (int)EnemyController.EnemyType.Brute;
             lines[second + 2] = "enemyMapIndex " + (Gc.units[1][0].mapIndex + 1);
             lines[System.Array.FindIndex(lines, System.Array.IndexOf(lines, "marine 0"), l => l.StartsWith("will "))] = "will -1"; // no Will save voids the hit
-            File.WriteAllLines(GameFile("Save.bum"), lines);
-            Start("mainMenu", "click LoadGame", "wait 5");
+            Continue(lines);
             var commander = Gc.units[0][0];
             int health = commander.health;
             foreach (var enemy in Gc.units[1])
